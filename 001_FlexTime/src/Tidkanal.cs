@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+
+namespace FlexTime
+{
+    /// <summary>
+    /// List of time channels; adds no members beyond List&lt;Tidkanal&gt;.
+    /// </summary>
+    public class TidkanalCollection : List<Tidkanal>
+    {
+        public TidkanalCollection()
+            : base()
+        {
+
+        }
+    }
+    /// <summary>
+    /// Capacity is set to maxItems, but Add does not enforce it; callers must check IsFull before
+    /// adding.
+    /// </summary>
+    public class OnOffList : List<OnOff>
+    {
+        private int maxItems;
+        public OnOffList()
+            : base()
+        {
+            maxItems = 16; // default number of max items
+            this.Capacity = maxItems;
+        }
+        public OnOffList(int maxItems)
+            : base()
+        {
+            this.maxItems = maxItems; // given number of max items
+            this.Capacity = maxItems;
+        }
+        public bool IsFull()
+        {
+            return Count >= maxItems;
+        }
+
+        public override string ToString()
+        {
+            string s = "";
+            foreach (OnOff o in this)
+            {
+                // Each period becomes eight digits, On then Off, each padded to four, e.g. On 830,
+                // Off 1700 gives "08301700".
+                s += IntToString(o.On) + IntToString(o.Off);
+            }
+            return s;
+        }
+        /// <summary>
+        /// Fixes the width to strLen: longer text is cut, shorter is right-padded with '0', so
+        /// missing periods read as zeros.
+        /// </summary>
+        public string ToString(int strLen)
+        {
+            string s = this.ToString();
+            if (s.Length > strLen)
+            {
+                s = s.Substring(0, strLen);
+            }
+            else if (s.Length < strLen)
+            {
+                s = s.PadRight(strLen, '0');
+            }
+            return s;
+        }
+        public string IntToString(int value)
+        {
+            string s = value.ToString();
+            while (s.Length < 4) s = "0" + s; // Pad left
+            return s;
+        }
+        /// <returns>Copy of current</returns>
+        public OnOffList Copy()
+        {
+            // Keeps the source's max so the copy reports IsFull the same way; items are copied one
+            // by one.
+            OnOffList ret = new OnOffList(maxItems); // current number of max items
+            foreach(OnOff oo in this)
+            {
+                ret.Add(oo.Copy());
+            }
+            return ret;
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace FlexTime.Client
+{
+    class Common
+    {
+    }
+}

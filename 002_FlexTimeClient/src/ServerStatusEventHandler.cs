@@ -1,0 +1,7 @@
+namespace FlexTime.Client
+{
+    /// <summary>
+    /// Raised with each new server status.
+    /// </summary>
+    public delegate void ServerStatusEventHandler(ServerStatusPacket status);
+}
