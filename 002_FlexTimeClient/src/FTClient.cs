@@ -772,7 +772,7 @@ namespace FlexTime.Client
                 //Uppdatera enbart ändrade TSCTags
                 foreach (TSCTag t in tSCTags)
                 {
-                    if (t.UpdateFlags != UpdateFlags.None)
+                    if (t.UpdateFlags != (int)TSCTagUpdateFlags.NOTHING)
                     {
                         RequestPacket packet = new RequestPacket(RequestPacketTypes.PLEASE_UPDATE_TSCTAG);
                         packet.AddPiggyData(t.PacketToData());
@@ -1049,7 +1049,7 @@ namespace FlexTime.Client
                         tmpTag.DataToPacket(buffer, ref bufferPos);
                         if (this.tSCTags.Exists(ans => ans.Handle == tmpTag.Handle))
                         {
-                            if ((tmpTag.UpdateFlags & UpdateFlags.TagRemoved) == UpdateFlags.TagRemoved)
+                            if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.REMOVE)
                             {
                                 index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
                                 this.tSCTags.RemoveAt(index);
@@ -1095,7 +1095,7 @@ namespace FlexTime.Client
                         
                         // Removals are always applied, both to the full list and to the current
                         // selection.
-                        if ((tmpTag.UpdateFlags & UpdateFlags.TagRemoved) != UpdateFlags.None)
+                        if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) != (int)TSCTagUpdateFlags.NOTHING)
                         {
                             OnMessage("Remove Tag: " + tmpTag.Location + " " + tmpTag.Description);
                             index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
@@ -1118,7 +1118,7 @@ namespace FlexTime.Client
                                 // A status-only update raises TSCTagStatusChanged on its own. Any
                                 // other kind marks the burst for a full AllTSCTagsUpdated when the
                                 // debounce ends.
-                                if (tmpTag.UpdateFlags != UpdateFlags.StatusOnly)
+                                if (tmpTag.UpdateFlags != (int)TSCTagUpdateFlags.STATUS)
                                 {
                                     onlyStatusUpdate = false;
                                 }
@@ -1412,7 +1412,7 @@ namespace FlexTime.Client
                 (string.IsNullOrEmpty(filter) || filter == "*" || (!filter.StartsWith("*") && !filter.EndsWith("*") && t.Location.Equals(f)) || (!filter.StartsWith("*") && filter.EndsWith("*") && t.Location.StartsWith(f)) || (filter.StartsWith("*") && !filter.EndsWith("*") && t.Location.EndsWith(f)) || (filter.StartsWith("*") && filter.EndsWith("*") && t.Location.Contains(f))) &&
                 (string.IsNullOrEmpty(categories) || catarr.Contains(t.Category)) &&
                 (weekSchedule == -1 || t.WeekSchedule == weekSchedule) &&
-                (t.UpdateFlags & UpdateFlags.TagRemoved) == UpdateFlags.None
+                (t.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.NOTHING
             ).OrderBy(t => t.Description).ToList())
             {
                 TSCFiltered.Add(t);

@@ -37,7 +37,8 @@ namespace FlexTime.Client
         {
             get
             {
-                string str = ((string)this.dict[key]);
+                string str;
+                this.dict.TryGetValue(key, out str);
                 if (str == null || str.Equals(""))
                 {
                     if (this.editMode && !this.loading)

@@ -5,7 +5,8 @@ namespace FlexTime.Client
     /// </summary>
     public enum PacketTypes
     {
-        KEEPALIVE = 0
+        NONE = -1
+        , KEEPALIVE = 0
         , WELCOME = 16
         , SERVER_STATUS = 32
         , GLOBALPERIODSCHEDULE = 128

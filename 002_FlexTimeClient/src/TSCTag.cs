@@ -136,7 +136,7 @@ namespace FlexTime.Client
       if (this.channelSpecificWeekSchedule != null)
       {
         this.channelSpecificWeekSchedule.Dispose();
-        this.channelSpecificSpecialDaySchedule = null;
+        this.channelSpecificWeekSchedule = null;
       }
       if (this.channelSpecificSpecialDaySchedule != null)
       {
@@ -456,7 +456,7 @@ namespace FlexTime.Client
         if (value != this.overridePeriodOn)
         {
           this.overridePeriodOn = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.OVERRIDEPERIODON;
+          this.updateFlags |= (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON;
         }
       }
     }
@@ -469,7 +469,7 @@ namespace FlexTime.Client
         if (value != this.overridePeriodOff)
         {
           this.overridePeriodOff = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.OVERRIDEPERIODOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF;
         }
       }
     }
@@ -482,7 +482,7 @@ namespace FlexTime.Client
         if (value != this.ddcSaveNumberOnOff)
         {
           this.ddcSaveNumberOnOff = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
           this.UpdateBehavior();
         }
       }
@@ -498,7 +498,7 @@ namespace FlexTime.Client
           this.ddcSaveInterval = value;
           // Shares the DDCSAVENUMBERONOFF flag with the other save fields, because they are sent
           // together.
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
         }
       }
     }
@@ -511,7 +511,7 @@ namespace FlexTime.Client
         if (value != this.ddcSaveDay)
         {
           this.ddcSaveDay = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
         }
       }
     }
@@ -524,7 +524,7 @@ namespace FlexTime.Client
         if (value != this.ddcSaveTime)
         {
           this.ddcSaveTime = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
         }
       }
     }
@@ -537,7 +537,7 @@ namespace FlexTime.Client
         if (value != this.ddcSaveDayToDDCEnabled)
         {
           this.ddcSaveDayToDDCEnabled = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
           this.UpdateBehavior();
         }
       }
@@ -619,7 +619,7 @@ namespace FlexTime.Client
         if (this.ddcType != value)
         {
           this.ddcType = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTYPE;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO;
           this.UpdateBehavior();
         }
       }
@@ -634,7 +634,7 @@ namespace FlexTime.Client
         {
           this.nbrSpcd = value;
           // NbrSpcd, UseEve and UseHoliday are sent in the DDCTYPE block, so they share that flag.
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTYPE;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO;
         }
       }
     }
@@ -647,7 +647,7 @@ namespace FlexTime.Client
         if (this.useEve != value)
         {
           this.useEve = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTYPE;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO;
         }
       }
     }
@@ -660,7 +660,7 @@ namespace FlexTime.Client
         if (this.useHoliday != value)
         {
           this.useHoliday = value;
-          this.updateFlags |= (int)TSCTagUpdateFlags.DDCTYPE;
+          this.updateFlags |= (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO;
         }
       }
     }
@@ -701,7 +701,7 @@ namespace FlexTime.Client
     public void SetSpecialDay(int index, byte value)
     {
       specialDays[index] = value;
-      this.updateFlags |= (int)TSCTagUpdateFlags.SPECIALDAYS;
+      this.updateFlags |= (int)TSCTagUpdateFlags.SPECIALDAY;
     }
 
     /// <summary>
@@ -716,7 +716,7 @@ namespace FlexTime.Client
     public void SetGlobalSchedule(int index, byte value)
     {
       this.globalPeriodSchedule[index] = value;
-      this.updateFlags |= (int)TSCTagUpdateFlags.GLOBALSCHEDULE;
+      this.updateFlags |= (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE;
     }
 
     /// <summary>
@@ -750,7 +750,7 @@ namespace FlexTime.Client
 
     public void UpdateEverything()
     {
-      this.updateFlags |= (int)TSCTagUpdateFlags.ALL;
+      this.updateFlags |= (int)TSCTagUpdateFlags.EVERYTHING;
     }
 
     public void Remove()
@@ -970,11 +970,10 @@ namespace FlexTime.Client
     {
       bool activePeriod = false;
 
-      // A period byte of 0 means no period for that day. Otherwise the byte value itself indexes
-      // timeSchedules here, without the 16 offset.
-      if (this.periodSchedule[dateIndex] > 0)
+      // A period byte of 16 or more is a shared time schedule at index value minus 16.
+      if (this.periodSchedule[dateIndex] >= 16)
       {
-        int tmpPeriodID = this.periodSchedule[dateIndex];
+        int tmpPeriodID = this.periodSchedule[dateIndex] - 16;
 
         if ((this.schedules.timeSchedules[tmpPeriodID] != null) && (this.schedules.timeSchedules[tmpPeriodID].InUse == true))
         {
@@ -1024,7 +1023,7 @@ namespace FlexTime.Client
 
       foreach (OverridePeriod period in this.OverridePeriods)
       {
-        if (period.IsActive == true && (period.Behaviour == (int)LocalOverrideBehaviourTypes.ON || period.Behaviour == (int)LocalOverrideBehaviourTypes.OFF))
+        if (period.IsActive == true && (period.Behaviour == (int)TSCTagOverrideBehaviourTypes.ONWITHINPERIOD || period.Behaviour == (int)TSCTagOverrideBehaviourTypes.OFFWITHINPERIOD))
         {
           // Only overrides that touch the current day by the system clock are applied, whatever
           // day the base times were computed for. A period that is not later at its stop than at
@@ -1048,7 +1047,7 @@ namespace FlexTime.Client
             {
               // ON sets the minutes and OFF clears them. Overrides are applied in array order, so
               // a later overlapping period wins.
-              minuteBool[i] = (period.Behaviour == (int)LocalOverrideBehaviourTypes.ON);
+              minuteBool[i] = (period.Behaviour == (int)TSCTagOverrideBehaviourTypes.ONWITHINPERIOD);
             }
           }
         }
@@ -1107,14 +1106,14 @@ namespace FlexTime.Client
         // below 16 apart from ALLDAY.
         scheduleIndex = this.periodSchedule[dateIndex];
 
-        if (scheduleIndex == (int)PeriodScheduleValueTypes.ALLDAY)
+        if (scheduleIndex == (int)PeriodScheduleTypes.ONALLDAY)
         {
           retVal = new StartStopTime[1];
           retVal[0] = new StartStopTime();
           retVal[0].Start = 0;
           retVal[0].Stop = 1440;
         }
-        else if (scheduleIndex != (int)PeriodScheduleValueTypes.NONE && scheduleIndex != (int)PeriodScheduleValueTypes.LOCAL && scheduleIndex >= 16)
+        else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= 16)
         {
           retVal = this.schedules.timeSchedules[(int)scheduleIndex - 16].StartStopTime;
         }
@@ -1131,9 +1130,9 @@ namespace FlexTime.Client
           // as this channel's period schedule.
           scheduleIndex = this.schedules.globalPeriodSchedules[idx].PeriodSchedule[dateIndex];
 
-          if (scheduleIndex != (int)PeriodScheduleValueTypes.NONE && scheduleIndex != (int)PeriodScheduleValueTypes.LOCAL)
+          if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO)
           {
-            if (scheduleIndex == (int)PeriodScheduleValueTypes.ALLDAY)
+            if (scheduleIndex == (int)PeriodScheduleTypes.ONALLDAY)
             {
               retVal = new StartStopTime[1];
               retVal[0] = new StartStopTime();
@@ -1155,7 +1154,7 @@ namespace FlexTime.Client
           {
             // A special day set to the LOCAL marker uses this channel's own schedule for that slot
             // instead of a shared one. The first matching slot wins.
-            if (this.specialDays[i] == (int)SpecialDayTableIndexTypes.LOCAL)
+            if (this.specialDays[i] == (int)SpecialDayTypes.USECHANNELSPECIFIC)
             {
               retVal = this.channelSpecificSpecialDaySchedule[i].StartStopTime;
               break;
@@ -1199,95 +1198,95 @@ namespace FlexTime.Client
     public void UpdateFromPacket(TSCTag tag)
     {
       // Copies only the fields flagged in the incoming tag, or every field when its flags equal
-      // ALL. Arrays and schedule objects are taken over by reference, so this tag and the source
-      // share them afterwards.
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      // ALL. Arrays are taken over by reference; the channel-specific schedules are cloned, since
+      // the source tag disposes its own when it is finalized.
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.behaviour = tag.Behaviour;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.expressionOn = tag.ExpressionOn;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.expressionOff = tag.ExpressionOff;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.expressionLocal = tag.ExpressionLocal;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.statusTag = tag.StatusTag;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.location = tag.Location;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.category = tag.Category;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.description = tag.Description;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.status = tag.Status;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.pictureName = tag.pictureName;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.watchdogTag = tag.WatchdogTag;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.watchdogInterval = tag.WatchdogInterval;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.watchdogBehaviour = tag.WatchdogBehaviour;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.readCompareWrite = tag.ReadCompareWrite;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.writeEveryCycle = tag.WriteEveryCycle;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.serverCommand = tag.ServerCommand;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODON) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.overridePeriodOn = tag.OverridePeriodOn;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODOFF) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.overridePeriodOff = tag.OverridePeriodOff;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.weekSchedule = tag.WeekSchedule;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.GLOBALSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.globalPeriodSchedule = tag.GlobalPeriodSchedule;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.periodSchedule = tag.PeriodSchedule;
       }
       // The five DDC save fields travel as one block under a single flag. Every one of their
       // setters therefore raises DDCSAVENUMBERONOFF.
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.ddcSaveNumberOnOff = tag.DDCSaveNumberOnOff;
         this.ddcSaveInterval = tag.DDCSaveInterval;
@@ -1295,25 +1294,25 @@ namespace FlexTime.Client
         this.ddcSaveTime = tag.DDCSaveTime;
         this.ddcSaveDayToDDCEnabled = tag.ddcSaveDayToDDCEnabled;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.tagNoPar = tag.TagNoPar;
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAYS) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAY) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.specialDays = tag.SpecialDays;
       }
-      if ((tag.UpdateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYS) != 0
-          || tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((tag.UpdateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE) != 0
+          || tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.channelSpecificSpecialDaySchedule = tag.ChannelSpecificSpecialDaySchedule;
+        this.channelSpecificSpecialDaySchedule = Array.ConvertAll(tag.ChannelSpecificSpecialDaySchedule, schedule => schedule.Clone());
       }
-      if ((tag.UpdateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKSCHEDULE) != 0
-          || tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((tag.UpdateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE) != 0
+          || tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.channelSpecificWeekSchedule = tag.ChannelSpecificWeekSchedule;
+        this.channelSpecificWeekSchedule = tag.ChannelSpecificWeekSchedule.Clone();
       }
-      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DDCTYPE) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+      if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.ddcType = tag.DDCType;
         this.nbrSpcd = tag.NbrSpcd;
@@ -1325,7 +1324,7 @@ namespace FlexTime.Client
       // used when reading and writing packets, so the byte layout stays aligned with the server.
       if (FTClient.ServerProtocolVersion >= 0x2007)
       {
-        if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+        if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
         {
           sortIndex = tag.sortIndex;
         }
@@ -1336,7 +1335,7 @@ namespace FlexTime.Client
       // they stay as they are locally.
       if (FTClient.ServerProtocolVersion >= 0x2008)
       {
-        if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.ALL))
+        if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
         {
           // An override period edited here but not yet sent is marked Changed. It is kept instead
           // of being overwritten by the server copy, so a local edit survives an incoming update.
@@ -1390,94 +1389,94 @@ namespace FlexTime.Client
       this.handle = Useful.PacketToInt(data, ref pos);
       this.updateFlags = Useful.PacketToInt(data, ref pos);
 
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.behaviour = (TSCTagBehaviourTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.expressionOn = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.expressionOff = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.expressionLocal = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.statusTag = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.location = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.category = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.description = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.status = (TSCTagStatusTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.pictureName = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.watchdogTag = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.watchdogInterval = Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.watchdogBehaviour = (WhatchdogBehaviourTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.readCompareWrite = (ReadWriteTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.writeEveryCycle = (WriteCycleTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.serverCommand = (TSCTagServerCmdTypes)Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.overridePeriodOn = Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.overridePeriodOff = Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.weekSchedule = (int)Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), 255);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         // EnsureLength pads a short or missing array with zeros up to the expected size. The date
         // and slot indexing elsewhere then never runs past the end. A longer array is kept
         // unchanged.
         this.globalPeriodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 256);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.periodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 7320);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.ddcSaveNumberOnOff = Useful.PacketToInt(data, ref pos);
         this.ddcSaveInterval = Useful.PacketToInt(data, ref pos);
@@ -1485,16 +1484,16 @@ namespace FlexTime.Client
         this.ddcSaveTime = Useful.PacketToInt(data, ref pos);
         this.ddcSaveDayToDDCEnabled = Useful.PacketToInt(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.tagNoPar = Useful.PacketToString(data, ref pos);
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAYS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.specialDays = EnsureLength(Useful.DecompressData(data, ref pos), 8);
       }
-      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYS) != 0
-        || updateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE) != 0
+        || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         byte[] timeScheduleData = Useful.DecompressData(data, ref pos);
         int timeSchedulePos = 0;
@@ -1510,8 +1509,8 @@ namespace FlexTime.Client
           }
         }
       }
-      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKSCHEDULE) != 0
-        || updateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE) != 0
+        || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         byte[] weekScheduleData = Useful.DecompressData(data, ref pos);
         int weekSchedulePos = 0;
@@ -1524,7 +1523,7 @@ namespace FlexTime.Client
           }
         }
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTYPE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         this.ddcType = Useful.PacketToString(data, ref pos);
         this.nbrSpcd = Useful.PacketToInt(data, ref pos);
@@ -1533,14 +1532,14 @@ namespace FlexTime.Client
       }
       if (FTClient.ServerProtocolVersion >= 0x2007)
       {
-        if (((UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+        if (((UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           sortIndex = Useful.PacketToInt(data, ref pos);
         }
       }
       if (FTClient.ServerProtocolVersion >= 0x2008)
       {
-        if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+        if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           byte[] ovData = Useful.DecompressData(data, ref pos);
           int ovPos = 0;
@@ -1585,91 +1584,91 @@ namespace FlexTime.Client
       tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.Handle));
       tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.UpdateFlags));
 
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)this.Behaviour));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(this.expressionOn));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(this.expressionOff));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.EXPRESSIONLOCAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(this.expressionLocal));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUSTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(StatusTag));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.LOCATION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(Location));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.CATEGORY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(Category));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DESCRIPTION) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(Description));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.STATUS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)Status));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.PICTURENAME) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(pictureName));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGTAG) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(WatchdogTag));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(WatchdogInterval));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WATCHDOGBEHAVIOUR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)WatchdogBehaviour));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.READCOMPAREWRITE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)ReadCompareWrite));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WRITEEVERYCYCLE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)WriteEveryCycle));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.SERVERCOMMAND) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)ServerCommand));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOn));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIODOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOff));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)this.WeekSchedule));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.CompressData(this.GlobalPeriodSchedule));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.CompressData(this.PeriodSchedule));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCSAVENUMBERONOFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.ddcSaveNumberOnOff));
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.ddcSaveInterval));
@@ -1677,16 +1676,16 @@ namespace FlexTime.Client
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.ddcSaveTime));
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.ddcSaveDayToDDCEnabled));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.TAGNOPAR) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(this.tagNoPar));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAYS) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.CompressData(this.specialDays));
       }
-      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYS) != 0
-        || updateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE) != 0
+        || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         byte[] nSchedule = new byte[0];
 
@@ -1699,8 +1698,8 @@ namespace FlexTime.Client
         }
         tempData = Useful.JoinByteArray(tempData, Useful.CompressData(nSchedule));
       }
-      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKSCHEDULE) != 0
-        || updateFlags == (int)TSCTagUpdateFlags.ALL)
+      if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE) != 0
+        || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         byte[] nSchedule = new byte[0];
 
@@ -1713,7 +1712,7 @@ namespace FlexTime.Client
         }
         tempData = Useful.JoinByteArray(tempData, Useful.CompressData(nSchedule));
       }
-      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTYPE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+      if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(ddcType));
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.nbrSpcd));
@@ -1726,7 +1725,7 @@ namespace FlexTime.Client
 
       if (FTClient.ServerProtocolVersion >= 0x2007)
       {
-        if (((UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+        if (((UpdateFlags & (int)TSCTagUpdateFlags.SORTINDEX) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(sortIndex));
         }
@@ -1734,7 +1733,7 @@ namespace FlexTime.Client
 
       if (FTClient.ServerProtocolVersion >= 0x2008)
       {
-        if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.ALL)
+        if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           byte[] ovData = new byte[0];
           for (int i = 0; i < 16; i++)

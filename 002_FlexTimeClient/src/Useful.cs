@@ -113,27 +113,28 @@ namespace FlexTime.Client
         }
 
         /// <summary>
-        /// Writes the length as a 2-byte prefix from the character count, then the ANSI bytes. This
-        /// only lines up with PacketToString when one character encodes to one byte.
+        /// Writes the length as a 2-byte prefix from the byte count, then the ANSI bytes, as
+        /// PacketToString reads them.
         /// </summary>
         public static byte[] StringToBytes(String str)
         {
+            byte[] bytes = Encoding.Default.GetBytes(str);
             return JoinByteArray(
                 JoinByteArray(
                     new byte[0],
-                    BitConverter.GetBytes((short)str.Length)),
-                    Encoding.Default.GetBytes(str));
+                    BitConverter.GetBytes((short)bytes.Length)),
+                    bytes);
         }
 
         /// <summary>
-        /// Fixed-width field. The copy length is the character count, so a string longer than
+        /// Fixed-width field. The copy length is the byte count, so a string longer than
         /// strLen throws.
         /// </summary>
         public static byte[] StringToBytes(String str, int strLen)
         {
             byte[] newByteArray = new byte[strLen];
-            
-            Buffer.BlockCopy(Encoding.Default.GetBytes(str), 0, newByteArray, 0, str.Length);
+            byte[] bytes = Encoding.Default.GetBytes(str);
+            Buffer.BlockCopy(bytes, 0, newByteArray, 0, bytes.Length);
 
             return newByteArray;
         }

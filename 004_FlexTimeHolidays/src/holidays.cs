@@ -55,7 +55,7 @@ namespace FlexTime.Holidays
 		HELGDAG         = 1
 	}
 
-	class AHGen
+	public class AHGen
 	{
 		/// <summary>
 		/// Computes Easter Sunday for a Gregorian year with integer arithmetic, where every
