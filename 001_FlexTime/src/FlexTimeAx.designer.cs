@@ -58,7 +58,7 @@ namespace FlexTime
             set
             {
                 parameterType = ClientParameters.GetParameterType(value);
-                if (parameterType == ParameterTypes.DDCDRIVERS)
+                if (parameterType == ParameterTypes.DDCdriver)
                 {
                     ClientParameters.Parameters.DDCdrivers.Clear();
                 }
@@ -260,7 +260,7 @@ namespace FlexTime
 
         private void flexTimeUI1_Request(ClientRequest request)
         {
-            if (request.RequestType == RequestTypes.EXIT)           
+            if (request.RequestType == RequestTypes.Close)           
             {
                 try
                 {

@@ -18,10 +18,6 @@ namespace FlexTime {
     public delegate void ShowTSCInfoEventHandler(int tagIndex, int dateIndex);
     public delegate void ShowTSCInfoEventHandlerNoArgs();
     /// <summary>
-    /// Passes a full on/off list together with display text, not index positions.
-    /// </summary>
-    public delegate void ShowTSCInfoOOEventHandler(OnOffList ool, string info);
-    /// <summary>
     /// startDate and endDate bound the selected range.
     /// </summary>
     public delegate void DateSelectionEventHandler(DateTime startDate, DateTime endDate);

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using FlexTime.Client;
 using System.Media;
 using System.Text;
-using Gma.System.MouseKeyHook;
 using System.Threading;
 
 namespace FlexTime
@@ -456,7 +455,7 @@ namespace FlexTime
             {
                 node.Text = ((TSCTag)node.Tag).Description;
 
-                if ((node.Parent.Tag is FilterTreeNode) && (((FilterTreeNode)node.Parent.Tag).NodeType == NodeTypes.STD_NODE))
+                if ((node.Parent.Tag is FilterTreeNode) && (((FilterTreeNode)node.Parent.Tag).NodeType == NodeTypes.FILTER))
                 {
                     ((TSCTag)node.Tag).Location = ((FilterTreeNode)node.Parent.Tag).Filter;
                     node.Name = ((TSCTag)node.Tag).Location;
@@ -484,11 +483,11 @@ namespace FlexTime
         {
             string filter;
 
-            if (((FilterTreeNode)node.Tag).NodeType == NodeTypes.RESTRICTED_NODE)
+            if (((FilterTreeNode)node.Tag).NodeType == NodeTypes.FOLDER)
             {
                 filter = "!";
             }
-            else if (((FilterTreeNode)node.Tag).NodeType == NodeTypes.POLYMORPHIC_NODE)
+            else if (((FilterTreeNode)node.Tag).NodeType == NodeTypes.CUSTOMFILTER)
             {
                 filter = ((FilterTreeNode)node.Tag).Filter;
             }
@@ -501,7 +500,7 @@ namespace FlexTime
 
                     do
                     {
-                        if (((FilterTreeNode)prNode.Tag).NodeType == NodeTypes.STD_NODE)
+                        if (((FilterTreeNode)prNode.Tag).NodeType == NodeTypes.FILTER)
                         {
                             // For example, under roots STD "A" → POLYMORPHIC "P" → STD "C", node C
                             // gets "A/C" with Divider "/".
@@ -885,7 +884,7 @@ namespace FlexTime
                 // This is the parent's level. SendNodeToServer overwrites Level with the node's
                 // real Level on save.
                 ftn.Level = treeView1.SelectedNode.Level;
-                ftn.NodeType = NodeTypes.STD_NODE;
+                ftn.NodeType = NodeTypes.FILTER;
                 ftn.ApplyToFilter = 1;
                 newTn.Tag = ftn;
                 treeView1.SelectedNode.Nodes.Add(newTn);
@@ -910,7 +909,7 @@ namespace FlexTime
                 newTn.SelectedImageIndex = newTn.ImageIndex;
                 ftn.Description = newTn.Text;
                 ftn.Level = 0;
-                ftn.NodeType = NodeTypes.STD_NODE;
+                ftn.NodeType = NodeTypes.FILTER;
                 ftn.ApplyToFilter = 1;
                 newTn.Tag = ftn;
                 treeView1.Nodes.Add(newTn);

@@ -52,28 +52,28 @@ namespace FlexTime
 				cmbNbrStartStop.Items.Add(cmbNbrStartStop.Items.Count.ToString());
 
 			// Watchdog Behaviour
-			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)WhatchdogBehaviourTypes.wdbStandard));
+			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)WhatchdogBehaviourTypes.DEFAULT));
 			// Each entry carries the enum value, and RefreshTag selects by that value rather than
 			// by position, so the order here only affects display.
-			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Increase", "Öka"], (int)WhatchdogBehaviourTypes.wdbIncrease));
-			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["SetToZero", "Sätt till 0"], (int)WhatchdogBehaviourTypes.wdbSetToZero));
-			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["SetToOne", "Sätt till 1"], (int)WhatchdogBehaviourTypes.wdbSetToOne));
-			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Toggle", "Togglande"], (int)WhatchdogBehaviourTypes.wdbToggel));
+			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Increase", "Öka"], (int)WhatchdogBehaviourTypes.INCREASE));
+			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["SetToZero", "Sätt till 0"], (int)WhatchdogBehaviourTypes.SET_TO_0));
+			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["SetToOne", "Sätt till 1"], (int)WhatchdogBehaviourTypes.SET_TO_1));
+			cmbWatchdogBehaviour.Items.Add(new ListItem(LS.Lang["Toggle", "Togglande"], (int)WhatchdogBehaviourTypes.TOGGLE));
 
 			// Read/Write Behaviour
-			cmbBehaviour.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)ReadWriteTypes.rwtStandard));
-			cmbBehaviour.Items.Add(new ListItem(LS.Lang["ReadThenWrite", "Läs först, skriv sen"], (int)ReadWriteTypes.rwtReadThenWrite));
-			cmbBehaviour.Items.Add(new ListItem(LS.Lang["WriteOnChange", "Skriv vid ändring"], (int)ReadWriteTypes.rwtWriteOnChange));
+			cmbBehaviour.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)ReadWriteTypes.DEFAULT));
+			cmbBehaviour.Items.Add(new ListItem(LS.Lang["ReadThenWrite", "Läs först, skriv sen"], (int)ReadWriteTypes.READ_FIRST_THEN_WRITE));
+			cmbBehaviour.Items.Add(new ListItem(LS.Lang["WriteOnChange", "Skriv vid ändring"], (int)ReadWriteTypes.WRITE_ON_CHANGE));
 
 			// Write Cycle
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)WriteCycleTypes.wctStandard));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryCycle", "Skriv varje cykel"], (int)WriteCycleTypes.wctEveryCycle));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write5min", "Var 5:e minut"], (int)WriteCycleTypes.wct5Min));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write10min", "Var 10:e minut"], (int)WriteCycleTypes.wct10Min));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write30min", "Var 30:e minut"], (int)WriteCycleTypes.wct30Min));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryHour", "Varje timme"], (int)WriteCycleTypes.wct1Hour));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryDay", "Varje dag"], (int)WriteCycleTypes.wct1Day));
-			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteOnChange", "Skriv vid ändring"], (int)WriteCycleTypes.wctOnChange));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Standard", "Standard"], (int)WriteCycleTypes.DEFAULT));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryCycle", "Skriv varje cykel"], (int)WriteCycleTypes.WRITE_EVERY_CYCLE));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write5min", "Var 5:e minut"], (int)WriteCycleTypes.WRITE_FIVE_MIN));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write10min", "Var 10:e minut"], (int)WriteCycleTypes.WRITE_TEN_MIN));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["Write30min", "Var 30:e minut"], (int)WriteCycleTypes.WRITE_THIRTY_MIN));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryHour", "Varje timme"], (int)WriteCycleTypes.WRITE_HOUR));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteEveryDay", "Varje dag"], (int)WriteCycleTypes.WRITE_DAY));
+			cmbWriteCycle.Items.Add(new ListItem(LS.Lang["WriteOnChange", "Skriv vid ändring"], (int)WriteCycleTypes.WRITE_ON_CHANGE_ONLY));
 		}
 
 		/// <summary>
@@ -91,7 +91,7 @@ namespace FlexTime
 					break;
 				// Rebuilt from scratch each time. Values are 1-based (the first driver is 1), and
 				// Tag holds the driver string that is stored in the tag.
-				case ParameterTypes.DDCTypes:
+				case ParameterTypes.DDCdriver:
 					cmbDDCtyp.Items.Clear();
 					/* Fyll cmbDDCtyp /*/
 					for (int i = 0; i < ClientParameters.Parameters.DDCdrivers.Count; i++)

@@ -14,6 +14,10 @@ namespace FlexTime
         }
     }
     /// <summary>
+    /// Passes a full on/off list together with display text, not index positions.
+    /// </summary>
+    public delegate void ShowTSCInfoOOEventHandler(OnOffList ool, string info);
+    /// <summary>
     /// Capacity is set to maxItems, but Add does not enforce it; callers must check IsFull before
     /// adding.
     /// </summary>

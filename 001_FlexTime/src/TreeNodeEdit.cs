@@ -82,11 +82,11 @@ namespace FlexTime {
         /// </summary>
         string CreateFilter(TreeNode treeNode) {
             string sRet;
-            if (((FilterTreeNode)treeNode.Tag).NodeType == NodeTypes.Blank) //blank line
+            if (((FilterTreeNode)treeNode.Tag).NodeType == NodeTypes.FOLDER) //blank line
             {
                 sRet = "!";  
             }
-            else if (((FilterTreeNode)treeNode.Tag).NodeType == NodeTypes.Label) //headings
+            else if (((FilterTreeNode)treeNode.Tag).NodeType == NodeTypes.CUSTOMFILTER) //headings
             {
                 sRet = ((FilterTreeNode)treeNode.Tag).Filter;
             }
@@ -97,7 +97,7 @@ namespace FlexTime {
                 if (treeNode.Level > 0) {
                     TreeNode t = treeNode.Parent;
                     do {
-                        if ((((FilterTreeNode)t.Tag).NodeType == NodeTypes.Group)) {
+                        if ((((FilterTreeNode)t.Tag).NodeType == NodeTypes.FILTER)) {
                             sRet = t.Name + ClientParameters.Parameters.Divider + sRet;
                         }
                         t = t.Parent;

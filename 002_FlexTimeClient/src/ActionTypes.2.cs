@@ -33,6 +33,11 @@ namespace FlexTime.Client
         /// </summary>
         Close,
 
-        InitActiveX
+        InitActiveX,
+
+        /// <summary>
+        /// throw away the user interface and make a new one
+        /// </summary>
+        RESET
     }
 }

@@ -94,6 +94,9 @@ namespace FlexTime.Client
                 case ActionTypes.InitActiveX:
                     tmpStr = "InitActiveX";
                     break;
+                case ActionTypes.RESET:
+                    tmpStr = "Reset";
+                    break;
             }
             return tmpStr;
         }
@@ -124,6 +127,9 @@ namespace FlexTime.Client
                     break;
                 case "initactivex":
                     tmpType = ActionTypes.InitActiveX;
+                    break;
+                case "reset":
+                    tmpType = ActionTypes.RESET;
                     break;
             }
 

@@ -31,5 +31,14 @@ namespace FlexTime.Client
         , REQUEST_DDCDRIVER = 0x4700 //18176
         , READ_LOCAL_TSC = 0x4710 //18192
         , WRITE_LOCAL_TSC = 0x4720 //18208
+
+        // Parts or-ed into the codes above: TSCTAG|REMOVE|UPDATE = PLEASE_UPDATE_TSCTAG,
+        // FILTERTREENODE|ALL|UPDATE = REMOVE_ALL_TREENODES, FILTERTREENODE|RESET|UPDATE = ADD_TREENODE_END.
+        , TSCTAG = 0x4100
+        , FILTERTREENODE = 0x4500
+        , ALL = 0x0000
+        , UPDATE = 0x0001
+        , REMOVE = 0x0002
+        , RESET = 0x0002
     }
 }

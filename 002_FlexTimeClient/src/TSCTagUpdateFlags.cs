@@ -39,6 +39,10 @@ namespace FlexTime.Client
         , DDCSPECIALDAYINFO = 0x04000000
         , SORTINDEX = 0x08000000
         , OVERRIDEPERIOD = 0x10000000
+        /// <summary>
+        /// Set by the server on tags that may stand in more than one place of the tree.
+        /// </summary>
+        , ALLOW_DUPLICATE_LOCATIONS = 0x20000000
 
         , REMOVE = 0x40000000
         , EVERYTHING = 0x0FFFFFFF

@@ -140,7 +140,7 @@ namespace FlexTime.Helpers
                 foreach (FilterTreeNode node in 
                     FTClient.Client.FilterTreeNodes
                         .Where( n=>
-                            n.NodeType == NodeTypes.BasicFilter && 
+                            n.NodeType == NodeTypes.FILTER && 
                             n.Filter.StartsWith(
                                 ClientParameters.Parameters.Filter.Substring(0, Math.Min(n.Filter.Length, ClientParameters.Parameters.Filter.Length))))
                         .OrderBy( n => n.Filter))
