@@ -8,6 +8,7 @@ using System.Windows.Forms;
 
 using FlexTime;
 using FlexTime.Client;
+using FlexTime.Holidays;
 
 using Timer = System.Timers.Timer;
 
@@ -84,11 +85,11 @@ namespace FlexTime
                 if (!saveNeeded && tscTagTree1.SelectedTag != null)
                 {
                     // Only tags without a week schedule get the local editor. WeekSchedule -2
-                    // means a separate schedule and counts as having one. ContinuousOperation tags
-                    // always load. This is the inverse of the layout test in
+                    // means a separate schedule and counts as having one. INACTIVE tags (the
+                    // controller's own schedule runs) always load. This is the inverse of the layout test in
                     // tscTagTree1_TSCTagChanged.
                     if ((tscTagTree1.SelectedTag.WeekSchedule <= -1 && tscTagTree1.SelectedTag.WeekSchedule != -2) || 
-                         tscTagTree1.SelectedTag.Behaviour == TSCTagBehaviourTypes.ContinuousOperation)
+                         tscTagTree1.SelectedTag.Behaviour == TSCTagBehaviourTypes.INACTIVE)
                     {
                         Cursor = Cursors.WaitCursor;
                         Enabled = false;
@@ -142,7 +143,7 @@ namespace FlexTime
                                 ClientParameters.Parameters.Evening, 
                                 LS.Lang["Eve", "Afton"], 
                                 ParameterTypes.Evening));
-                        else if (tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Eve] > 0)
+                        else if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] > 0)
                         {
                             TidDag td2 = new TidDag();
                             td2.Tidkanal = new Tidkanal();
@@ -151,17 +152,17 @@ namespace FlexTime
                             
                             // SpecialDays value 1 means the schedule is stored on the tag itself.
                             // Higher values are time-schedule numbers offset by
-                            // QueryInfo.TimeScheduleOffset. The row's Tag is the TimeSchedule
+                            // Constants.TIMESCHEDULE_MININDEX. The row's Tag is the TimeSchedule
                             // object itself, so TidkanalToParameter writes edits back into it.
-                            if (tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Eve] == 1)
+                            if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] == 1)
                             {
-                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)SpecialDay.Eve];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)SpecialDay.Eve].StartStopTime);
+                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON];
+                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON].StartStopTime);
                             }
                             else
                             {
-                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Eve] - QueryInfo.TimeScheduleOffset];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Eve] - QueryInfo.TimeScheduleOffset].StartStopTime);
+                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX];
+                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                             }
 
                             tdCol.Add(td2);
@@ -171,7 +172,7 @@ namespace FlexTime
                                 ClientParameters.Parameters.Holiday, 
                                 LS.Lang["Holiday", "Helgdag"], 
                                 ParameterTypes.Holiday));
-                        else if (tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Holiday] > 0)
+                        else if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] > 0)
                         {
                             TidDag td2 = new TidDag();
                             td2.Tidkanal = new Tidkanal();
@@ -180,15 +181,15 @@ namespace FlexTime
                             
                             // Same rule as for eve: 1 means the schedule stored on the tag, higher
                             // values are offset time-schedule numbers.
-                            if (tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Holiday] == 1)
+                            if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] == 1)
                             {
-                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)SpecialDay.Holiday];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)SpecialDay.Holiday].StartStopTime);
+                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG];
+                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG].StartStopTime);
                             }
                             else
                             {
-                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Holiday] - QueryInfo.TimeScheduleOffset];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)SpecialDay.Holiday] - QueryInfo.TimeScheduleOffset].StartStopTime);
+                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX];
+                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                             }
                             tdCol.Add(td2);
                         }
@@ -407,55 +408,55 @@ namespace FlexTime
                     TSCTagControlModes cm = tscTagTree1.SelectedTag.GetControlMode(ix);
                     switch (cm)
                     {
-                        case TSCTagControlModes.LocalSchedule:
+                        case TSCTagControlModes.LOCAL:
                             // Eve is tested before holiday, so a date that is both shows the eve
                             // row name.
-                            if (tscTagTree1.SelectedTag.UseEve && FTClient.Client.SpecialDays.IsSpecialDay((int)SpecialDay.Eve, now))
+                            if (tscTagTree1.SelectedTag.UseEve && FTClient.Client.SpecialDays.IsSpecialDay((int)DayType.AFTON, now))
                                 tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName(8);
-                            else if (tscTagTree1.SelectedTag.UseHoliday && FTClient.Client.SpecialDays.IsSpecialDay((int)SpecialDay.Holiday, now))
+                            else if (tscTagTree1.SelectedTag.UseHoliday && FTClient.Client.SpecialDays.IsSpecialDay((int)DayType.HELGDAG, now))
                                 tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName(9);
                             else
                                 tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName((int)now.DayOfWeek);
                             break;
-                        case TSCTagControlModes.ContinuousOff:
+                        case TSCTagControlModes.CONTINOUS_OFF:
                             tscInfo1.Text += LS.Lang["ContinousOff", "Alltid FRÅN"];
                             break;
-                        case TSCTagControlModes.ContinuousOn:
+                        case TSCTagControlModes.CONTINOUS_ON:
                             tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
                             break;
-                        case TSCTagControlModes.Period:
+                        case TSCTagControlModes.PERIODSCHEDULE:
                             // A PeriodSchedule entry is either a state constant or a time-schedule
                             // number offset by TimeScheduleOffset. A value matching neither adds
                             // no text.
-                            if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == PeriodStateTypes.LocalPeriod)
+                            if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == (byte)PeriodScheduleTypes.AUTO)
                             {
-                                if (tscTagTree1.SelectedTag.UseEve && FTClient.Client.SpecialDays.IsSpecialDay((int)SpecialDay.Eve, now))
+                                if (tscTagTree1.SelectedTag.UseEve && FTClient.Client.SpecialDays.IsSpecialDay((int)DayType.AFTON, now))
                                     tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName(8);
-                                else if (tscTagTree1.SelectedTag.UseHoliday && FTClient.Client.SpecialDays.IsSpecialDay((int)SpecialDay.Holiday, now))
+                                else if (tscTagTree1.SelectedTag.UseHoliday && FTClient.Client.SpecialDays.IsSpecialDay((int)DayType.HELGDAG, now))
                                     tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName(9);
                                 else
                                     tscInfo1.Text += LS.Lang["WeekSchedule", "Veckoschema"] + ": " + tkLocal1.GetDayName((int)now.DayOfWeek);
                             }
-                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == PeriodStateTypes.ContinuousOff)
+                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == (byte)PeriodScheduleTypes.OFFALLDAY)
                             { 
                                 tscInfo1.Text += LS.Lang["ContinousOff", "Alltid FRÅN"];
                             }
-                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == PeriodStateTypes.ContinuousOn)
+                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == (byte)PeriodScheduleTypes.ONALLDAY)
                             {
                                 tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
                             }
-                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] >= QueryInfo.TimeScheduleOffset)
+                            else if (tscTagTree1.SelectedTag.PeriodSchedule[ix] >= Constants.TIMESCHEDULE_MININDEX)
                             {
-                                int tsi = tscTagTree1.SelectedTag.PeriodSchedule[ix] - QueryInfo.TimeScheduleOffset;
+                                int tsi = tscTagTree1.SelectedTag.PeriodSchedule[ix] - Constants.TIMESCHEDULE_MININDEX;
                                 tscInfo1.Text += LS.Lang["TimeSchedule", "Tidsschema"] + ": " + FTClient.Client.Schedules.timeSchedules[tsi].Name;
                             }
                             break;
 
-                        case TSCTagControlModes.GlobalPeriod:
+                        case TSCTagControlModes.GLOBALPERIOD:
                             List<int> ret = tscTagTree1.SelectedTag.GetActiveGlobalPeriodIndex(ix);
                             // Only the first active global period is named. A negative index after
                             // the offset shows no schedule name.
-                            int gpsIndex = (int)tscTagTree1.SelectedTag.GlobalPeriodSchedule[ret[0]] - QueryInfo.TimeScheduleOffset;
+                            int gpsIndex = (int)tscTagTree1.SelectedTag.GlobalPeriodSchedule[ret[0]] - Constants.TIMESCHEDULE_MININDEX;
                             if (gpsIndex >= 0)
                             {
                                 string gpsName = FTClient.Client.Schedules.globalPeriodSchedules[gpsIndex].Name;
@@ -463,7 +464,7 @@ namespace FlexTime
                             }
                             break;
                             
-                        case TSCTagControlModes.SpecialDay:
+                        case TSCTagControlModes.SPECIALDAY:
                             string sdType = LS.Lang["SpecialDay", "Specialdag"] + ": ";
                             
                             int timeSchedule = 0;
@@ -476,17 +477,17 @@ namespace FlexTime
                                 {
                                     switch (i)
                                     {
-                                        case (int)(SpecialDay.Eve):
+                                        case (int)(DayType.AFTON):
                                             sdType = LS.Lang["Eve", "Afton"] + ": ";
                                             break;
-                                        case (int)(SpecialDay.Holiday):
+                                        case (int)(DayType.HELGDAG):
                                             sdType = LS.Lang["Holiday", "Helgdag"] + ": ";
                                             break;
                                         default:
                                             sdType = LS.Lang["SpecialDay", "Specialdag"] + ": ";
                                             break;
                                     }
-                                    timeSchedule = tscTagTree1.SelectedTag.SpecialDays[i] - QueryInfo.TimeScheduleOffset;
+                                    timeSchedule = tscTagTree1.SelectedTag.SpecialDays[i] - Constants.TIMESCHEDULE_MININDEX;
                                     break;
                                 }
                             }
@@ -500,7 +501,7 @@ namespace FlexTime
 
                             break;
 
-                        case TSCTagControlModes.WeekSchedule:
+                        case TSCTagControlModes.WEEKSCHEDULE:
                             string weekSchdName = "";
                             // -2 marks a separate schedule. Any other value is an index into
                             // weekSchedules.
@@ -542,7 +543,7 @@ namespace FlexTime
             OnOffList ool = new OnOffList();
             // instead of sitting and parsing and guessing, we let 
             // TSCTag.GetControlMode do that job
-            if (tscTagTree1.SelectedTag.GetControlMode(ix) != TSCTagControlModes.LocalSchedule)
+            if (tscTagTree1.SelectedTag.GetControlMode(ix) != TSCTagControlModes.LOCAL)
             {
                 // In any mode other than the local schedule, the active start/stop times come from
                 // the tag with overrides applied. Pairs whose start is not before their stop are
@@ -751,11 +752,11 @@ namespace FlexTime
                     if (tscTagTree1.SelectedTag != null )
                     {
                         // Four layouts follow: the week-schedule editor; the local schedule
-                        // fetched from the controller; Simple tags showing only override periods;
+                        // fetched from the controller; AUTO tags showing only override periods;
                         // or nothing configured.
                         if ((tscTagTree1.SelectedTag.WeekSchedule > -1 || 
                             tscTagTree1.SelectedTag.WeekSchedule == -2)
-                            && tscTagTree1.SelectedTag.Behaviour != TSCTagBehaviourTypes.ContinuousOperation)
+                            && tscTagTree1.SelectedTag.Behaviour != TSCTagBehaviourTypes.INACTIVE)
                         {
                             TSCTag thisTSCTag = tscTagTree1.SelectedTag;
                             tkWeek1.InitWeekSchedule(tscTagTree1.SelectedTag.WeekSchedule, ref thisTSCTag);
@@ -794,7 +795,7 @@ namespace FlexTime
                             tkSpcPeriod1.Visible = FTClient.Client.EnableOverridePeriods;
                             tkLocal1.Visible = true;
                         }
-                        else if (tscTagTree1.SelectedTag.Behaviour == TSCTagBehaviourTypes.Simple)
+                        else if (tscTagTree1.SelectedTag.Behaviour == TSCTagBehaviourTypes.AUTO)
                         {
                             lblInfo.Text = LS.Lang["NoLocalScheduleConfigured", "Ingen veckostyrning har konfigurerats."];
                             lblInfo.Visible = true;

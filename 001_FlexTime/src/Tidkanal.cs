@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace FlexTime
@@ -11,6 +12,56 @@ namespace FlexTime
             : base()
         {
 
+        }
+    }
+    /// <summary>
+    /// A time channel: a name and the day's on/off pairs.
+    /// </summary>
+    public class Tidkanal
+    {
+        private string name = "";
+        private OnOffList onOff = new OnOffList();
+
+        public string Name
+        {
+            get { return name; }
+            set { name = value; }
+        }
+        public OnOffList OnOff
+        {
+            get { return onOff; }
+            set { onOff = value; }
+        }
+    }
+    /// <summary>
+    /// One on/off pair as hhmm: 730 is 07:30, 2400 ends the day.
+    /// </summary>
+    public class OnOff
+    {
+        private int on;
+        private int off;
+        public OnOff(int on, int off)
+        {
+            this.On = on;
+            this.Off = off;
+        }
+        public int On
+        {
+            get { return on; }
+            set { on = Math.Min(Math.Max(value, 0), 2400); }
+        }
+        public int Off
+        {
+            get { return off; }
+            set { off = Math.Min(Math.Max(value, 0), 2400); }
+        }
+        public int OnHour { get { return on / 100; } }
+        public int OnMin { get { return on % 100; } }
+        public int OffHour { get { return off / 100; } }
+        public int OffMin { get { return off % 100; } }
+        public OnOff Copy()
+        {
+            return new OnOff(on, off);
         }
     }
     /// <summary>

@@ -250,7 +250,7 @@ namespace FlexTime
 			scheduleIndex = 7;
 			#endregion
 			#region Create Eve Day schedule if it exists
-			if (activeTSCTag.UseEve && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.Continous || ((activeTSCTag.SpecialDays[0] != 1) && (activeTSCTag.SpecialDays[0] < 16))))
+			if (activeTSCTag.UseEve && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[0] != 1) && (activeTSCTag.SpecialDays[0] < 16))))
 			{
 				#region Create eve day schedule from day collection
 				TkDay tkd = new TkDay();
@@ -280,7 +280,7 @@ namespace FlexTime
 				scheduleIndex++;
 				#endregion
 			}
-			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && (activeTSCTag.SpecialDays[0] == 1 || activeTSCTag.SpecialDays[0] >= 16))
+			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[0] == 1 || activeTSCTag.SpecialDays[0] >= 16))
 			{
 				#region Create eve day schedule
 				TkDay tkd = new TkDay();
@@ -321,7 +321,7 @@ namespace FlexTime
 			}
 			#endregion
 			#region Create Holiday schedule if it exists
-			if (activeTSCTag.UseHoliday && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.Continous || ((activeTSCTag.SpecialDays[1] != 1) && (activeTSCTag.SpecialDays[1] < 16))))
+			if (activeTSCTag.UseHoliday && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[1] != 1) && (activeTSCTag.SpecialDays[1] < 16))))
 			{
 				#region Create holiday schedule from day collection
 				TkDay tkd = new TkDay();
@@ -351,7 +351,7 @@ namespace FlexTime
 				scheduleIndex++;
 				#endregion
 			}
-			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && (activeTSCTag.SpecialDays[1] == 1 || activeTSCTag.SpecialDays[1] >= 16))
+			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[1] == 1 || activeTSCTag.SpecialDays[1] >= 16))
 			{
 				#region Create holiday
 				TkDay tkd = new TkDay();
@@ -403,16 +403,16 @@ namespace FlexTime
 			#region Verify new schedule
 			if (activeTkDay != null)
 			{
-				if ((int)activeTkDay.Tag == 17 && activeTSCTag != null && activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.Detached && activeTSCTag.SpecialDays[0] == 1)
+				if ((int)activeTkDay.Tag == 17 && activeTSCTag != null && activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.AUTO && activeTSCTag.SpecialDays[0] == 1)
 				{
 					activeTSCTag.ChannelSpecificSpecialDaySchedule[0].StartStopTime = Common.OnOff2StartStop(activeTkDay.OnOffList);
-					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 					Client.FTClient.Client.HasChanges();
 				}
-				else if ((int)activeTkDay.Tag == 18 && activeTSCTag != null && activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.Detached && activeTSCTag.SpecialDays[1] == 1)
+				else if ((int)activeTkDay.Tag == 18 && activeTSCTag != null && activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.AUTO && activeTSCTag.SpecialDays[1] == 1)
 				{
 					activeTSCTag.ChannelSpecificSpecialDaySchedule[1].StartStopTime = Common.OnOff2StartStop(activeTkDay.OnOffList);
-					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 					Client.FTClient.Client.HasChanges();
 				}
 				else
@@ -459,16 +459,16 @@ namespace FlexTime
 			{
 				if (e.Data.GetDataPresent(typeof(TkDay)) && ((e.KeyState & 8) == 8))
 				{
-					if (dst == 17 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && activeTSCTag.SpecialDays[0] == 1)
+					if (dst == 17 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && activeTSCTag.SpecialDays[0] == 1)
 					{
 						activeTSCTag.ChannelSpecificSpecialDaySchedule[0].StartStopTime = Common.OnOff2StartStop(_srcTkDay.OnOffList);
-						activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+						activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 						Client.FTClient.Client.HasChanges();
 					}
-					else if (dst == 18 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && activeTSCTag.SpecialDays[1] == 1)
+					else if (dst == 18 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && activeTSCTag.SpecialDays[1] == 1)
 					{
 						activeTSCTag.ChannelSpecificSpecialDaySchedule[1].StartStopTime = Common.OnOff2StartStop(_srcTkDay.OnOffList);
-						activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+						activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 						Client.FTClient.Client.HasChanges();
 					}
 					else
@@ -525,16 +525,16 @@ namespace FlexTime
 			
 			if (fromTkDay != toTkDay && toTkDay.Editable)
 			{
-				if (dst == 17 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && activeTSCTag.SpecialDays[0] == 1)
+				if (dst == 17 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && activeTSCTag.SpecialDays[0] == 1)
 				{
 					activeTSCTag.ChannelSpecificSpecialDaySchedule[0].StartStopTime = Common.OnOff2StartStop(fromTkDay.OnOffList);
-					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 					Client.FTClient.Client.HasChanges();
 				}
-				else if (dst == 18 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.Continous && activeTSCTag.SpecialDays[1] == 1)
+				else if (dst == 18 && activeTSCTag != null && activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && activeTSCTag.SpecialDays[1] == 1)
 				{
 					activeTSCTag.ChannelSpecificSpecialDaySchedule[1].StartStopTime = Common.OnOff2StartStop(fromTkDay.OnOffList);
-					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.SpecialDays);
+					activeTSCTag.SetUpdateFlag(Client.TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
 					Client.FTClient.Client.HasChanges();
 				}
 				else

@@ -97,7 +97,7 @@ namespace FlexTime
                             // override periods for update, mark the client as changed, then
                             // rebuild the list from the stored array.
                             TSCTag.OverridePeriods[spc.Index] = spc;
-                            TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OverridePeriods);
+                            TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OVERRIDEPERIOD);
                             FTClient.Client.HasChanges();
                             FTClient.Client.OverridePeriodHasBeenUpdated = true;
                             LoadOverridePeriods();
@@ -122,7 +122,7 @@ namespace FlexTime
                 if (spc.Changed)
                 {
                     TSCTag.OverridePeriods[spc.Index] = spc;
-                    TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OverridePeriods);
+                    TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OVERRIDEPERIOD);
                     FTClient.Client.HasChanges();
                     FTClient.Client.OverridePeriodHasBeenUpdated = true;
                     LoadOverridePeriods();
@@ -143,7 +143,7 @@ namespace FlexTime
                 TSCTag.OverridePeriods[spc.Index].Start = Useful.MinDate;
                 TSCTag.OverridePeriods[spc.Index].Stop = Useful.MinDate;
                 TSCTag.OverridePeriods[spc.Index].Changed = true;
-                TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OverridePeriods);
+                TSCTag.SetUpdateFlag(TSCTagUpdateFlags.OVERRIDEPERIOD);
                 FTClient.Client.HasChanges();
                 FTClient.Client.OverridePeriodHasBeenUpdated = true;
                 LoadOverridePeriods();

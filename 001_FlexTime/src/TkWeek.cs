@@ -9,6 +9,7 @@ using System.Windows.Forms;
 
 using System.Resources;
 using FlexTime.Client;
+using Day = FlexTime.Client.Day;
 
 #endregion
 
@@ -397,7 +398,7 @@ namespace FlexTime
                 // Channel specific week schedule
                 ((Day)this.activeTkDay.Tag).StartStopTime = Common.OnOff2StartStop(this.activeTkDay.OnOffList);
 
-                this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit25Version2_8_0_rc11);
+                this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE);
               }
               else
                 ((Day)this.activeTkDay.Tag).StartStopTime = Common.OnOff2StartStop(this.activeTkDay.OnOffList);
@@ -409,7 +410,7 @@ namespace FlexTime
               // Time schedule edits flag the tag only when one is shown. Shared schedules without
               // a tag only mark the client as changed.
               if (this.activeTSCTag != null)
-                this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit24Version2_8_0_rc11);
+                this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
               FTClient.Client.HasChanges();
             }
           }//if (activeTkDay != null)
@@ -472,8 +473,8 @@ namespace FlexTime
                   FTClient.Client.HasChanges();
                   if (this.activeTSCTag != null)
                   {
-                    this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit24Version2_8_0_rc11);
-                    this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit25Version2_8_0_rc11);
+                    this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
+                    this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE);
                   }
                   // A rebuild is needed because the target row's displayed on/off list is not
                   // updated by the copy.
@@ -563,8 +564,8 @@ namespace FlexTime
             FTClient.Client.HasChanges();
             if (this.activeTSCTag != null)
             {
-              this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit24Version2_8_0_rc11);
-              this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.Bit25Version2_8_0_rc11);
+              this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE);
+              this.activeTSCTag.SetUpdateFlag(TSCTagUpdateFlags.CHANNELSPECIFICWEEKDAYSCHEDULE);
             }
             this.TkWeek_InvokeRefresh(1);
           }

@@ -8,6 +8,10 @@ namespace FlexTime.Client
     /// </summary>
     public class OverridePeriod : IPacketData
     {
+        public const byte Unused = (byte)TSCTagOverrideBehaviourTypes.OVERRIDEPERIOD_NOTINUSE;
+        public const byte IDOutsidePeriod = (byte)TSCTagOverrideBehaviourTypes.OFFWITHINPERIOD;
+        public const byte IDDuringPeriod = (byte)TSCTagOverrideBehaviourTypes.ONWITHINPERIOD;
+
         public byte Behaviour {get; set; }
         public DateTime Start {get; set; }
         public DateTime Stop { get; set; }
