@@ -741,9 +741,11 @@ namespace FlexTime
                         LS.Lang["SaveChangesCaption", "Spara ändringar?"],
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 {
+                    // Back to the edited tag first: the save sends the schedule for the selected
+                    // tag.
+                    tscTagTree1.UndoSelectionChange();
                     SaveChanges();
                     OnChanged();
-                    tscTagTree1.UndoSelectionChange();
                 }
                 else
                 {

@@ -321,6 +321,9 @@ namespace FlexTime
 			}
 			#endregion
 			#region Create Holiday schedule if it exists
+			// The holiday block follows the eve block in the collection, shown or not.
+			if (nbrOfDays > 8)
+				scheduleIndex = 8;
 			if (activeTSCTag.UseHoliday && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[1] != 1) && (activeTSCTag.SpecialDays[1] < 16))))
 			{
 				#region Create holiday schedule from day collection

@@ -195,7 +195,7 @@ namespace FlexTime.Edit_Forms {
                 num += hours;
                 num %= 0x19;
                 if (num < 0) {
-                    num = 24 + num;
+                    num = 25 + num;
                 }
 
                 str = num.ToString().PadLeft(2, '0');

@@ -14,7 +14,8 @@ namespace FlexTime.Helpers
     public partial class TSCTagTree : UserControl
     {
         public event NotificationEventHandler TSCTagChanged;
-        private int lastIndex;
+        private TreeNode lastNode;      // the node selected before the current one
+        private TreeNode currentNode;
         private bool undoing;
         private bool autoSelectTag;
         private bool nodeChanging;
@@ -116,11 +117,9 @@ namespace FlexTime.Helpers
         public void UndoSelectionChange()
         {
             // While undoing is set, OnTSCTagChanged and OnNoTSCTagSelected raise nothing.
-            // lastIndex and the index swapped in are positions among root nodes only.
+            // Selecting the previous node makes the undone one the previous in turn.
             undoing = true;
-            int n = treeView1.SelectedNode.Index;
-            treeView1.SelectedNode = treeView1.Nodes[lastIndex];
-            lastIndex = n;
+            treeView1.SelectedNode = lastNode;
             undoing = false;
         }
 
@@ -357,6 +356,8 @@ namespace FlexTime.Helpers
 
         private void treeView1_AfterSelect(object sender, TreeViewEventArgs e)
         {
+            lastNode = currentNode;
+            currentNode = treeView1.SelectedNode;
             if (treeView1.SelectedNode.Tag is TSCTag)
             {
                 if (!nodeChanging)
