@@ -1057,9 +1057,6 @@ namespace FlexTime.Client
                             else
                             {
                                 index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
-                                // The body is parsed a second time from the current bufferPos,
-                                // which has already moved past the first parse.
-                                tmpTag.DataToPacket(buffer, ref bufferPos);
                                 this.tSCTags[index].UpdateFromPacket(tmpTag);
                             }
 
@@ -1606,16 +1603,15 @@ namespace FlexTime.Client
                                 }
 
                                 this.client = pSocket;
+                                // Only the socket that won starts the read loop. Reading always
+                                // uses this.client, so a losing socket must not start one.
+                                this.WaitForData(null);
                             }
                             else //Connection was already established on the other socket
                             {
                                 pSocket.Disconnect(false);
                             }
                         }
-
-                        // Reached by the losing socket as well. Reading always uses this.client,
-                        // so this starts another read on the active socket.
-                        this.WaitForData(null);
                     }
                     else
                     {
