@@ -22,6 +22,7 @@ namespace FlexTime
         private const string LANGUAGE_EXTENSION = ".lng";
 
         private ToolStrip toolStrip1;
+        private ToolStripButton tsbLocal;
         private ToolStripButton tsbSystemSetup;
         private ToolStripButton tsbDebug;
         private ToolStripSeparator toolStripSeparator1;
@@ -35,6 +36,7 @@ namespace FlexTime
         private ToolStripProgressBar tspbLoad;
         private Panel pnlPage;
 
+        private LocalTimeSchedule localTimeSchedule;
         private FlexTimeSetup flexTimeSetup;
         private DebugCtrl debugCtrl;
         private IFlexTimeUIComponent[] pages;
@@ -70,8 +72,13 @@ namespace FlexTime
 
             debugCtrl = new DebugCtrl();
             p = debugCtrl.Handle;
+            localTimeSchedule = new LocalTimeSchedule();
+            p = localTimeSchedule.Handle;
+            localTimeSchedule.Request += new FlexTimeEventHandler(localTimeSchedule_Request);
+            localTimeSchedule.Save += new FlexTimeEventHandler(localTimeSchedule_Save);
+            localTimeSchedule.ForceSave += new FlexTimeEventHandler(localTimeSchedule_Save);
             flexTimeSetup = new FlexTimeSetup();
-            pages = new IFlexTimeUIComponent[] { flexTimeSetup };
+            pages = new IFlexTimeUIComponent[] { localTimeSchedule, flexTimeSetup };
             foreach (IFlexTimeUIComponent page in pages)
             {
                 page.Changed += new FlexTimeEventHandler(CheckSave);
@@ -116,6 +123,10 @@ namespace FlexTime
                     break;
                 case ActionTypes.LoadTree:
                     FTClient.Client.RefreshTreeNodes();
+                    break;
+                case ActionTypes.LoadSchedule:
+                    // The host has written Monday..Holiday after Request(WeekSchedule).
+                    localTimeSchedule.LoadTidkanal();
                     break;
                 case ActionTypes.Close:
                     CloseUI();
@@ -169,6 +180,52 @@ namespace FlexTime
         public void Disconnect()
         {
             FTClient.Client.Disconnect(false);
+        }
+
+        #endregion
+
+        #region Local page: the controller's schedule
+
+        /// <summary>
+        /// The controller's schedule goes through the server when it offers that, else through the
+        /// host (RequestString names the controller).
+        /// </summary>
+        private bool LocalScheduleThroughServer
+        {
+            get { return FTClient.Client.UseJavascriptForLocalTSC && !ClientParameters.Parameters.AlwaysUseEventForLocalTSC; }
+        }
+
+        private void localTimeSchedule_Request()
+        {
+            if (LocalScheduleThroughServer)
+            {
+                RequestPacket packet = new RequestPacket(RequestPacketTypes.READ_LOCAL_TSC);
+                packet.AddPiggyData(localTimeSchedule.GetLocalReadPacketData());
+                FTClient.Client.SendRequestToServer(packet);
+            }
+            else
+            {
+                OnRequest(new ClientRequest(RequestTypes.WeekSchedule, localTimeSchedule.RequestString));
+            }
+        }
+
+        /// <summary>
+        /// Only an edited controller schedule is written: Save runs every page's SaveChanges.
+        /// </summary>
+        private void localTimeSchedule_Save()
+        {
+            if (!localTimeSchedule.SaveNeeded)
+                return;
+            if (LocalScheduleThroughServer)
+            {
+                RequestPacket packet = new RequestPacket(RequestPacketTypes.WRITE_LOCAL_TSC);
+                packet.AddPiggyData(localTimeSchedule.GetLocalSavePacketData());
+                FTClient.Client.SendRequestToServer(packet);
+            }
+            else
+            {
+                OnRequest(new ClientRequest(RequestTypes.Save, localTimeSchedule.RequestString));
+            }
         }
 
         #endregion
@@ -261,6 +318,7 @@ namespace FlexTime
         private void LayoutToolStrip()
         {
             ClientParameters par = ClientParameters.Parameters;
+            tsbLocal.Visible = par.ShowLocal;
             tsbSystemSetup.Visible = par.ShowSettings;
             tsbDebug.Visible = par.ShowSettings;
             tsbExit.Visible = par.ShowExitButton;
@@ -277,7 +335,11 @@ namespace FlexTime
             filling = false;
             FillCommunities();
 
-            if (par.ShowSettings)
+            if (par.ShowLocal)
+            {
+                ShowPage(localTimeSchedule, tsbLocal);
+            }
+            else if (par.ShowSettings)
             {
                 ShowPage(flexTimeSetup, tsbSystemSetup);
             }
@@ -301,8 +363,14 @@ namespace FlexTime
                 page.Dock = DockStyle.Fill;
                 pnlPage.Controls.Add(page);
             }
+            tsbLocal.Checked = (button == tsbLocal);
             tsbSystemSetup.Checked = (button == tsbSystemSetup);
             tsbDebug.Checked = (button == tsbDebug);
+        }
+
+        private void tsbLocal_Click(object sender, EventArgs e)
+        {
+            ShowPage(localTimeSchedule, tsbLocal);
         }
 
         private void tsbSystemSetup_Click(object sender, EventArgs e)
@@ -354,6 +422,7 @@ namespace FlexTime
                 this.Invoke(new LanguageInitEventHandler(InitLanguage));
                 return;
             }
+            tsbLocal.Text = LS.Lang["LocalSchedules", "Tidkanaler"];
             tsbSystemSetup.Text = LS.Lang["SystemSetup", "Systeminställningar"];
             tsbDebug.Text = LS.Lang["Debug", "Felsökning"];
             tsbSave.Text = LS.Lang["Save", "Spara"];
@@ -460,6 +529,7 @@ namespace FlexTime
             ClientParameters.Parameters.Request -= new Client.RequestEventHandler(parameters_Request);
             if (disposing)
             {
+                localTimeSchedule.Dispose();
                 flexTimeSetup.Dispose();
                 debugCtrl.Dispose();
             }
@@ -469,6 +539,7 @@ namespace FlexTime
         private void InitializeComponent()
         {
             this.toolStrip1 = new ToolStrip();
+            this.tsbLocal = new ToolStripButton();
             this.tsbSystemSetup = new ToolStripButton();
             this.tsbDebug = new ToolStripButton();
             this.toolStripSeparator1 = new ToolStripSeparator();
@@ -489,6 +560,7 @@ namespace FlexTime
             // 
             this.toolStrip1.GripStyle = ToolStripGripStyle.Hidden;
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
+            this.tsbLocal,
             this.tsbSystemSetup,
             this.tsbDebug,
             this.toolStripSeparator1,
@@ -498,6 +570,8 @@ namespace FlexTime
             this.tscbLanguage,
             this.tscbCommunity});
             this.toolStrip1.Name = "toolStrip1";
+            this.tsbLocal.Name = "tsbLocal";
+            this.tsbLocal.Click += new EventHandler(this.tsbLocal_Click);
             this.tsbSystemSetup.Name = "tsbSystemSetup";
             this.tsbSystemSetup.Click += new EventHandler(this.tsbSystemSetup_Click);
             this.tsbDebug.Name = "tsbDebug";
