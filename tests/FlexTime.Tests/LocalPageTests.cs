@@ -19,12 +19,13 @@ namespace FlexTime.Tests
     public class LocalPageTests
     {
         // Tags get the handles 1, 2, 3 in this order. VS1's controller holds one on/off pair a day.
+        private const string Controller = "060018000600180006001800060018000600180008001400000000000700120000000000";
         private const string Data =
             "node|level=0|type=FILTER|image=0|name=Hus B|description=Panncentral|filter=Hus B\n" +
             "time|index=0|name=Halvdag|times=0700-1200\n" +
             "tag|location=Hus B|description=Belysning|on=L_On|off=L_Off|week=-2|weekdays=0-6 0630-1800|behaviour=AUTO\n" +
             "tag|location=Hus B|description=Värme VS1|on=VS1_Start|off=VS1_Stop|tagNoPar=DDC1:VS1|ddcType=EXO|ddcSaves=1|useEve=1|useHoliday=1|behaviour=AUTO" +
-            "|controller=060018000600180006001800060018000600180008001400000000000700120000000000\n" +
+            "|controller=" + Controller + "\n" +
             "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n";
 
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
@@ -125,6 +126,11 @@ namespace FlexTime.Tests
                 return (TSCTag)node.Tag;
             }
 
+            public TSCTag Tag(string description)
+            {
+                return FTClient.Client.TagCollection.Single(t => t.Description == description);
+            }
+
             public TSCInfo Info { get { return Get<TSCInfo>(Local, "tscInfo1"); } }
 
             public TSCTag Stored(int handle)
@@ -187,6 +193,121 @@ namespace FlexTime.Tests
                     page.Select("Belysning");
                     Assert.Contains("Eget Schema", page.Info.Text);
                     Assert.Equal("06301800", page.Info.OnOff.ToString());
+                }
+            });
+        }
+
+        [Fact]
+        public void WeekScheduleEditsCopyAndEveRowAreSavedToTheServer()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag tag = page.Tag("Belysning");
+                    tag.SetSpecialDay((int)Holidays.DayType.AFTON, 1);           // eve: the tag's own schedule
+                    tag.SetSpecialDay((int)Holidays.DayType.HELGDAG, (byte)Constants.TIMESCHEDULE_MININDEX);  // holiday: Halvdag
+                    page.Select("Belysning");
+                    TkWeek week = Get<TkWeek>(page.Local, "tkWeek1");
+                    List<TkDay> rows = Rows(week);
+                    Assert.Equal(9, rows.Count);
+                    Assert.False(rows[8].Editable);
+                    Assert.Equal("07001200", rows[8].OnOffList.ToString());
+
+                    // Monday gets 20:00-22:00 by a drag on its bar; then Monday is copied to Tuesday.
+                    Drag(rows[0], 20 * 60, 22 * 60);
+                    Assert.Equal("0630180020002200", rows[0].OnOffList.ToString());
+                    ContextMenuStrip menu = Get<ContextMenuStrip>(week, "mnuCopy");
+                    Call(rows[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                    Get<ToolStripMenuItem>(week, "muiCopy").PerformClick();
+                    Call(rows[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                    Get<ToolStripMenuItem>(week, "muiPaste").PerformClick();
+                    menu.Close();
+                    rows = Rows(week);
+                    Assert.Equal("0630180020002200", rows[1].OnOffList.ToString());
+                    Drag(rows[7], 8 * 60, 10 * 60);
+
+                    Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                    page.Save();
+                    TSCTag stored = page.Stored(tag.Handle);
+                    Assert.True(PumpUntil(() => stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Start == 480), "the eve schedule did not reach the server");
+                    Assert.Equal(600, stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Stop);
+                    for (int day = 1; day <= 2; day++)
+                    {
+                        StartStopTime[] sst = stored.ChannelSpecificWeekSchedule.Days[day].StartStopTime;
+                        Assert.Equal(new[] { 390, 1080, 1200, 1320, 0 }, new[] { sst[0].Start, sst[0].Stop, sst[1].Start, sst[1].Stop, sst[2].Stop }.Select(v => (int)v));
+                    }
+                    Assert.Equal(0, stored.ChannelSpecificWeekSchedule.Days[3].StartStopTime[1].Start);
+                }
+            });
+        }
+
+        [Fact]
+        public void ControllerScheduleIsReadEditedAndWrittenThroughTheServer()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag tag = page.Select("Värme VS1");
+                    TkLocal local = Get<TkLocal>(page.Local, "tkLocal1");
+                    Assert.True(PumpUntil(() => Rows(local).Count == 9), "the controller schedule was not shown");
+                    List<TkDay> rows = Rows(local);
+                    Assert.Equal("08001400", rows[5].OnOffList.ToString());
+                    Assert.Equal("07001200", rows[7].OnOffList.ToString());
+                    Assert.Equal("", rows[8].OnOffList.ToString());
+
+                    Drag(rows[6], 10 * 60, 12 * 60);
+                    Assert.True(page.Local.SaveNeeded);
+                    Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                    page.Save();
+                    Assert.True(PumpUntil(() => page.StoredController(tag.Handle).Contains("10001200")), "the controller schedule was not written");
+                    Assert.Equal("0600180006001800060018000600180006001800080014001000120007001200" + "00000000", page.StoredController(tag.Handle));
+                    Assert.False(page.Local.SaveNeeded);
+
+                    // A controller the server has no schedule for: the page says so.
+                    page.Select("Värme VS2");
+                    Label info = Get<Label>(page.Local, "lblInfo");
+                    Assert.True(PumpUntil(() => info.Visible && info.Text.Contains("No controller schedule")), "no 'no data' text: " + info.Text);
+                    Assert.False(local.Visible);
+                }
+            });
+        }
+
+        [Fact]
+        public void ControllerScheduleThroughTheHost()
+        {
+            RunSta(() =>
+            {
+                ClientParameters.Parameters.SetParameter(ParameterTypes.AlwaysUseEventForLocalTSC, "1");
+                try
+                {
+                    using (Page page = new Page())
+                    {
+                        page.Select("Värme VS1");
+                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.WeekSchedule)), "no WeekSchedule request to the host");
+                        Assert.Equal("DDC1:VS1", page.Requests.Last().RequestData);
+
+                        // The host answers through the parameters, then LoadSchedule.
+                        foreach (ParameterTypes day in new[] { ParameterTypes.Monday, ParameterTypes.Tuesday, ParameterTypes.Wednesday, ParameterTypes.Thursday, ParameterTypes.Friday, ParameterTypes.Saturday, ParameterTypes.Sunday, ParameterTypes.Evening, ParameterTypes.Holiday })
+                            ClientParameters.Parameters.SetParameter(day, day == ParameterTypes.Friday ? "05002300" : "00000000");
+                        page.UI.Action(ActionTypes.LoadSchedule);
+                        TkLocal local = Get<TkLocal>(page.Local, "tkLocal1");
+                        List<TkDay> rows = Rows(local);
+                        Assert.Equal(9, rows.Count);
+                        Assert.Equal("05002300", rows[4].OnOffList.ToString());
+
+                        Drag(rows[0], 6 * 60, 7 * 60);
+                        Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                        page.Save();
+                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.Save)), "no Save request to the host");
+                        Assert.Equal("06000700", ClientParameters.Parameters.Monday);
+                        Assert.Equal(Controller, page.StoredController(2));
+                    }
+                }
+                finally
+                {
+                    ClientParameters.Parameters.SetParameter(ParameterTypes.AlwaysUseEventForLocalTSC, "0");
                 }
             });
         }
