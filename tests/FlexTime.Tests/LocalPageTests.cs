@@ -19,7 +19,7 @@ namespace FlexTime.Tests
     public class LocalPageTests
     {
         // Tags get the handles 1, 2, 3 in this order. VS1's controller holds one on/off pair a day.
-        private const string Controller = "060018000600180006001800060018000600180008001400000000000700120000000000";
+        private const string Controller = "060018000600180006001800060018000600180008001400000000000700120009001000";
         private const string Data =
             "node|level=0|type=FILTER|image=0|name=Hus B|description=Panncentral|filter=Hus B\n" +
             "time|index=0|name=Halvdag|times=0700-1200\n" +
@@ -255,14 +255,14 @@ namespace FlexTime.Tests
                     List<TkDay> rows = Rows(local);
                     Assert.Equal("08001400", rows[5].OnOffList.ToString());
                     Assert.Equal("07001200", rows[7].OnOffList.ToString());
-                    Assert.Equal("", rows[8].OnOffList.ToString());
+                    Assert.Equal("09001000", rows[8].OnOffList.ToString());
 
                     Drag(rows[6], 10 * 60, 12 * 60);
                     Assert.True(page.Local.SaveNeeded);
                     Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
                     page.Save();
                     Assert.True(PumpUntil(() => page.StoredController(tag.Handle).Contains("10001200")), "the controller schedule was not written");
-                    Assert.Equal("0600180006001800060018000600180006001800080014001000120007001200" + "00000000", page.StoredController(tag.Handle));
+                    Assert.Equal("0600180006001800060018000600180006001800080014001000120007001200" + "09001000", page.StoredController(tag.Handle));
                     Assert.False(page.Local.SaveNeeded);
 
                     // A controller the server has no schedule for: the page says so.
@@ -310,6 +310,183 @@ namespace FlexTime.Tests
                     ClientParameters.Parameters.SetParameter(ParameterTypes.AlwaysUseEventForLocalTSC, "0");
                 }
             });
+        }
+
+        /// <summary>
+        /// Answers the next modal dialog (EditSpcPeriod or a message box) with drive, from a timer
+        /// that runs inside the dialog's own message loop.
+        /// </summary>
+        private static void AnswerDialog(Form owner, Action<Form> drive)
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += (o, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != owner && f.Visible && f.Modal);
+                if (dialog != null)
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                    drive(dialog);
+                }
+            };
+            timer.Start();
+        }
+
+        private static void AnswerSpcPeriod(Form owner, int behaviourIndex, DateTime start, DateTime stop)
+        {
+            AnswerDialog(owner, dialog =>
+            {
+                ((ComboBox)dialog.Controls["cboBehaviour"]).SelectedIndex = behaviourIndex;
+                ((DateTimePicker)dialog.Controls["dtpStart"]).Value = start;
+                ((DateTimePicker)dialog.Controls["dtpStop"]).Value = stop;
+                ((Button)dialog.Controls["btnOK"]).PerformClick();
+            });
+        }
+
+        [Fact]
+        public void OverridePeriodsAreAddedEditedRemovedAndSaved()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag tag = page.Select("Belysning");
+                    TkOverridePeriod periods = Get<TkOverridePeriod>(page.Local, "tkSpcPeriod1");
+                    Assert.True(periods.Visible);
+                    ListView list = Get<ListView>(periods, "listView_Override");
+                    DateTime start = DateTime.Today.AddDays(1).AddHours(8);
+                    OverridePeriod stored = page.Stored(tag.Handle).OverridePeriods[0];
+
+                    AnswerSpcPeriod(page.Form, 0, start, start.AddHours(4));
+                    Get<ToolStripMenuItem>(periods, "addToolStripMenuItem").PerformClick();
+                    Assert.Single(list.Items);
+                    Assert.Equal("TILL under period", list.Items[0].SubItems[1].Text);
+                    page.Save();
+                    Assert.True(PumpUntil(() => page.Stored(tag.Handle).OverridePeriods[0].Behaviour == OverridePeriod.IDDuringPeriod), "the new period did not reach the server");
+                    Assert.Equal(start.AddHours(4), page.Stored(tag.Handle).OverridePeriods[0].Stop);
+
+                    list.Items[0].Selected = true;
+                    AnswerSpcPeriod(page.Form, 1, start, start.AddHours(2));
+                    Get<ToolStripMenuItem>(periods, "editToolStripMenuItem").PerformClick();
+                    Assert.Equal("FRÅN under period", list.Items[0].SubItems[1].Text);
+                    page.Save();
+                    Assert.True(PumpUntil(() => page.Stored(tag.Handle).OverridePeriods[0].Behaviour == OverridePeriod.IDOutsidePeriod), "the edited period did not reach the server");
+                    Assert.Equal(start.AddHours(2), page.Stored(tag.Handle).OverridePeriods[0].Stop);
+
+                    list.Items[0].Selected = true;
+                    AnswerDialog(page.Form, dialog => dialog.DialogResult = DialogResult.OK);
+                    Get<ToolStripMenuItem>(periods, "removeToolStripMenuItem").PerformClick();
+                    Assert.Empty(list.Items);
+                    page.Save();
+                    Assert.True(PumpUntil(() => page.Stored(tag.Handle).OverridePeriods[0].Behaviour == OverridePeriod.Unused), "the removal did not reach the server");
+                }
+            });
+        }
+
+        [Fact]
+        public void TagTreeUndoReturnsToTheTagSelectedBefore()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag first = page.Select("Belysning");
+                    page.Select("Värme VS2");
+                    Helpers.TSCTagTree tree = Get<Helpers.TSCTagTree>(page.Local, "tscTagTree1");
+                    tree.UndoSelectionChange();
+                    Assert.Same(first, tree.SelectedTag);
+                }
+            });
+        }
+
+        [Fact]
+        public void ControllerHolidayRowReadsTheHolidayBlockWhenTheEveRowIsHidden()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    page.Tag("Värme VS1").UseEve = false;
+                    page.Select("Värme VS1");
+                    TkLocal local = Get<TkLocal>(page.Local, "tkLocal1");
+                    Assert.True(PumpUntil(() => Rows(local).Count == 8), "the controller schedule was not shown");
+                    Assert.Equal("09001000", Rows(local)[7].OnOffList.ToString());
+                }
+            });
+        }
+
+        [Fact]
+        public void OnOffBarEditsByDragAndByTheOnOffDialog()
+        {
+            RunSta(() =>
+            {
+                // As FlexTimeUI does first: the controls compare against the GUI thread.
+                ClientParameters.Parameters.GUIThreadID = Thread.CurrentThread.ManagedThreadId;
+                using (Form form = new Form())
+                {
+                    TidkanalCtrl bar = new TidkanalCtrl();
+                    bar.Editable = true;
+                    bar.Snap = 5;
+                    bar.Width = 1441;
+                    bar.Tidkanal.OnOff.Add(new OnOff(800, 1200));
+                    int changed = 0;
+                    bar.Changed += () => changed++;
+                    form.Controls.Add(bar);
+                    form.Show();
+                    Func<int, int, MouseEventArgs> mouse = (minute, clicks) => new MouseEventArgs(MouseButtons.Left, clicks, minute, 5, 0);
+
+                    // A drag snaps to 5 minutes; a stop dragged before the start turns the period around.
+                    Call(bar, "OnMouseDown", mouse(13 * 60 + 2, 1));
+                    Call(bar, "OnMouseUp", mouse(13 * 60 + 2, 1));
+                    Assert.Equal("08001200", bar.Tidkanal.OnOff.ToString());
+                    Call(bar, "OnMouseDown", mouse(18 * 60 + 2, 1));
+                    Call(bar, "OnMouseMove", mouse(14 * 60 + 28, 0));
+                    Call(bar, "OnMouseUp", mouse(14 * 60 + 28, 1));
+                    Assert.Equal("0800120014301800", bar.Tidkanal.OnOff.ToString());
+                    // An edge dragged onto the other one removes the period.
+                    Call(bar, "OnMouseDown", mouse(12 * 60, 1));
+                    Call(bar, "OnMouseMove", mouse(8 * 60, 0));
+                    Call(bar, "OnMouseUp", mouse(8 * 60, 1));
+                    Assert.Equal("14301800", bar.Tidkanal.OnOff.ToString());
+                    Assert.Equal(2, changed);
+
+                    // The dialog: 00 - 1 hour gives 24; an off before the on is refused.
+                    AnswerDialog(form, dialog =>
+                    {
+                        Get<Button>(dialog, "btnOffHsub").PerformClick();
+                        Get<TextBox>(dialog, "txtOffH").Text = "00";
+                        Get<Button>(dialog, "btnOffHsub").PerformClick();
+                        Get<TextBox>(dialog, "txtOffM").Text = "00";
+                        Get<Button>(dialog, "btnOK").PerformClick();
+                    });
+                    Call(bar, "OnMouseDoubleClick", mouse(15 * 60, 2));
+                    Assert.Equal("14302400", bar.Tidkanal.OnOff.ToString());
+                    Assert.Equal(3, changed);
+                    AnswerDialog(form, dialog =>
+                    {
+                        AnswerDialog(dialog, box => box.DialogResult = DialogResult.OK);
+                        Get<TextBox>(dialog, "txtOnH").Text = "23";
+                        Get<TextBox>(dialog, "txtOffH").Text = "22";
+                        Get<Button>(dialog, "btnOK").PerformClick();
+                    });
+                    Call(bar, "OnMouseDoubleClick", mouse(15 * 60, 2));
+                    Assert.Equal("14302400", bar.Tidkanal.OnOff.ToString());
+                    Assert.Equal(3, changed);
+                }
+            });
+        }
+
+        [Fact]
+        public void CommonConvertsStartStopTimesAndOnOffLists()
+        {
+            StartStopTime[] sst = Common.OnOff2StartStop(new OnOffList { new OnOff(730, 1215), new OnOff(1300, 2400) });
+            Assert.Equal(Constants.MAX_START_STOP, sst.Length);
+            Assert.Equal(new short[] { 450, 735, 780, 1440, 0, 0 }, new[] { sst[0].Start, sst[0].Stop, sst[1].Start, sst[1].Stop, sst[2].Start, sst[2].Stop });
+            Assert.Equal("0730121513002400", Common.StartStop2OnOff(sst).ToString());
+            // The controller holds only as many pairs as it saves.
+            Assert.Equal("07301215", Common.StartStop2OnOff(sst, 1).ToString());
+            Assert.Equal("Söndag", Common.GetWeekString(0));
         }
     }
 }
