@@ -275,7 +275,8 @@ namespace FlexTime
                     Process proc = System.Diagnostics.Process.GetCurrentProcess();
                     foreach (ProcessThread thread in proc.Threads)
                     {
-                        if (thread.Id != System.Threading.Thread.CurrentThread.ManagedThreadId)
+                        // Mono lists the threads it cannot describe as null.
+                        if (thread != null && thread.Id != System.Threading.Thread.CurrentThread.ManagedThreadId)
                         {
                             thread.Dispose();
                         }

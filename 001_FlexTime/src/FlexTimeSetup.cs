@@ -1122,6 +1122,8 @@ namespace FlexTime
                 // Errors here are ignored so disposal always finishes.
                 FTClient.Client.AllTreeNodesRecieved -= new NotificationEventHandler(client_AllTreeNodesRecieved);
                 FTClient.Client.AllTSCTagsUpdated -= new NotificationEventHandler(client_AllTSCTagsUpdated);
+                FTClient.Client.CurrentTagFilterChanged -= new NotificationEventHandler(client_CurrentTagFilterChanged);
+                LS.Lang.Initialize -= new LanguageInitEventHandler(InitLanguage);
             }
             catch (Exception) { }
 

@@ -775,6 +775,8 @@ namespace FlexTime
 
 			try
 			{
+				LS.Lang.Initialize -= InitLanguage;
+				ClientParameters.Parameters.Changed -= Parameters_Changed;
 				if (disposing && (components != null))
 				{
 					components.Dispose();

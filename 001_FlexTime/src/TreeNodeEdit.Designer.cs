@@ -16,6 +16,7 @@ namespace FlexTime
             node = null;
             try
             {
+                Client.LS.Lang.Initialize -= new Client.LanguageInitEventHandler(InitLanguage);
                 if (disposing && (components != null))
                 {
                     components.Dispose();
