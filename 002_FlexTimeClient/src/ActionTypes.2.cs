@@ -36,7 +36,7 @@ namespace FlexTime.Client
         InitActiveX,
 
         /// <summary>
-        /// throw away the user interface and make a new one
+        /// show the user interface again after it has been closed
         /// </summary>
         RESET
     }
