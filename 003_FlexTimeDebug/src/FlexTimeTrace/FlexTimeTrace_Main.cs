@@ -116,11 +116,13 @@ namespace FlexTimeTrace
                 {
                     MessageBox.Show("FlexTime.ini could not be found.\r\n\r\nStart FlexTimeTrace using the /ServerAddress:xxx.xxx.xxx.xxx:yyyyy parameter.", "FlexTimeTrace", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 else if (iListenPort == 0) // Key not found
                 {
                     MessageBox.Show("TraceToSocketListenPort in FlexTime.ini could not be found or is set to 0\r\n\r\nChange it or start FlexTimeTrace using the /ServerAddress:xxx.xxx.xxx.xxx:yyyyy parameter.", "FlexTimeTrace", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     this.Close();
+                    return;
                 }
                 else if (iListenPort > 0)
                 {
