@@ -10,10 +10,6 @@ using FlexTime;
 using FlexTime.Client;
 using Xunit;
 
-// The client library keeps its state in process-wide singletons (FTClient.Client,
-// ClientParameters.Parameters, LS.Lang), so the tests must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace FlexTime.Tests
 {
     /// <summary>
