@@ -36,7 +36,7 @@ namespace FlexTime.Client
         // FILTERTREENODE|ALL|UPDATE = REMOVE_ALL_TREENODES, FILTERTREENODE|RESET|UPDATE = ADD_TREENODE_END.
         , TSCTAG = 0x4100
         , FILTERTREENODE = 0x4500
-        , ALL = 0x0000
+        , ALL = 0x0001
         , UPDATE = 0x0001
         , REMOVE = 0x0002
         , RESET = 0x0002

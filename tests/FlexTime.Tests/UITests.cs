@@ -1,13 +1,12 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
+using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using FlexTime;
 using FlexTime.Client;
+using FlexTimeServer;
 using Xunit;
 
 namespace FlexTime.Tests
@@ -35,12 +34,16 @@ namespace FlexTime.Tests
                         form.Controls.Add(ax);
                         form.Show();
                         body(ax);
-                        FTClient.Client.Disconnect(false);
                     }
                 }
                 catch (Exception ex)
                 {
                     failure = ex;
+                }
+                finally
+                {
+                    FTClient.Client.Disconnect(false);
+                    FTClient.ClearResources();
                 }
             });
             t.SetApartmentState(ApartmentState.STA);
@@ -153,81 +156,49 @@ namespace FlexTime.Tests
             Assert.Equal(RequestPacketTypes.PLEASE_UPDATE_TSCTAG, (RequestPacketTypes)((int)RequestPacketTypes.TSCTAG | (int)RequestPacketTypes.REMOVE | (int)RequestPacketTypes.UPDATE));
         }
 
-        /// <summary>
-        /// The server side here only records the frames the client sends (8-byte header: body
-        /// length, type). Once the stand-in server (stubs/FlexTimeServer) is in the tree, this can
-        /// start it instead and check its tree after a reconnect.
-        /// </summary>
         [Fact]
-        public void NewNodeSavedOnTheSetupPageReachesTheServer()
+        public void NewNodeSavedOnTheSetupPageIsOnTheServerAfterAReconnect()
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            BlockingCollection<KeyValuePair<int, byte[]>> frames = new BlockingCollection<KeyValuePair<int, byte[]>>();
-            Thread server = new Thread(() =>
-            {
-                try
-                {
-                    using (Socket s = listener.AcceptSocket())
-                        while (true)
-                        {
-                            byte[] header = Read(s, 8);
-                            frames.Add(new KeyValuePair<int, byte[]>(BitConverter.ToInt32(header, 4), Read(s, BitConverter.ToInt32(header, 0))));
-                        }
-                }
-                catch (Exception) { }
-            });
-            server.IsBackground = true;
+            Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
             server.Start();
             try
             {
                 WithControl(ax =>
                 {
-                    foreach (string line in new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + ((IPEndPoint)listener.LocalEndpoint).Port })
+                    foreach (string line in new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port, "Connect" })
                     {
                         ax.ParameterType = line.Split('=')[0];
-                        ax.ParameterData = line.Split('=')[1];
+                        if (line.Contains("=")) ax.ParameterData = line.Split('=')[1];
+                        else { ax.ActionType = line; ax.Action(); }
                     }
-                    ax.ActionType = "Connect";
-                    ax.Action();
-                    PumpUntil(() => FTClient.Client.IsConnected, "the connection");
-
                     TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
+
+                    tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B");
                     tree.ContextMenuStrip.Items["miAddNode"].PerformClick();
-                    // A node without a name is refused with a message box when the box loses focus.
-                    Find<TextBox>(Find<TreeNodeEdit>(ax), "txtName").Text = "House1";
-                    Find<TextBox>(Find<TreeNodeEdit>(ax), "txtDescription").Text = "House 1";
+                    TreeNodeEdit edit = Find<TreeNodeEdit>(ax);
+                    Find<TextBox>(edit, "txtName").Text = "Hus C";
+                    // As when the user leaves the name box.
+                    edit.ValidateChildren();
                     Assert.True(ToolButton(ax, "tsbSave").Enabled);
                     ToolButton(ax, "tsbSave").PerformClick();
-                    PumpUntil(() => frames.Any(f => f.Key == (int)RequestPacketTypes.ADD_TREENODE_END), "the end of the tree");
+                    Assert.False(ToolButton(ax, "tsbSave").Enabled);
+
+                    ax.ActionType = "Disconnect";
+                    ax.Action();
+                    ax.ActionType = "Connect";
+                    ax.Action();
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the tree after the reconnect");
+                    FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
+                    Assert.Equal("Hus B_Hus C", saved.Filter);
+                    Assert.Equal(1, saved.Level);
+                    Assert.Equal("Hus C", tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes.Cast<TreeNode>().Last().Text);
                 });
             }
             finally
             {
-                listener.Stop();
+                server.Stop();
             }
-
-            List<int> types = frames.Select(f => f.Key).ToList();
-            int start = types.IndexOf((int)RequestPacketTypes.REMOVE_ALL_TREENODES);
-            Assert.True(start >= 0);
-            Assert.Equal((int)RequestPacketTypes.ADD_TREENODE, types[start + 1]);
-            Assert.Equal((int)RequestPacketTypes.ADD_TREENODE_END, types[start + 2]);
-            int pos = 0;
-            FilterTreeNode node = new FilterTreeNode(frames.ElementAt(start + 1).Value, ref pos);
-            Assert.Equal("House 1", node.Description);
-            Assert.Equal(0, node.Level);
-        }
-
-        static byte[] Read(Socket s, int count)
-        {
-            byte[] data = new byte[count];
-            for (int got = 0; got < count; )
-            {
-                int n = s.Receive(data, got, count - got, SocketFlags.None);
-                if (n == 0) throw new SocketException();
-                got += n;
-            }
-            return data;
         }
     }
 }
