@@ -335,13 +335,13 @@ namespace FlexTime
             filling = false;
             FillCommunities();
 
-            if (par.ShowLocal)
-            {
-                ShowPage(localTimeSchedule, tsbLocal);
-            }
-            else if (par.ShowSettings)
+            if (par.ShowSettings)
             {
                 ShowPage(flexTimeSetup, tsbSystemSetup);
+            }
+            else if (par.ShowLocal)
+            {
+                ShowPage(localTimeSchedule, tsbLocal);
             }
             else
             {

@@ -268,6 +268,10 @@ namespace FlexTime
         {
             try
             {
+                // Only the controller's answer concerns this page; waiting on the GUI thread for
+                // every other packet starves the pool threads the client raises its events on.
+                if (!(packet is LocalTSCPacket))
+                    return;
                 // Packets arrive off the GUI thread. Invoke re-enters this method on the GUI
                 // thread, because controls may only be touched there.
                 if (ClientParameters.Parameters.GUIThreadID != Thread.CurrentThread.ManagedThreadId)

@@ -112,6 +112,7 @@ namespace FlexTime.Tests
                 Form.Controls.Add(UI);
                 Form.Show();
                 UI.Action(ActionTypes.InitActiveX);
+                Get<ToolStripButton>(UI, "tsbLocal").PerformClick();
                 Local = Get<LocalTimeSchedule>(UI, "localTimeSchedule");
                 Tree = Get<TreeView>(Get<object>(Local, "tscTagTree1"), "treeView1");
                 UI.Action(ActionTypes.Connect);
