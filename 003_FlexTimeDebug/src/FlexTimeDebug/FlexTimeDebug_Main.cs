@@ -32,7 +32,7 @@ namespace FlexTimeDebug
             txtCommand.KeyDown += txtCommand_KeyDown;
             statusStrip1.Items.Add(lblStatus);
             statusStrip1.Name = "statusStrip1";
-            this.ClientSize = new Size(900, 600);
+            this.ClientSize = new Size(1200, 850);
             this.Controls.Add(flexTimeAx1);
             this.Controls.Add(txtCommand);
             this.Controls.Add(statusStrip1);
