@@ -218,10 +218,10 @@ namespace FlexTime
       string tagText = "";
       switch (tag.Behaviour)
       {
-        case TSCTagBehaviourTypes.Local: tagText = this.localText; break;
-        case TSCTagBehaviourTypes.Off: tagText = this.offText; break;
-        case TSCTagBehaviourTypes.On: tagText = this.onText; break;
-        case TSCTagBehaviourTypes.Auto: tagText = this.autoText; break;        
+        case TSCTagBehaviourTypes.INACTIVE: tagText = this.localText; break;
+        case TSCTagBehaviourTypes.CONTINOUSOFF: tagText = this.offText; break;
+        case TSCTagBehaviourTypes.CONTINOUSON: tagText = this.onText; break;
+        case TSCTagBehaviourTypes.AUTO: tagText = this.autoText; break;        
       }
       return tagText;
     }
@@ -234,10 +234,10 @@ namespace FlexTime
       Brush tagBrush = new SolidBrush(this.localColor);
       switch (tag.Behaviour)
       {
-        case TSCTagBehaviourTypes.Local: tagBrush = new SolidBrush(this.localColor); break;
-        case TSCTagBehaviourTypes.Off: tagBrush = new SolidBrush(this.offColor); break;
-        case TSCTagBehaviourTypes.On: tagBrush = new SolidBrush(this.onColor); break;
-        case TSCTagBehaviourTypes.Auto: tagBrush = new SolidBrush(this.autoColor); break;        
+        case TSCTagBehaviourTypes.INACTIVE: tagBrush = new SolidBrush(this.localColor); break;
+        case TSCTagBehaviourTypes.CONTINOUSOFF: tagBrush = new SolidBrush(this.offColor); break;
+        case TSCTagBehaviourTypes.CONTINOUSON: tagBrush = new SolidBrush(this.onColor); break;
+        case TSCTagBehaviourTypes.AUTO: tagBrush = new SolidBrush(this.autoColor); break;        
       }
 
       return tagBrush;
@@ -304,9 +304,9 @@ namespace FlexTime
       this.miTagOn.Checked = false;
 
       this.tsmiGotoPage.Enabled = FTClient.Client.TagSelection[tagIndex].PictureName.Length > 0;
-      // When the config mode is none or unknown, only Local is offered, and it is shown as checked
-      // whatever the tag's stored behaviour is.
-      if (configMode != TSCTagConfigModes.none && configMode != TSCTagConfigModes.unknown)
+      // When the config mode is NONE or LOCAL (the tag accepts no behaviour but INACTIVE), only
+      // Local is offered, and it is shown as checked whatever the tag's stored behaviour is.
+      if (configMode != TSCTagConfigModes.NONE && configMode != TSCTagConfigModes.LOCAL)
       {
         this.miTagLocal.Enabled = true;
         this.miTagAuto.Enabled = true;
@@ -320,10 +320,10 @@ namespace FlexTime
 
         switch (FTClient.Client.TagSelection[tagIndex].Behaviour)
         {
-          case TSCTagBehaviourTypes.Local: this.miTagLocal.Checked = true; break;
-          case TSCTagBehaviourTypes.Auto: this.miTagAuto.Checked = true; break;
-          case TSCTagBehaviourTypes.On: this.miTagOn.Checked = true; break;
-          case TSCTagBehaviourTypes.Off: this.miTagOff.Checked = true; break;
+          case TSCTagBehaviourTypes.INACTIVE: this.miTagLocal.Checked = true; break;
+          case TSCTagBehaviourTypes.AUTO: this.miTagAuto.Checked = true; break;
+          case TSCTagBehaviourTypes.CONTINOUSON: this.miTagOn.Checked = true; break;
+          case TSCTagBehaviourTypes.CONTINOUSOFF: this.miTagOff.Checked = true; break;
         }
 
         #region WEEKDAY
@@ -724,15 +724,15 @@ namespace FlexTime
             {
               pe.Graphics.FillRectangle(new SolidBrush(this.hooverColor), state.RectInfo);
             }
-            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.On)
+            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.ON)
             {
               pe.Graphics.FillRectangle(new SolidBrush(this.onColor), state.RectInfo);
             }
-            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.Off)
+            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.OFF)
             {
               pe.Graphics.FillRectangle(new SolidBrush(this.offColor), state.RectInfo);
             }
-            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.Local)
+            else if (FTClient.Client.TagSelection[state.TagIndex].ServerCommand == TSCTagServerCmdTypes.LOCAL)
             {
               pe.Graphics.FillRectangle(new SolidBrush(this.localColor), state.RectInfo);
             }
@@ -829,41 +829,41 @@ namespace FlexTime
         int tagIndex = this.clickedTag;
         if (e.ClickedItem == this.miTagLocal)
         {
-          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.Local)
+          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.INACTIVE)
           {
             stateChanged = true;
           }
-          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.Local;
+          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.INACTIVE;
           this.miTagLocal.Checked = true;
           clicked = true;
         }
         else if (e.ClickedItem == this.miTagAuto)
         {
-          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.Auto)
+          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.AUTO)
           {
             stateChanged = true;
           }
-          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.Auto;
+          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.AUTO;
           this.miTagAuto.Checked = true;
           clicked = true;
         }
         else if (e.ClickedItem == this.miTagOff)
         {
-          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.Off)
+          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.CONTINOUSOFF)
           {
             stateChanged = true;
           }
-          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.Off;
+          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.CONTINOUSOFF;
           this.miTagOff.Checked = true;
           clicked = true;
         }
         else if (e.ClickedItem == this.miTagOn)
         {
-          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.On)
+          if (FTClient.Client.TagSelection[tagIndex].Behaviour != TSCTagBehaviourTypes.CONTINOUSON)
           {
             stateChanged = true;
           }
-          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.On;
+          FTClient.Client.TagSelection[tagIndex].Behaviour = TSCTagBehaviourTypes.CONTINOUSON;
           this.miTagOn.Checked = true;
           clicked = true;
         }
@@ -871,7 +871,7 @@ namespace FlexTime
         {
           // Only reachable when PictureName is not empty, since InitTagMenu disables the item
           // otherwise.
-          ClientParameters.Parameters.SendRequest(RequestTypes.OpenPageOnClient, FTClient.Client.TagSelection[tagIndex].PictureName);
+          ClientParameters.Parameters.SendRequest(RequestTypes.GotoPage, FTClient.Client.TagSelection[tagIndex].PictureName);
         }
         if (stateChanged)
         {

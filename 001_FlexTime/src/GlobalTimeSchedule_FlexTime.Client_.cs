@@ -51,9 +51,6 @@ namespace FlexTime
       calendarCtrl1.StartDate = DateTime.Today;
       calendarDaySelector1.StartDate = DateTime.Today;
 
-      filterTree1.FilterChanged += new NotificationEventHandler(filterTree1_FilterChanged);
-      filterTree1.CategoryChanged += new NotificationEventHandler(filterTree1_CategoryChanged);
-
       // Settings changed after construction reach the controls through this handler.
       ClientParameters.Parameters.Changed += new ParameterChangeEventHandler(ClientParameters_Changed);
     }
@@ -254,19 +251,19 @@ namespace FlexTime
         TSCTagControlModes mode = FTClient.Client.TagSelection[tagIndex].GetControlMode(dateIndex);
         switch (mode)
         {
-          case TSCTagControlModes.None:
+          case TSCTagControlModes.LOCAL:
             tscInfo1.Text += LS.Lang["LocalScheduleNoInformation", "Lokal tidkanal: Information ej tillgänglig."];
             break;
 
-          case TSCTagControlModes.ContinousOff:
+          case TSCTagControlModes.CONTINOUS_OFF:
             tscInfo1.Text += LS.Lang["ContinousOff", "Alltid FRÅN"];
             break;
 
-          case TSCTagControlModes.ContinousOn:
+          case TSCTagControlModes.CONTINOUS_ON:
             tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
             break;
 
-          case TSCTagControlModes.Period:
+          case TSCTagControlModes.PERIODSCHEDULE:
             // PeriodSchedule codes: 0 means no information, 1 always off, 2 always on, and 16 or
             // more is a timeSchedules index plus 16 (18 selects timeSchedules[2]). Values 3 to 15
             // add no text.
@@ -286,7 +283,7 @@ namespace FlexTime
             }
             break;
 
-          case TSCTagControlModes.GlobalPeriod:
+          case TSCTagControlModes.GLOBALPERIOD:
             // Only the first active global period is shown. An empty list makes scheduleIDs[0]
             // throw, and the catch below absorbs it. Stored values below 16 make si negative, so
             // no name is added.
@@ -300,7 +297,7 @@ namespace FlexTime
             }
             break;
 
-          case TSCTagControlModes.Special:
+          case TSCTagControlModes.SPECIALDAY:
             string sDayType = LS.Lang["SpecialDay", "Specialdag"] + ": ";
             int targetIndex = 0;
 
@@ -336,7 +333,7 @@ namespace FlexTime
               tscInfo1.Text += sDayType + FTClient.Client.Schedules.timeSchedules[targetIndex].Name;
             break;
 
-          case TSCTagControlModes.Week:
+          case TSCTagControlModes.WEEKSCHEDULE:
             string scheduleName = "";
             // -2 marks the tag's own week schedule. Any other value indexes weekSchedules
             // directly, with no 16 offset.

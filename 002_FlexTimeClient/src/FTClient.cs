@@ -1398,7 +1398,8 @@ namespace FlexTime.Client
         /// before matching. For example "A.B*" keeps locations starting with "A.B", "*B" keeps
         /// those ending with "B", "*B*" keeps those containing "B", and "A.B" keeps only an exact
         /// match. The categories argument is a comma list with spaces removed, matched exactly and
-        /// case-sensitively. weekSchedule -1 means any. Tags flagged as removed are left out, and
+        /// case-sensitively. weekSchedule -1 means any; schedules null means any, else a tag must hold
+        /// one of these calendar schedule ids (index + 16). Tags flagged as removed are left out, and
         /// the result is sorted by Description. categories and filter must not be null.
         /// </summary>
         public TSCTagCollection GetTSCTagCollection(String filter, String categories, int weekSchedule, byte[] schedules)
@@ -1412,6 +1413,7 @@ namespace FlexTime.Client
                 (string.IsNullOrEmpty(filter) || filter == "*" || (!filter.StartsWith("*") && !filter.EndsWith("*") && t.Location.Equals(f)) || (!filter.StartsWith("*") && filter.EndsWith("*") && t.Location.StartsWith(f)) || (filter.StartsWith("*") && !filter.EndsWith("*") && t.Location.EndsWith(f)) || (filter.StartsWith("*") && filter.EndsWith("*") && t.Location.Contains(f))) &&
                 (string.IsNullOrEmpty(categories) || catarr.Contains(t.Category)) &&
                 (weekSchedule == -1 || t.WeekSchedule == weekSchedule) &&
+                (schedules == null || schedules.Any(s => t.GlobalPeriodSchedule.Contains(s))) &&
                 (t.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.NOTHING
             ).OrderBy(t => t.Description).ToList())
             {
