@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using FlexTime.Client;
+using FlexTime.Edit_Forms;
+using FlexTimeServer;
+using Xunit;
+
+namespace FlexTime.Tests
+{
+    /// <summary>
+    /// The Local page (LocalTimeSchedule) in FlexTimeUI, against the stand-in server, under Xvfb.
+    /// </summary>
+    public class LocalPageTests
+    {
+        // Tags get the handles 1, 2, 3 in this order. VS1's controller holds one on/off pair a day.
+        private const string Controller = "060018000600180006001800060018000600180008001400000000000700120000000000";
+        private const string Data =
+            "node|level=0|type=FILTER|image=0|name=Hus B|description=Panncentral|filter=Hus B\n" +
+            "time|index=0|name=Halvdag|times=0700-1200\n" +
+            "tag|location=Hus B|description=Belysning|on=L_On|off=L_Off|week=-2|weekdays=0-6 0630-1800|behaviour=AUTO\n" +
+            "tag|location=Hus B|description=Värme VS1|on=VS1_Start|off=VS1_Stop|tagNoPar=DDC1:VS1|ddcType=EXO|ddcSaves=1|useEve=1|useHoliday=1|behaviour=AUTO" +
+            "|controller=" + Controller + "\n" +
+            "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n";
+
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+        #region Harness
+
+        /// <summary>
+        /// Runs the test on an STA thread (Windows Forms wants one) and fails, not hangs, when it
+        /// does not end in time.
+        /// </summary>
+        private static void RunSta(Action body)
+        {
+            Exception error = null;
+            Thread thread = new Thread(() =>
+            {
+                try { body(); }
+                catch (Exception ex) { error = ex; }
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(thread.Join(90000), "the test did not end in time");
+            if (error != null)
+                throw new Exception(error.Message, error);
+        }
+
+        private static bool PumpUntil(Func<bool> condition, int milliseconds = 10000)
+        {
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (sw.ElapsedMilliseconds > milliseconds)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        private static T Get<T>(object o, string field)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, Any);
+                if (f != null)
+                    return (T)f.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, field);
+        }
+
+        private static object Call(object o, string method, params object[] args)
+        {
+            return o.GetType().GetMethod(method, Any, null, args.Select(a => a.GetType()).ToArray(), null).Invoke(o, args);
+        }
+
+        /// <summary>
+        /// FlexTimeUI in a shown form, connected to a stand-in server with the data above.
+        /// </summary>
+        private class Page : IDisposable
+        {
+            public Server Server;
+            public Form Form;
+            public FlexTimeUI UI;
+            public LocalTimeSchedule Local;
+            public TreeView Tree;
+            public List<ClientRequest> Requests = new List<ClientRequest>();
+            private string dataFile;
+
+            public Page()
+            {
+                dataFile = Path.GetTempFileName();
+                File.WriteAllText(dataFile, Data);
+                Server = new Server(0, 0, dataFile);
+                Server.Start();
+                ClientParameters.Parameters.SetParameter(ParameterTypes.ServerMode, "1");
+                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryIP, "127.0.0.1");
+                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryPort, Server.Port.ToString());
+
+                Form = new Form();
+                Form.Size = new System.Drawing.Size(1200, 800);
+                UI = new FlexTimeUI();
+                UI.Dock = DockStyle.Fill;
+                UI.Request += r => Requests.Add(r);
+                Form.Controls.Add(UI);
+                Form.Show();
+                UI.Action(ActionTypes.InitActiveX);
+                Local = Get<LocalTimeSchedule>(UI, "localTimeSchedule");
+                Tree = Get<TreeView>(Get<object>(Local, "tscTagTree1"), "treeView1");
+                UI.Action(ActionTypes.Connect);
+                Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 3), "the tag tree did not load");
+            }
+
+            public TSCTag Select(string description)
+            {
+                TreeNode node = Tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == description);
+                Tree.SelectedNode = node;
+                Application.DoEvents();
+                return (TSCTag)node.Tag;
+            }
+
+            public TSCTag Tag(string description)
+            {
+                return FTClient.Client.TagCollection.Single(t => t.Description == description);
+            }
+
+            public TSCInfo Info { get { return Get<TSCInfo>(Local, "tscInfo1"); } }
+
+            public TSCTag Stored(int handle)
+            {
+                return Get<ServerData>(Server, "data").Tags.Single(t => t.Handle == handle);
+            }
+
+            public string StoredController(int handle)
+            {
+                string s;
+                Get<ServerData>(Server, "data").ControllerSchedules.TryGetValue(handle, out s);
+                return s;
+            }
+
+            public void Save()
+            {
+                Get<ToolStripButton>(UI, "tsbSave").PerformClick();
+            }
+
+            public void Dispose()
+            {
+                UI.Disconnect();
+                Form.Dispose();
+                FTClient.ClearResources();
+                Server.Stop();
+                File.Delete(dataFile);
+            }
+        }
+
+        /// <summary>
+        /// The rows of an editor (TkWeek or TkLocal) in the order shown.
+        /// </summary>
+        private static List<TkDay> Rows(Control editor)
+        {
+            return editor.Controls.OfType<TkDay>().OrderBy(d => d.Top).ToList();
+        }
+
+        /// <summary>
+        /// Drags on a row's bar from one time to another (minutes), as the mouse does.
+        /// </summary>
+        private static void Drag(TkDay row, int fromMinute, int toMinute)
+        {
+            TidkanalCtrl bar = Get<TidkanalCtrl>(row, "tidkanalCtrl1");
+            Func<int, int> x = m => (int)Math.Round((bar.Width - 1) * m / 1440f);
+            Call(bar, "OnMouseEnter", EventArgs.Empty);
+            Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x(fromMinute), 5, 0));
+            Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x(toMinute), 5, 0));
+            Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x(toMinute), 5, 0));
+        }
+
+        #endregion
+
+        [Fact]
+        public void ChoosingATagShowsTodaysSourceAndOnOffBar()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    page.Select("Belysning");
+                    Assert.Contains("Eget Schema", page.Info.Text);
+                    Assert.Equal("06301800", page.Info.OnOff.ToString());
+                }
+            });
+        }
+
+        [Fact]
+        public void WeekScheduleEditsCopyAndEveRowAreSavedToTheServer()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag tag = page.Tag("Belysning");
+                    tag.SetSpecialDay((int)Holidays.DayType.AFTON, 1);           // eve: the tag's own schedule
+                    tag.SetSpecialDay((int)Holidays.DayType.HELGDAG, (byte)Constants.TIMESCHEDULE_MININDEX);  // holiday: Halvdag
+                    page.Select("Belysning");
+                    TkWeek week = Get<TkWeek>(page.Local, "tkWeek1");
+                    List<TkDay> rows = Rows(week);
+                    Assert.Equal(9, rows.Count);
+                    Assert.False(rows[8].Editable);
+                    Assert.Equal("07001200", rows[8].OnOffList.ToString());
+
+                    // Monday gets 20:00-22:00 by a drag on its bar; then Monday is copied to Tuesday.
+                    Drag(rows[0], 20 * 60, 22 * 60);
+                    Assert.Equal("0630180020002200", rows[0].OnOffList.ToString());
+                    ContextMenuStrip menu = Get<ContextMenuStrip>(week, "mnuCopy");
+                    Call(rows[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                    Get<ToolStripMenuItem>(week, "muiCopy").PerformClick();
+                    Call(rows[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                    Get<ToolStripMenuItem>(week, "muiPaste").PerformClick();
+                    menu.Close();
+                    rows = Rows(week);
+                    Assert.Equal("0630180020002200", rows[1].OnOffList.ToString());
+                    Drag(rows[7], 8 * 60, 10 * 60);
+
+                    Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                    page.Save();
+                    TSCTag stored = page.Stored(tag.Handle);
+                    Assert.True(PumpUntil(() => stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Start == 480), "the eve schedule did not reach the server");
+                    Assert.Equal(600, stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Stop);
+                    for (int day = 1; day <= 2; day++)
+                    {
+                        StartStopTime[] sst = stored.ChannelSpecificWeekSchedule.Days[day].StartStopTime;
+                        Assert.Equal(new[] { 390, 1080, 1200, 1320, 0 }, new[] { sst[0].Start, sst[0].Stop, sst[1].Start, sst[1].Stop, sst[2].Stop }.Select(v => (int)v));
+                    }
+                    Assert.Equal(0, stored.ChannelSpecificWeekSchedule.Days[3].StartStopTime[1].Start);
+                }
+            });
+        }
+
+        [Fact]
+        public void ControllerScheduleIsReadEditedAndWrittenThroughTheServer()
+        {
+            RunSta(() =>
+            {
+                using (Page page = new Page())
+                {
+                    TSCTag tag = page.Select("Värme VS1");
+                    TkLocal local = Get<TkLocal>(page.Local, "tkLocal1");
+                    Assert.True(PumpUntil(() => Rows(local).Count == 9), "the controller schedule was not shown");
+                    List<TkDay> rows = Rows(local);
+                    Assert.Equal("08001400", rows[5].OnOffList.ToString());
+                    Assert.Equal("07001200", rows[7].OnOffList.ToString());
+                    Assert.Equal("", rows[8].OnOffList.ToString());
+
+                    Drag(rows[6], 10 * 60, 12 * 60);
+                    Assert.True(page.Local.SaveNeeded);
+                    Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                    page.Save();
+                    Assert.True(PumpUntil(() => page.StoredController(tag.Handle).Contains("10001200")), "the controller schedule was not written");
+                    Assert.Equal("0600180006001800060018000600180006001800080014001000120007001200" + "00000000", page.StoredController(tag.Handle));
+                    Assert.False(page.Local.SaveNeeded);
+
+                    // A controller the server has no schedule for: the page says so.
+                    page.Select("Värme VS2");
+                    Label info = Get<Label>(page.Local, "lblInfo");
+                    Assert.True(PumpUntil(() => info.Visible && info.Text.Contains("No controller schedule")), "no 'no data' text: " + info.Text);
+                    Assert.False(local.Visible);
+                }
+            });
+        }
+
+        [Fact]
+        public void ControllerScheduleThroughTheHost()
+        {
+            RunSta(() =>
+            {
+                ClientParameters.Parameters.SetParameter(ParameterTypes.AlwaysUseEventForLocalTSC, "1");
+                try
+                {
+                    using (Page page = new Page())
+                    {
+                        page.Select("Värme VS1");
+                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.WeekSchedule)), "no WeekSchedule request to the host");
+                        Assert.Equal("DDC1:VS1", page.Requests.Last().RequestData);
+
+                        // The host answers through the parameters, then LoadSchedule.
+                        foreach (ParameterTypes day in new[] { ParameterTypes.Monday, ParameterTypes.Tuesday, ParameterTypes.Wednesday, ParameterTypes.Thursday, ParameterTypes.Friday, ParameterTypes.Saturday, ParameterTypes.Sunday, ParameterTypes.Evening, ParameterTypes.Holiday })
+                            ClientParameters.Parameters.SetParameter(day, day == ParameterTypes.Friday ? "05002300" : "00000000");
+                        page.UI.Action(ActionTypes.LoadSchedule);
+                        TkLocal local = Get<TkLocal>(page.Local, "tkLocal1");
+                        List<TkDay> rows = Rows(local);
+                        Assert.Equal(9, rows.Count);
+                        Assert.Equal("05002300", rows[4].OnOffList.ToString());
+
+                        Drag(rows[0], 6 * 60, 7 * 60);
+                        Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
+                        page.Save();
+                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.Save)), "no Save request to the host");
+                        Assert.Equal("06000700", ClientParameters.Parameters.Monday);
+                        Assert.Equal(Controller, page.StoredController(2));
+                    }
+                }
+                finally
+                {
+                    ClientParameters.Parameters.SetParameter(ParameterTypes.AlwaysUseEventForLocalTSC, "0");
+                }
+            });
+        }
+    }
+}
