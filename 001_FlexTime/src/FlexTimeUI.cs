@@ -23,6 +23,7 @@ namespace FlexTime
 
         private ToolStrip toolStrip1;
         private ToolStripButton tsbLocal;
+        private ToolStripButton tsbGlobal;
         private ToolStripButton tsbSystemSetup;
         private ToolStripButton tsbDebug;
         private ToolStripSeparator toolStripSeparator1;
@@ -37,6 +38,7 @@ namespace FlexTime
         private Panel pnlPage;
 
         private LocalTimeSchedule localTimeSchedule;
+        private GlobalTimeSchedule globalTimeSchedule;
         private FlexTimeSetup flexTimeSetup;
         private DebugCtrl debugCtrl;
         private IFlexTimeUIComponent[] pages;
@@ -77,8 +79,10 @@ namespace FlexTime
             localTimeSchedule.Request += new FlexTimeEventHandler(localTimeSchedule_Request);
             localTimeSchedule.Save += new FlexTimeEventHandler(localTimeSchedule_Save);
             localTimeSchedule.ForceSave += new FlexTimeEventHandler(localTimeSchedule_Save);
+            globalTimeSchedule = new GlobalTimeSchedule();
+            p = globalTimeSchedule.Handle;
             flexTimeSetup = new FlexTimeSetup();
-            pages = new IFlexTimeUIComponent[] { localTimeSchedule, flexTimeSetup };
+            pages = new IFlexTimeUIComponent[] { localTimeSchedule, globalTimeSchedule, flexTimeSetup };
             foreach (IFlexTimeUIComponent page in pages)
             {
                 page.Changed += new FlexTimeEventHandler(CheckSave);
@@ -319,6 +323,7 @@ namespace FlexTime
         {
             ClientParameters par = ClientParameters.Parameters;
             tsbLocal.Visible = par.ShowLocal;
+            tsbGlobal.Visible = par.ShowServer;
             tsbSystemSetup.Visible = par.ShowSettings;
             tsbDebug.Visible = par.ShowSettings;
             tsbExit.Visible = par.ShowExitButton;
@@ -338,6 +343,10 @@ namespace FlexTime
             if (par.ShowLocal)
             {
                 ShowPage(localTimeSchedule, tsbLocal);
+            }
+            else if (par.ShowServer)
+            {
+                ShowPage(globalTimeSchedule, tsbGlobal);
             }
             else if (par.ShowSettings)
             {
@@ -364,6 +373,9 @@ namespace FlexTime
                 pnlPage.Controls.Add(page);
             }
             tsbLocal.Checked = (button == tsbLocal);
+            tsbGlobal.Checked = (button == tsbGlobal);
+            // The Global page takes edits (its tag menu, picked days) only while it is shown.
+            globalTimeSchedule.Active = (page == globalTimeSchedule);
             tsbSystemSetup.Checked = (button == tsbSystemSetup);
             tsbDebug.Checked = (button == tsbDebug);
         }
@@ -371,6 +383,11 @@ namespace FlexTime
         private void tsbLocal_Click(object sender, EventArgs e)
         {
             ShowPage(localTimeSchedule, tsbLocal);
+        }
+
+        private void tsbGlobal_Click(object sender, EventArgs e)
+        {
+            ShowPage(globalTimeSchedule, tsbGlobal);
         }
 
         private void tsbSystemSetup_Click(object sender, EventArgs e)
@@ -423,6 +440,7 @@ namespace FlexTime
                 return;
             }
             tsbLocal.Text = LS.Lang["LocalSchedules", "Tidkanaler"];
+            tsbGlobal.Text = LS.Lang["GlobalSchedules", "Globala tidkanaler"];
             tsbSystemSetup.Text = LS.Lang["SystemSetup", "Systeminställningar"];
             tsbDebug.Text = LS.Lang["Debug", "Felsökning"];
             tsbSave.Text = LS.Lang["Save", "Spara"];
@@ -530,6 +548,7 @@ namespace FlexTime
             if (disposing)
             {
                 localTimeSchedule.Dispose();
+                globalTimeSchedule.Dispose();
                 flexTimeSetup.Dispose();
                 debugCtrl.Dispose();
             }
@@ -540,6 +559,7 @@ namespace FlexTime
         {
             this.toolStrip1 = new ToolStrip();
             this.tsbLocal = new ToolStripButton();
+            this.tsbGlobal = new ToolStripButton();
             this.tsbSystemSetup = new ToolStripButton();
             this.tsbDebug = new ToolStripButton();
             this.toolStripSeparator1 = new ToolStripSeparator();
@@ -561,6 +581,7 @@ namespace FlexTime
             this.toolStrip1.GripStyle = ToolStripGripStyle.Hidden;
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
             this.tsbLocal,
+            this.tsbGlobal,
             this.tsbSystemSetup,
             this.tsbDebug,
             this.toolStripSeparator1,
@@ -572,6 +593,8 @@ namespace FlexTime
             this.toolStrip1.Name = "toolStrip1";
             this.tsbLocal.Name = "tsbLocal";
             this.tsbLocal.Click += new EventHandler(this.tsbLocal_Click);
+            this.tsbGlobal.Name = "tsbGlobal";
+            this.tsbGlobal.Click += new EventHandler(this.tsbGlobal_Click);
             this.tsbSystemSetup.Name = "tsbSystemSetup";
             this.tsbSystemSetup.Click += new EventHandler(this.tsbSystemSetup_Click);
             this.tsbDebug.Name = "tsbDebug";

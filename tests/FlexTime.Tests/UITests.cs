@@ -11,8 +11,8 @@ using FlexTime.Client;
 using Xunit;
 
 // The client library keeps its state in process-wide singletons (FTClient.Client,
-// ClientParameters.Parameters, LS.Lang), so the tests must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// ClientParameters.Parameters, LS.Lang), so the tests must not run side by side: ConnectTests.cs
+// holds the assembly's CollectionBehavior.
 
 namespace FlexTime.Tests
 {
@@ -196,6 +196,8 @@ namespace FlexTime.Tests
                     ax.Action();
                     PumpUntil(() => FTClient.Client.IsConnected, "the connection");
 
+                    // The Local page is shown first; the setup page is a button away.
+                    ToolButton(ax, "tsbSystemSetup").PerformClick();
                     TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
                     tree.ContextMenuStrip.Items["miAddNode"].PerformClick();
                     // A node without a name is refused with a message box when the box loses focus.
