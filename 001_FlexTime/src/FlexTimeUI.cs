@@ -340,17 +340,17 @@ namespace FlexTime
             filling = false;
             FillCommunities();
 
-            if (par.ShowLocal)
+            if (par.ShowSettings)
+            {
+                ShowPage(flexTimeSetup, tsbSystemSetup);
+            }
+            else if (par.ShowLocal)
             {
                 ShowPage(localTimeSchedule, tsbLocal);
             }
             else if (par.ShowServer)
             {
                 ShowPage(globalTimeSchedule, tsbGlobal);
-            }
-            else if (par.ShowSettings)
-            {
-                ShowPage(flexTimeSetup, tsbSystemSetup);
             }
             else
             {
