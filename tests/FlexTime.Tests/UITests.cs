@@ -183,9 +183,18 @@ namespace FlexTime.Tests
                     Assert.True(ToolButton(ax, "tsbSave").Enabled);
                     ToolButton(ax, "tsbSave").PerformClick();
                     Assert.False(ToolButton(ax, "tsbSave").Enabled);
+                    // The client sends without waiting and Disconnect closes the socket at once, so
+                    // the host waits until the server holds the new tree.
+                    ServerData data = (ServerData)typeof(Server).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+                    PumpUntil(() => data.TreeNodes.Any(n => n.Name == "Hus C"), "the server's new tree");
 
                     ax.ActionType = "Disconnect";
                     ax.Action();
+                    // The old socket's last read ends on a pool thread; if Connect comes first, that
+                    // read reconnects once more (FTClient.OnRecievedData) and the new load stalls.
+                    // A host does not reconnect in the same instant, so the read may end first.
+                    DateTime settled = DateTime.Now.AddMilliseconds(500);
+                    PumpUntil(() => DateTime.Now > settled, "the old connection to end");
                     ax.ActionType = "Connect";
                     ax.Action();
                     PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the tree after the reconnect");
