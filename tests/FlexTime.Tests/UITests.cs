@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using FlexTime;
+using FlexTime.Client;
+using FlexTimeServer;
+using Xunit;
+
+namespace FlexTime.Tests
+{
+    /// <summary>
+    /// The UI as the host (FlexTimeDebug) joins it: a FlexTimeAx on a form, on an STA thread that
+    /// pumps messages, each wait bounded.
+    /// </summary>
+    public class UITests
+    {
+        /// <summary>
+        /// Runs body on an STA thread with a shown form holding a FlexTimeAx, then disposes it.
+        /// </summary>
+        static void WithControl(Action<FlexTimeAx> body)
+        {
+            Exception failure = null;
+            Thread t = new Thread(() =>
+            {
+                try
+                {
+                    using (Form form = new Form())
+                    {
+                        FlexTimeAx ax = new FlexTimeAx();
+                        ax.Dock = DockStyle.Fill;
+                        form.Controls.Add(ax);
+                        form.Show();
+                        body(ax);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                finally
+                {
+                    FTClient.Client.Disconnect(false);
+                    FTClient.ClearResources();
+                }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.IsBackground = true;
+            t.Start();
+            Assert.True(t.Join(60000), "UI thread did not finish");
+            if (failure != null) throw new Exception(failure.ToString());
+        }
+
+        static void PumpUntil(Func<bool> done, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!done())
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting for " + what);
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        static T Find<T>(Control parent, string name = null) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T && (name == null || c.Name == name)) return (T)c;
+                T inner = Find<T>(c, name);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        static ToolStripItem ToolButton(FlexTimeAx ax, string name)
+        {
+            return Find<FlexTimeUI>(ax).Controls.OfType<ToolStrip>().First(s => !(s is StatusStrip)).Items[name];
+        }
+
+        [Fact]
+        public void HostSetsParametersAndActionsThroughTheControl()
+        {
+            WithControl(ax =>
+            {
+                ax.ParameterType = "PrimaryPort";
+                ax.ParameterData = "2070,2071";
+                Assert.Equal("PrimaryPort", ax.ParameterType);
+                Assert.Equal("2070,2071", ax.ParameterData);
+
+                // Choosing the driver list empties it, so a host can send the list anew.
+                ax.ParameterType = "DDCdriver";
+                ax.ParameterData = "drv1,First";
+                ax.ParameterType = "DDCdriver";
+                ax.ParameterData = "drv2,Second";
+                Assert.Equal("1", ax.ParameterData);
+
+                ax.ActionType = "NoSuchAction";
+                Assert.Equal("None", ax.ActionType);
+                ax.Action();
+                ax.ActionType = "Reset";
+                Assert.Equal("Reset", ax.ActionType);
+            });
+        }
+
+        [Fact]
+        public void HelpAndExitReachTheHostAsRequests()
+        {
+            WithControl(ax =>
+            {
+                List<string> requests = new List<string>();
+                ax.Request += () => requests.Add(ax.RequestType);
+                ax.ParameterType = "ShowExitButton";
+                ax.ParameterData = "1";
+                ax.ActionType = "InitActiveX";
+                ax.Action();
+
+                ToolButton(ax, "tsbHelp").PerformClick();
+                ToolButton(ax, "tsbExit").PerformClick();
+                PumpUntil(() => requests.Count == 2, "Close");
+
+                Assert.Equal(new[] { "Help", "Close" }, requests);
+                Assert.Null(Find<FlexTimeUI>(ax));
+            });
+        }
+
+        [Fact]
+        public void ClientErrorsGoToTheDebugLogAndTheHost()
+        {
+            WithControl(ax =>
+            {
+                string error = null;
+                ax.Error += () => error = ax.ErrorType + " " + ax.ErrorData;
+                FTClient.Client.OnMessage("a message");
+                FTClient.Client.OnError("an error");
+                PumpUntil(() => error != null, "Error");
+
+                Assert.Equal("General an error", error);
+                ToolButton(ax, "tsbDebug").PerformClick();
+                RichTextBox log = Find<RichTextBox>(Find<DebugCtrl>(ax));
+                PumpUntil(() => log.Text.Contains("a message"), "the message in the log");
+                Assert.Contains("an error", log.Text);
+
+                Find<MenuStrip>(Find<DebugCtrl>(ax)).Items["tsmiClear"].PerformClick();
+                Assert.DoesNotContain("an error", log.Text);
+            });
+        }
+
+        [Fact]
+        public void SavePartsCombineIntoTheServerCodes()
+        {
+            Assert.Equal(RequestPacketTypes.REMOVE_ALL_TREENODES, (RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.ALL | (int)RequestPacketTypes.UPDATE));
+            Assert.Equal(RequestPacketTypes.ADD_TREENODE_END, (RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.RESET | (int)RequestPacketTypes.UPDATE));
+            Assert.Equal(RequestPacketTypes.PLEASE_UPDATE_TSCTAG, (RequestPacketTypes)((int)RequestPacketTypes.TSCTAG | (int)RequestPacketTypes.REMOVE | (int)RequestPacketTypes.UPDATE));
+        }
+
+        [Fact]
+        public void NewNodeSavedOnTheSetupPageIsOnTheServerAfterAReconnect()
+        {
+            Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
+            server.Start();
+            try
+            {
+                WithControl(ax =>
+                {
+                    foreach (string line in new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port, "Connect" })
+                    {
+                        ax.ParameterType = line.Split('=')[0];
+                        if (line.Contains("=")) ax.ParameterData = line.Split('=')[1];
+                        else { ax.ActionType = line; ax.Action(); }
+                    }
+                    TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
+
+                    tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B");
+                    tree.ContextMenuStrip.Items["miAddNode"].PerformClick();
+                    TreeNodeEdit edit = Find<TreeNodeEdit>(ax);
+                    Find<TextBox>(edit, "txtName").Text = "Hus C";
+                    // As when the user leaves the name box.
+                    edit.ValidateChildren();
+                    Assert.True(ToolButton(ax, "tsbSave").Enabled);
+                    ToolButton(ax, "tsbSave").PerformClick();
+                    Assert.False(ToolButton(ax, "tsbSave").Enabled);
+
+                    ax.ActionType = "Disconnect";
+                    ax.Action();
+                    ax.ActionType = "Connect";
+                    ax.Action();
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the tree after the reconnect");
+                    FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
+                    Assert.Equal("Hus B_Hus C", saved.Filter);
+                    Assert.Equal(1, saved.Level);
+                    Assert.Equal("Hus C", tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes.Cast<TreeNode>().Last().Text);
+                });
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+    }
+}
