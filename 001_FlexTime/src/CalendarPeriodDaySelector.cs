@@ -48,7 +48,7 @@ namespace FlexTime
       this.miLocal.Tag = (byte)0;
       this.mnuDay.Items.AddRange(new ToolStripItem[] { this.miOn, this.miOff, this.miLocal, this.miSchedule });
       this.mnuDay.ItemClicked += new ToolStripItemClickedEventHandler(mnuDay_ItemClicked);
-      this.miSchedule.DropDownItemClicked += new ToolStripItemClickedEventHandler(mnuDay_ItemClicked);
+      this.miSchedule.DropDown.ItemClicked += new ToolStripItemClickedEventHandler(mnuDay_ItemClicked);
       InitLanguage();
 
       base.DaySelected += new DaySelectedEventHandler(base_DaySelected);

@@ -24,6 +24,7 @@ namespace FlexTime
         private ToolStrip toolStrip1;
         private ToolStripButton tsbSystemSetup;
         private ToolStripButton tsbDebug;
+        private ToolStripButton tsbSchedules;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripButton tsbSave;
         private ToolStripButton tsbHelp;
@@ -37,6 +38,7 @@ namespace FlexTime
 
         private FlexTimeSetup flexTimeSetup;
         private DebugCtrl debugCtrl;
+        private SchedulePage schedulePage;
         private IFlexTimeUIComponent[] pages;
         private bool filling = false;
 
@@ -71,7 +73,9 @@ namespace FlexTime
             debugCtrl = new DebugCtrl();
             p = debugCtrl.Handle;
             flexTimeSetup = new FlexTimeSetup();
-            pages = new IFlexTimeUIComponent[] { flexTimeSetup };
+            schedulePage = new SchedulePage();
+            p = schedulePage.Handle;
+            pages = new IFlexTimeUIComponent[] { flexTimeSetup, schedulePage };
             foreach (IFlexTimeUIComponent page in pages)
             {
                 page.Changed += new FlexTimeEventHandler(CheckSave);
@@ -263,6 +267,8 @@ namespace FlexTime
             ClientParameters par = ClientParameters.Parameters;
             tsbSystemSetup.Visible = par.ShowSettings;
             tsbDebug.Visible = par.ShowSettings;
+            tsbSchedules.Visible = par.ShowSchedules;
+            schedulePage.LayoutPage();
             tsbExit.Visible = par.ShowExitButton;
             tscbCommunity.Visible = par.ShowCommunitySwitch;
             tscbLanguage.Visible = par.ShowLanguage;
@@ -280,6 +286,10 @@ namespace FlexTime
             if (par.ShowSettings)
             {
                 ShowPage(flexTimeSetup, tsbSystemSetup);
+            }
+            else if (par.ShowSchedules)
+            {
+                ShowPage(schedulePage, tsbSchedules);
             }
             else
             {
@@ -303,6 +313,7 @@ namespace FlexTime
             }
             tsbSystemSetup.Checked = (button == tsbSystemSetup);
             tsbDebug.Checked = (button == tsbDebug);
+            tsbSchedules.Checked = (button == tsbSchedules);
         }
 
         private void tsbSystemSetup_Click(object sender, EventArgs e)
@@ -313,6 +324,11 @@ namespace FlexTime
         private void tsbDebug_Click(object sender, EventArgs e)
         {
             ShowPage(debugCtrl, tsbDebug);
+        }
+
+        private void tsbSchedules_Click(object sender, EventArgs e)
+        {
+            ShowPage(schedulePage, tsbSchedules);
         }
 
         private void FillCommunities()
@@ -356,6 +372,7 @@ namespace FlexTime
             }
             tsbSystemSetup.Text = LS.Lang["SystemSetup", "Systeminställningar"];
             tsbDebug.Text = LS.Lang["Debug", "Felsökning"];
+            tsbSchedules.Text = LS.Lang["ScheduleSetup", "Scheman"];
             tsbSave.Text = LS.Lang["Save", "Spara"];
             tsbHelp.Text = LS.Lang["Help", "Hjälp"];
             tsbExit.Text = LS.Lang["Exit", "Avsluta"];
@@ -462,6 +479,7 @@ namespace FlexTime
             {
                 flexTimeSetup.Dispose();
                 debugCtrl.Dispose();
+                schedulePage.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -471,6 +489,7 @@ namespace FlexTime
             this.toolStrip1 = new ToolStrip();
             this.tsbSystemSetup = new ToolStripButton();
             this.tsbDebug = new ToolStripButton();
+            this.tsbSchedules = new ToolStripButton();
             this.toolStripSeparator1 = new ToolStripSeparator();
             this.tsbSave = new ToolStripButton();
             this.tsbHelp = new ToolStripButton();
@@ -491,6 +510,7 @@ namespace FlexTime
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
             this.tsbSystemSetup,
             this.tsbDebug,
+            this.tsbSchedules,
             this.toolStripSeparator1,
             this.tsbSave,
             this.tsbHelp,
@@ -502,6 +522,8 @@ namespace FlexTime
             this.tsbSystemSetup.Click += new EventHandler(this.tsbSystemSetup_Click);
             this.tsbDebug.Name = "tsbDebug";
             this.tsbDebug.Click += new EventHandler(this.tsbDebug_Click);
+            this.tsbSchedules.Name = "tsbSchedules";
+            this.tsbSchedules.Click += new EventHandler(this.tsbSchedules_Click);
             this.tsbSave.Name = "tsbSave";
             this.tsbSave.Enabled = false;
             this.tsbSave.Click += new EventHandler(this.tsbSave_Click);

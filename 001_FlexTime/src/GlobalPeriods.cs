@@ -42,9 +42,6 @@ namespace FlexTime{
 
             InitializeComponent();
 
-            this.calendarGlobalPeriods1.Changed +=
-                new NotificationEventHandler(this.calendarGlobalPeriods1_Changed);
-
             // Replaces the fixed dates set by the designer, so both views open on today.
             calendarCtrl1.StartDate = DateTime.Today;
             calendarPeriodDaySelector1.StartDate = DateTime.Today;
@@ -155,7 +152,7 @@ namespace FlexTime{
         /// <summary>
         /// Sets the indication attributes from the UIParameters class.
         /// </summary>
-        protected void SetIndicationAttributes()
+        public void SetIndicationAttributes()
         {
 
             

@@ -8,8 +8,6 @@ using System.Drawing;
 
 namespace FlexTime
 {
-	public delegate void RefreshEventHandler(int type);
-
 	public class TkPeriods : UserControl, ILanguageSupport
 	{
 		private event RefreshEventHandler	InvokeRefresh;
