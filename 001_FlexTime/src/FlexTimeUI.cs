@@ -22,6 +22,7 @@ namespace FlexTime
         private const string LANGUAGE_EXTENSION = ".lng";
 
         private ToolStrip toolStrip1;
+        private ToolStripButton tsbLocal;
         private ToolStripButton tsbSystemSetup;
         private ToolStripButton tsbDebug;
         private ToolStripButton tsbSchedules;
@@ -36,6 +37,7 @@ namespace FlexTime
         private ToolStripProgressBar tspbLoad;
         private Panel pnlPage;
 
+        private LocalTimeSchedule localTimeSchedule;
         private FlexTimeSetup flexTimeSetup;
         private DebugCtrl debugCtrl;
         private SchedulePage schedulePage;
@@ -72,10 +74,15 @@ namespace FlexTime
 
             debugCtrl = new DebugCtrl();
             p = debugCtrl.Handle;
+            localTimeSchedule = new LocalTimeSchedule();
+            p = localTimeSchedule.Handle;
+            localTimeSchedule.Request += new FlexTimeEventHandler(localTimeSchedule_Request);
+            localTimeSchedule.Save += new FlexTimeEventHandler(localTimeSchedule_Save);
+            localTimeSchedule.ForceSave += new FlexTimeEventHandler(localTimeSchedule_Save);
             flexTimeSetup = new FlexTimeSetup();
             schedulePage = new SchedulePage();
             p = schedulePage.Handle;
-            pages = new IFlexTimeUIComponent[] { flexTimeSetup, schedulePage };
+            pages = new IFlexTimeUIComponent[] { localTimeSchedule, flexTimeSetup, schedulePage };
             foreach (IFlexTimeUIComponent page in pages)
             {
                 page.Changed += new FlexTimeEventHandler(CheckSave);
@@ -120,6 +127,10 @@ namespace FlexTime
                     break;
                 case ActionTypes.LoadTree:
                     FTClient.Client.RefreshTreeNodes();
+                    break;
+                case ActionTypes.LoadSchedule:
+                    // The host has written Monday..Holiday after Request(WeekSchedule).
+                    localTimeSchedule.LoadTidkanal();
                     break;
                 case ActionTypes.Close:
                     CloseUI();
@@ -173,6 +184,52 @@ namespace FlexTime
         public void Disconnect()
         {
             FTClient.Client.Disconnect(false);
+        }
+
+        #endregion
+
+        #region Local page: the controller's schedule
+
+        /// <summary>
+        /// The controller's schedule goes through the server when it offers that, else through the
+        /// host (RequestString names the controller).
+        /// </summary>
+        private bool LocalScheduleThroughServer
+        {
+            get { return FTClient.Client.UseJavascriptForLocalTSC && !ClientParameters.Parameters.AlwaysUseEventForLocalTSC; }
+        }
+
+        private void localTimeSchedule_Request()
+        {
+            if (LocalScheduleThroughServer)
+            {
+                RequestPacket packet = new RequestPacket(RequestPacketTypes.READ_LOCAL_TSC);
+                packet.AddPiggyData(localTimeSchedule.GetLocalReadPacketData());
+                FTClient.Client.SendRequestToServer(packet);
+            }
+            else
+            {
+                OnRequest(new ClientRequest(RequestTypes.WeekSchedule, localTimeSchedule.RequestString));
+            }
+        }
+
+        /// <summary>
+        /// Only an edited controller schedule is written: Save runs every page's SaveChanges.
+        /// </summary>
+        private void localTimeSchedule_Save()
+        {
+            if (!localTimeSchedule.SaveNeeded)
+                return;
+            if (LocalScheduleThroughServer)
+            {
+                RequestPacket packet = new RequestPacket(RequestPacketTypes.WRITE_LOCAL_TSC);
+                packet.AddPiggyData(localTimeSchedule.GetLocalSavePacketData());
+                FTClient.Client.SendRequestToServer(packet);
+            }
+            else
+            {
+                OnRequest(new ClientRequest(RequestTypes.Save, localTimeSchedule.RequestString));
+            }
         }
 
         #endregion
@@ -265,6 +322,7 @@ namespace FlexTime
         private void LayoutToolStrip()
         {
             ClientParameters par = ClientParameters.Parameters;
+            tsbLocal.Visible = par.ShowLocal;
             tsbSystemSetup.Visible = par.ShowSettings;
             tsbDebug.Visible = par.ShowSettings;
             tsbSchedules.Visible = par.ShowSchedules;
@@ -286,6 +344,10 @@ namespace FlexTime
             if (par.ShowSettings)
             {
                 ShowPage(flexTimeSetup, tsbSystemSetup);
+            }
+            else if (par.ShowLocal)
+            {
+                ShowPage(localTimeSchedule, tsbLocal);
             }
             else if (par.ShowSchedules)
             {
@@ -311,9 +373,15 @@ namespace FlexTime
                 page.Dock = DockStyle.Fill;
                 pnlPage.Controls.Add(page);
             }
+            tsbLocal.Checked = (button == tsbLocal);
             tsbSystemSetup.Checked = (button == tsbSystemSetup);
             tsbDebug.Checked = (button == tsbDebug);
             tsbSchedules.Checked = (button == tsbSchedules);
+        }
+
+        private void tsbLocal_Click(object sender, EventArgs e)
+        {
+            ShowPage(localTimeSchedule, tsbLocal);
         }
 
         private void tsbSystemSetup_Click(object sender, EventArgs e)
@@ -370,6 +438,7 @@ namespace FlexTime
                 this.Invoke(new LanguageInitEventHandler(InitLanguage));
                 return;
             }
+            tsbLocal.Text = LS.Lang["LocalSchedules", "Tidkanaler"];
             tsbSystemSetup.Text = LS.Lang["SystemSetup", "Systeminställningar"];
             tsbDebug.Text = LS.Lang["Debug", "Felsökning"];
             tsbSchedules.Text = LS.Lang["ScheduleSetup", "Scheman"];
@@ -477,6 +546,7 @@ namespace FlexTime
             ClientParameters.Parameters.Request -= new Client.RequestEventHandler(parameters_Request);
             if (disposing)
             {
+                localTimeSchedule.Dispose();
                 flexTimeSetup.Dispose();
                 debugCtrl.Dispose();
                 schedulePage.Dispose();
@@ -487,6 +557,7 @@ namespace FlexTime
         private void InitializeComponent()
         {
             this.toolStrip1 = new ToolStrip();
+            this.tsbLocal = new ToolStripButton();
             this.tsbSystemSetup = new ToolStripButton();
             this.tsbDebug = new ToolStripButton();
             this.tsbSchedules = new ToolStripButton();
@@ -508,6 +579,7 @@ namespace FlexTime
             // 
             this.toolStrip1.GripStyle = ToolStripGripStyle.Hidden;
             this.toolStrip1.Items.AddRange(new ToolStripItem[] {
+            this.tsbLocal,
             this.tsbSystemSetup,
             this.tsbDebug,
             this.tsbSchedules,
@@ -518,6 +590,8 @@ namespace FlexTime
             this.tscbLanguage,
             this.tscbCommunity});
             this.toolStrip1.Name = "toolStrip1";
+            this.tsbLocal.Name = "tsbLocal";
+            this.tsbLocal.Click += new EventHandler(this.tsbLocal_Click);
             this.tsbSystemSetup.Name = "tsbSystemSetup";
             this.tsbSystemSetup.Click += new EventHandler(this.tsbSystemSetup_Click);
             this.tsbDebug.Name = "tsbDebug";
