@@ -26,6 +26,7 @@ namespace FlexTime
         private ToolStripButton tsbGlobal;
         private ToolStripButton tsbSystemSetup;
         private ToolStripButton tsbDebug;
+        private ToolStripButton tsbSchedules;
         private ToolStripSeparator toolStripSeparator1;
         private ToolStripButton tsbSave;
         private ToolStripButton tsbHelp;
@@ -41,6 +42,7 @@ namespace FlexTime
         private GlobalTimeSchedule globalTimeSchedule;
         private FlexTimeSetup flexTimeSetup;
         private DebugCtrl debugCtrl;
+        private SchedulePage schedulePage;
         private IFlexTimeUIComponent[] pages;
         private bool filling = false;
 
@@ -82,7 +84,9 @@ namespace FlexTime
             globalTimeSchedule = new GlobalTimeSchedule();
             p = globalTimeSchedule.Handle;
             flexTimeSetup = new FlexTimeSetup();
-            pages = new IFlexTimeUIComponent[] { localTimeSchedule, globalTimeSchedule, flexTimeSetup };
+            schedulePage = new SchedulePage();
+            p = schedulePage.Handle;
+            pages = new IFlexTimeUIComponent[] { localTimeSchedule, globalTimeSchedule, flexTimeSetup, schedulePage };
             foreach (IFlexTimeUIComponent page in pages)
             {
                 page.Changed += new FlexTimeEventHandler(CheckSave);
@@ -326,6 +330,8 @@ namespace FlexTime
             tsbGlobal.Visible = par.ShowServer;
             tsbSystemSetup.Visible = par.ShowSettings;
             tsbDebug.Visible = par.ShowSettings;
+            tsbSchedules.Visible = par.ShowSchedules;
+            schedulePage.LayoutPage();
             tsbExit.Visible = par.ShowExitButton;
             tscbCommunity.Visible = par.ShowCommunitySwitch;
             tscbLanguage.Visible = par.ShowLanguage;
@@ -351,6 +357,10 @@ namespace FlexTime
             else if (par.ShowServer)
             {
                 ShowPage(globalTimeSchedule, tsbGlobal);
+            }
+            else if (par.ShowSchedules)
+            {
+                ShowPage(schedulePage, tsbSchedules);
             }
             else
             {
@@ -378,6 +388,7 @@ namespace FlexTime
             globalTimeSchedule.Active = (page == globalTimeSchedule);
             tsbSystemSetup.Checked = (button == tsbSystemSetup);
             tsbDebug.Checked = (button == tsbDebug);
+            tsbSchedules.Checked = (button == tsbSchedules);
         }
 
         private void tsbLocal_Click(object sender, EventArgs e)
@@ -398,6 +409,11 @@ namespace FlexTime
         private void tsbDebug_Click(object sender, EventArgs e)
         {
             ShowPage(debugCtrl, tsbDebug);
+        }
+
+        private void tsbSchedules_Click(object sender, EventArgs e)
+        {
+            ShowPage(schedulePage, tsbSchedules);
         }
 
         private void FillCommunities()
@@ -443,6 +459,7 @@ namespace FlexTime
             tsbGlobal.Text = LS.Lang["GlobalSchedules", "Globala tidkanaler"];
             tsbSystemSetup.Text = LS.Lang["SystemSetup", "Systeminställningar"];
             tsbDebug.Text = LS.Lang["Debug", "Felsökning"];
+            tsbSchedules.Text = LS.Lang["ScheduleSetup", "Scheman"];
             tsbSave.Text = LS.Lang["Save", "Spara"];
             tsbHelp.Text = LS.Lang["Help", "Hjälp"];
             tsbExit.Text = LS.Lang["Exit", "Avsluta"];
@@ -551,6 +568,7 @@ namespace FlexTime
                 globalTimeSchedule.Dispose();
                 flexTimeSetup.Dispose();
                 debugCtrl.Dispose();
+                schedulePage.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -562,6 +580,7 @@ namespace FlexTime
             this.tsbGlobal = new ToolStripButton();
             this.tsbSystemSetup = new ToolStripButton();
             this.tsbDebug = new ToolStripButton();
+            this.tsbSchedules = new ToolStripButton();
             this.toolStripSeparator1 = new ToolStripSeparator();
             this.tsbSave = new ToolStripButton();
             this.tsbHelp = new ToolStripButton();
@@ -584,6 +603,7 @@ namespace FlexTime
             this.tsbGlobal,
             this.tsbSystemSetup,
             this.tsbDebug,
+            this.tsbSchedules,
             this.toolStripSeparator1,
             this.tsbSave,
             this.tsbHelp,
@@ -599,6 +619,8 @@ namespace FlexTime
             this.tsbSystemSetup.Click += new EventHandler(this.tsbSystemSetup_Click);
             this.tsbDebug.Name = "tsbDebug";
             this.tsbDebug.Click += new EventHandler(this.tsbDebug_Click);
+            this.tsbSchedules.Name = "tsbSchedules";
+            this.tsbSchedules.Click += new EventHandler(this.tsbSchedules_Click);
             this.tsbSave.Name = "tsbSave";
             this.tsbSave.Enabled = false;
             this.tsbSave.Click += new EventHandler(this.tsbSave_Click);
