@@ -116,6 +116,7 @@ namespace FlexTime.Tests
             public List<ClientRequest> Requests = new List<ClientRequest>();
             private string dataFile;
             private bool specialDays;
+            private int busy = UITests.BusyPoolThreads();
 
             public Page()
             {
@@ -199,10 +200,7 @@ namespace FlexTime.Tests
             /// </summary>
             public void Dispose()
             {
-                UI.Disconnect();
-                Pump(500);
-                Form.Dispose();
-                FTClient.ClearResources();
+                UITests.DisconnectAndClose(Form, busy);
                 Server.Stop();
                 File.Delete(dataFile);
             }

@@ -93,6 +93,7 @@ namespace FlexTime.Tests
             public TreeView Tree;
             public List<ClientRequest> Requests = new List<ClientRequest>();
             private string dataFile;
+            private int busy = UITests.BusyPoolThreads();
 
             public Page()
             {
@@ -151,11 +152,13 @@ namespace FlexTime.Tests
                 Get<ToolStripButton>(UI, "tsbSave").PerformClick();
             }
 
+            /// <summary>
+            /// The page's controls re-enter the GUI thread with Invoke from the client's event
+            /// threads; those still under way are let through before the thread goes.
+            /// </summary>
             public void Dispose()
             {
-                UI.Disconnect();
-                Form.Dispose();
-                FTClient.ClearResources();
+                UITests.DisconnectAndClose(Form, busy);
                 Server.Stop();
                 File.Delete(dataFile);
             }

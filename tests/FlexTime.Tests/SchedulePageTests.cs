@@ -33,6 +33,7 @@ namespace FlexTime.Tests
             Exception failure = null;
             Thread sta = new Thread(() =>
             {
+                int busy = UITests.BusyPoolThreads();
                 server = new Server(0, 0, DataFile);
                 server.Start();
                 try
@@ -61,9 +62,7 @@ namespace FlexTime.Tests
                 }
                 finally
                 {
-                    form.Dispose();
-                    FTClient.Client.Disconnect(false);
-                    FTClient.ClearResources();
+                    UITests.DisconnectAndClose(form, busy);
                     server.Stop();
                 }
             });

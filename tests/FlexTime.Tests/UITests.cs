@@ -25,16 +25,15 @@ namespace FlexTime.Tests
             Exception failure = null;
             Thread t = new Thread(() =>
             {
+                int busy = BusyPoolThreads();
+                Form form = new Form();
                 try
                 {
-                    using (Form form = new Form())
-                    {
-                        FlexTimeAx ax = new FlexTimeAx();
-                        ax.Dock = DockStyle.Fill;
-                        form.Controls.Add(ax);
-                        form.Show();
-                        body(ax);
-                    }
+                    FlexTimeAx ax = new FlexTimeAx();
+                    ax.Dock = DockStyle.Fill;
+                    form.Controls.Add(ax);
+                    form.Show();
+                    body(ax);
                 }
                 catch (Exception ex)
                 {
@@ -42,8 +41,7 @@ namespace FlexTime.Tests
                 }
                 finally
                 {
-                    FTClient.Client.Disconnect(false);
-                    FTClient.ClearResources();
+                    DisconnectAndClose(form, busy);
                 }
             });
             t.SetApartmentState(ApartmentState.STA);
@@ -51,6 +49,42 @@ namespace FlexTime.Tests
             t.Start();
             Assert.True(t.Join(60000), "UI thread did not finish");
             if (failure != null) throw new Exception(failure.ToString());
+        }
+
+        /// <summary>
+        /// The pool threads at work now. FTClient raises each handler with BeginInvoke, so the
+        /// handlers count here while they run.
+        /// </summary>
+        internal static int BusyPoolThreads()
+        {
+            int max, free, io;
+            ThreadPool.GetMaxThreads(out max, out io);
+            ThreadPool.GetAvailableThreads(out free, out io);
+            return max - free;
+        }
+
+        /// <summary>
+        /// Ends a UI test on its GUI thread. The UI's client handlers run on pool threads and come
+        /// back to the GUI thread with Invoke; one that comes after this thread stops pumping waits
+        /// for ever under Mono and keeps its pool thread, and a few of those starve the small pool,
+        /// so a later test's socket callbacks come too late. So the client is disconnected (that
+        /// raises events too) and this thread pumps until the pool has run all that was queued and
+        /// is back to busy (as before the test); then the form goes, and handlers after that find
+        /// no window and fail at once.
+        /// </summary>
+        internal static void DisconnectAndClose(Form form, int busy)
+        {
+            FTClient.Client.Disconnect(false);
+            bool queued = false;
+            ThreadPool.QueueUserWorkItem(s => queued = true);
+            DateTime end = DateTime.Now.AddSeconds(10);
+            while (!(queued && BusyPoolThreads() <= busy) && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            form.Dispose();
+            FTClient.ClearResources();
         }
 
         static void PumpUntil(Func<bool> done, string what)
