@@ -26,9 +26,10 @@ namespace FlexTime.Tests
             Thread t = new Thread(() =>
             {
                 int busy = BusyPoolThreads();
-                Form form = new Form();
+                Form form = null;
                 try
                 {
+                    form = new Form();
                     FlexTimeAx ax = new FlexTimeAx();
                     ax.Dock = DockStyle.Fill;
                     form.Controls.Add(ax);
@@ -83,7 +84,7 @@ namespace FlexTime.Tests
                 Application.DoEvents();
                 Thread.Sleep(10);
             }
-            form.Dispose();
+            if (form != null) form.Dispose();
             FTClient.ClearResources();
         }
 
@@ -221,6 +222,11 @@ namespace FlexTime.Tests
                     // the host waits until the server holds the new tree.
                     ServerData data = (ServerData)typeof(Server).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
                     PumpUntil(() => data.TreeNodes.Any(n => n.Name == "Hus C"), "the server's new tree");
+                    // The page skips the one tree load its save asks for; that load comes first,
+                    // else the page would skip the reconnect's instead and keep its own tree.
+                    FlexTimeSetup setup = Find<FlexTimeSetup>(ax);
+                    System.Reflection.FieldInfo saving = typeof(FlexTimeSetup).GetField("saveing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                    PumpUntil(() => !(bool)saving.GetValue(setup), "the tree the save asked for");
 
                     ax.ActionType = "Disconnect";
                     ax.Action();
@@ -231,11 +237,14 @@ namespace FlexTime.Tests
                     PumpUntil(() => DateTime.Now > settled, "the old connection to end");
                     ax.ActionType = "Connect";
                     ax.Action();
-                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the tree after the reconnect");
+                    // The tree is built anew from the reconnected client's nodes, its tags after them.
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree after the reconnect");
                     FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
                     Assert.Equal("Hus B_Hus C", saved.Filter);
                     Assert.Equal(1, saved.Level);
-                    Assert.Equal("Hus C", tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes.Cast<TreeNode>().Last().Text);
+                    TreeNode shown = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes[0];
+                    Assert.Same(saved, shown.Tag);
+                    Assert.Equal("Hus C", shown.Text);
                 });
             }
             finally
