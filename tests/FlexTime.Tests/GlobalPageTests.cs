@@ -346,7 +346,9 @@ namespace FlexTime.Tests
                     Assert.True(PumpUntil(() => save.Enabled), "Save was not enabled");
 
                     save.PerformClick();
-                    Assert.True(PumpUntil(() => page.Stored("Fläkt FF1").WeekSchedule == -2), "the server did not get the tag");
+                    // The stand-in stores the fields one after the other on its own thread, so the
+                    // wait is for the last of them.
+                    Assert.True(PumpUntil(() => page.Stored("Fläkt FF1").WeekSchedule == -2 && page.Stored("Fläkt FF1").SpecialDays[1] == 1), "the server did not get the tag");
                     TSCTag stored = page.Stored("Fläkt FF1");
                     Assert.Equal(TSCTagBehaviourTypes.CONTINOUSOFF, stored.Behaviour);
                     Assert.Equal(16, stored.GlobalPeriodSchedule[0]);

@@ -234,7 +234,10 @@ namespace FlexTime.Tests
                     Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
                     page.Save();
                     TSCTag stored = page.Stored(tag.Handle);
-                    Assert.True(PumpUntil(() => stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Start == 480), "the eve schedule did not reach the server");
+                    // The stand-in stores the special-day schedules before the week schedule, on its
+                    // own thread, so the wait is for both.
+                    Assert.True(PumpUntil(() => stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Start == 480
+                        && stored.ChannelSpecificWeekSchedule.Days[2].StartStopTime[1].Start == 1200), "the eve and week schedules did not reach the server");
                     Assert.Equal(600, stored.ChannelSpecificSpecialDaySchedule[0].StartStopTime[0].Stop);
                     for (int day = 1; day <= 2; day++)
                     {
