@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using FlexTime.Client;
 using FlexTimeServer;
 using Xunit;
+using static FlexTime.Tests.PageHarness;
 
 namespace FlexTime.Tests
 {
@@ -30,56 +31,11 @@ namespace FlexTime.Tests
             "tag|location=Hus B|description=Pump P1|category=Värme|on=P1_Start|off=P1_Stop|behaviour=CONTINOUSON\n" +
             "tag|location=Hus B|description=Värme VS1|category=Värme|on=VS1_Start|off=VS1_Stop|week=0|behaviour=AUTO\n";
 
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
         #region Harness
-
-        /// <summary>
-        /// Runs the test on an STA thread and fails, not hangs, when it does not end in time.
-        /// </summary>
-        private static void RunSta(Action body)
-        {
-            Exception error = null;
-            Thread thread = new Thread(() =>
-            {
-                try { body(); }
-                catch (Exception ex) { error = ex; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(90000), "the test did not end in time");
-            if (error != null)
-                throw new Exception(error.Message, error);
-        }
-
-        private static bool PumpUntil(Func<bool> condition, int milliseconds = 10000)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (sw.ElapsedMilliseconds > milliseconds)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return true;
-        }
 
         private static void Pump(int milliseconds)
         {
             PumpUntil(() => false, milliseconds);
-        }
-
-        private static T Get<T>(object o, string field)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, Any);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, field);
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using FlexTime.Client;
 using FlexTime.Edit_Forms;
 using FlexTimeServer;
 using Xunit;
+using static FlexTime.Tests.PageHarness;
 
 namespace FlexTime.Tests
 {
@@ -28,53 +29,7 @@ namespace FlexTime.Tests
             "|controller=" + Controller + "\n" +
             "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n";
 
-        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
-
         #region Harness
-
-        /// <summary>
-        /// Runs the test on an STA thread (Windows Forms wants one) and fails, not hangs, when it
-        /// does not end in time.
-        /// </summary>
-        private static void RunSta(Action body)
-        {
-            Exception error = null;
-            Thread thread = new Thread(() =>
-            {
-                try { body(); }
-                catch (Exception ex) { error = ex; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(90000), "the test did not end in time");
-            if (error != null)
-                throw new Exception(error.Message, error);
-        }
-
-        private static bool PumpUntil(Func<bool> condition, int milliseconds = 10000)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (sw.ElapsedMilliseconds > milliseconds)
-                    return false;
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return true;
-        }
-
-        private static T Get<T>(object o, string field)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, Any);
-                if (f != null)
-                    return (T)f.GetValue(o);
-            }
-            throw new MissingFieldException(o.GetType().Name, field);
-        }
 
         private static object Call(object o, string method, params object[] args)
         {
