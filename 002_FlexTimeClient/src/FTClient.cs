@@ -552,14 +552,14 @@ namespace FlexTime.Client
         /// </summary>
         public void Connect()
         {
-            disconnecting = false;
-
             try
             {
                 if (this.client != null && this.client.Connected)
                 {
                     Disconnect(false);
                 }
+                // Cleared after that Disconnect, which sets it, so OnConnect keeps the new socket.
+                disconnecting = false;
 
                 switch (this.conSettings.ConnectionType)
                 {

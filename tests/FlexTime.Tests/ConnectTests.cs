@@ -106,6 +106,24 @@ namespace FlexTime.Tests
         }
 
         [Fact]
+        public void ConnectWhileConnectedClosesTheLinkAndLoadsAgain()
+        {
+            Server server = new Server(0, 0, DataFile);
+            server.Start();
+            try
+            {
+                Load(Single(server.Port));
+                FTClient client = Load(Single(server.Port));
+                Assert.Equal(5, client.TagCollection.Count);
+            }
+            finally
+            {
+                Close();
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void WelcomeOfAnUnsupportedProtocolVersionRaisesErrorAndLoadsNothing()
         {
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
