@@ -23,7 +23,7 @@ namespace FlexTime
         private TkPeriods tkPeriods;
         private Panel pnlWeek;
         private Label lblWeek;
-        private ComboBox cbWeek;
+        private ComboBox cmbWeek;
         private TkWeek tkWeek;
 
         public event FlexTimeEventHandler Changed;
@@ -35,20 +35,6 @@ namespace FlexTime
             LS.Lang.Initialize += new LanguageInitEventHandler(this.InitLanguage);
             FTClient.Client.ClientInitialized += new NotificationEventHandler(client_WeeksChanged);
             FTClient.Client.WeekScheduleRecieved += new ScheduleRecievedEventHandler(client_WeekScheduleRecieved);
-        }
-
-        /// <summary>
-        /// Follows the page's editability.
-        /// </summary>
-        public bool Active
-        {
-            get { return this.tkWeek.Active; }
-            set
-            {
-                this.globalPeriods.Active = value;
-                this.tkPeriods.Active = value;
-                this.tkWeek.Active = value;
-            }
         }
 
         /// <summary>
@@ -97,26 +83,26 @@ namespace FlexTime
         /// </summary>
         private void FillWeeks()
         {
-            int chosen = (this.cbWeek.SelectedItem != null) ? ((ListItem)this.cbWeek.SelectedItem).Value : -1;
-            this.cbWeek.BeginUpdate();
-            this.cbWeek.Items.Clear();
+            int chosen = (this.cmbWeek.SelectedItem != null) ? ((ListItem)this.cmbWeek.SelectedItem).Value : -1;
+            this.cmbWeek.BeginUpdate();
+            this.cmbWeek.Items.Clear();
             foreach (int i in FTClient.Client.Schedules.GetNbrOfActiveWeekSchedulesIndex())
             {
-                int item = this.cbWeek.Items.Add(new ListItem(FTClient.Client.Schedules.weekSchedules[i].Name, i));
-                if (i == chosen) this.cbWeek.SelectedIndex = item;
+                int item = this.cmbWeek.Items.Add(new ListItem(FTClient.Client.Schedules.weekSchedules[i].Name, i));
+                if (i == chosen) this.cmbWeek.SelectedIndex = item;
             }
-            this.cbWeek.EndUpdate();
-            if (this.cbWeek.SelectedIndex == -1)
+            this.cmbWeek.EndUpdate();
+            if (this.cmbWeek.SelectedIndex == -1)
             {
                 this.tkWeek.InitWeekSchedule(-1);
             }
         }
 
-        private void cbWeek_SelectedIndexChanged(object sender, EventArgs e)
+        private void cmbWeek_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.cbWeek.SelectedItem != null)
+            if (this.cmbWeek.SelectedItem != null)
             {
-                this.tkWeek.InitWeekSchedule(((ListItem)this.cbWeek.SelectedItem).Value);
+                this.tkWeek.InitWeekSchedule(((ListItem)this.cmbWeek.SelectedItem).Value);
             }
         }
 
@@ -181,7 +167,7 @@ namespace FlexTime
             this.tkPeriods = new TkPeriods();
             this.pnlWeek = new Panel();
             this.lblWeek = new Label();
-            this.cbWeek = new ComboBox();
+            this.cmbWeek = new ComboBox();
             this.tkWeek = new TkWeek();
             this.SuspendLayout();
 
@@ -200,13 +186,13 @@ namespace FlexTime
             this.lblWeek.AutoSize = true;
             this.lblWeek.Location = new Point(0, 6);
             this.lblWeek.Name = "lblWeek";
-            this.cbWeek.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.cbWeek.Location = new Point(120, 3);
-            this.cbWeek.Name = "cbWeek";
-            this.cbWeek.Size = new Size(220, 21);
-            this.cbWeek.SelectedIndexChanged += new EventHandler(this.cbWeek_SelectedIndexChanged);
+            this.cmbWeek.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.cmbWeek.Location = new Point(120, 3);
+            this.cmbWeek.Name = "cmbWeek";
+            this.cmbWeek.Size = new Size(220, 21);
+            this.cmbWeek.SelectedIndexChanged += new EventHandler(this.cmbWeek_SelectedIndexChanged);
             this.pnlWeek.Controls.Add(this.lblWeek);
-            this.pnlWeek.Controls.Add(this.cbWeek);
+            this.pnlWeek.Controls.Add(this.cmbWeek);
             this.pnlWeek.Dock = DockStyle.Top;
             this.pnlWeek.Height = 32;
             this.pnlWeek.Name = "pnlWeek";

@@ -34,11 +34,11 @@ namespace FlexTime.Client
 
         // Parts or-ed into the codes above: TSCTAG|REMOVE|UPDATE = PLEASE_UPDATE_TSCTAG,
         // FILTERTREENODE|ALL|UPDATE = REMOVE_ALL_TREENODES, FILTERTREENODE|RESET|UPDATE = ADD_TREENODE_END.
-        , TSCTAG = 0x4100
-        , FILTERTREENODE = 0x4500
-        , ALL = 0x0001
-        , UPDATE = 0x0001
-        , REMOVE = 0x0002
-        , RESET = 0x0002
+        , TSCTAG = 0x4100 //16640
+        , FILTERTREENODE = 0x4500 //17664
+        , ALL = 0x0001 //1
+        , UPDATE = 0x0001 //1
+        , REMOVE = 0x0002 //2
+        , RESET = 0x0002 //2
     }
 }

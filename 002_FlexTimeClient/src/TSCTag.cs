@@ -7,7 +7,7 @@ namespace FlexTime.Client
 {
   /// <summary>
   /// One scheduled control channel. Every setter that changes a value ORs a bit into updateFlags,
-  /// and only the flagged fields are written to or read from a packet. A flags value equal to ALL
+  /// and only the flagged fields are written to or read from a packet. A flags value equal to EVERYTHING
   /// means every field is present.
   /// </summary>
   public class TSCTag : IPacket, IPacketData
@@ -496,7 +496,7 @@ namespace FlexTime.Client
         if (value != this.ddcSaveInterval)
         {
           this.ddcSaveInterval = value;
-          // Shares the DDCSAVENUMBERONOFF flag with the other save fields, because they are sent
+          // Shares the DDCTIMEANDINTERVAL flag with the other save fields, because they are sent
           // together.
           this.updateFlags |= (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL;
         }
@@ -633,7 +633,7 @@ namespace FlexTime.Client
         if (this.nbrSpcd != value)
         {
           this.nbrSpcd = value;
-          // NbrSpcd, UseEve and UseHoliday are sent in the DDCTYPE block, so they share that flag.
+          // NbrSpcd, UseEve and UseHoliday are sent in the DDCSPECIALDAYINFO block, so they share that flag.
           this.updateFlags |= (int)TSCTagUpdateFlags.DDCSPECIALDAYINFO;
         }
       }
@@ -1198,7 +1198,7 @@ namespace FlexTime.Client
     public void UpdateFromPacket(TSCTag tag)
     {
       // Copies only the fields flagged in the incoming tag, or every field when its flags equal
-      // ALL. Arrays are taken over by reference; the channel-specific schedules are cloned, since
+      // EVERYTHING. Arrays are taken over by reference; the channel-specific schedules are cloned, since
       // the source tag disposes its own when it is finalized.
       if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.BEHAVIOUR) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
@@ -1285,7 +1285,7 @@ namespace FlexTime.Client
         this.periodSchedule = tag.PeriodSchedule;
       }
       // The five DDC save fields travel as one block under a single flag. Every one of their
-      // setters therefore raises DDCSAVENUMBERONOFF.
+      // setters therefore raises DDCTIMEANDINTERVAL.
       if (((tag.UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || (tag.UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING))
       {
         this.ddcSaveNumberOnOff = tag.DDCSaveNumberOnOff;

@@ -299,7 +299,7 @@ namespace FlexTime.Tests
         {
             AnswerDialog(owner, dialog =>
             {
-                ((ComboBox)dialog.Controls["cboBehaviour"]).SelectedIndex = behaviourIndex;
+                ((ComboBox)dialog.Controls["cmbBehaviour"]).SelectedIndex = behaviourIndex;
                 ((DateTimePicker)dialog.Controls["dtpStart"]).Value = start;
                 ((DateTimePicker)dialog.Controls["dtpStop"]).Value = stop;
                 ((Button)dialog.Controls["btnOK"]).PerformClick();

@@ -13,7 +13,7 @@ namespace FlexTime.Client.Forms {
         private const string DateTimeFormat = "yyyy-MM-dd HH:mm";
 
         private OverridePeriod original;
-        private ComboBox cboBehaviour;
+        private ComboBox cmbBehaviour;
         private DateTimePicker dtpStart;
         private DateTimePicker dtpStop;
         private Label lblBehaviour;
@@ -28,7 +28,7 @@ namespace FlexTime.Client.Forms {
             LS.Lang.Initialize += new LanguageInitEventHandler(this.InitLanguage);
             this.InitLanguage();
 
-            this.cboBehaviour.SelectedIndex = period.Behaviour == OverridePeriod.IDOutsidePeriod ? 1 : 0;
+            this.cmbBehaviour.SelectedIndex = period.Behaviour == OverridePeriod.IDOutsidePeriod ? 1 : 0;
             // A new period (no dates yet) starts at the coming hour and lasts one hour.
             if (period.Start > Useful.MinDate && period.Stop > Useful.MinDate) {
                 this.dtpStart.Value = period.Start;
@@ -60,7 +60,7 @@ namespace FlexTime.Client.Forms {
         public OverridePeriod Period {
             get {
                 OverridePeriod op = this.original.Clone();
-                op.Behaviour = this.cboBehaviour.SelectedIndex == 1 ? OverridePeriod.IDOutsidePeriod : OverridePeriod.IDDuringPeriod;
+                op.Behaviour = this.cmbBehaviour.SelectedIndex == 1 ? OverridePeriod.IDOutsidePeriod : OverridePeriod.IDDuringPeriod;
                 op.Start = TrimSeconds(this.dtpStart.Value);
                 op.Stop = TrimSeconds(this.dtpStop.Value);
                 op.Changed = !op.IsEqual(this.original);
@@ -90,15 +90,15 @@ namespace FlexTime.Client.Forms {
                 this.Invoke(new LanguageInitEventHandler(InitLanguage));
                 return;
             }
-            int selected = this.cboBehaviour.SelectedIndex;
+            int selected = this.cmbBehaviour.SelectedIndex;
             this.Text = LS.Lang["OverridePeriod", "Specialperiod"];
             this.lblBehaviour.Text = LS.Lang["Behaviour", "Beteende"];
             this.lblStart.Text = LS.Lang["Start", "Start"];
             this.lblStop.Text = LS.Lang["Stop", "Stopp"];
-            this.cboBehaviour.Items.Clear();
-            this.cboBehaviour.Items.Add(LS.Lang["OnDuringPeriod", "TILL under period"]);
-            this.cboBehaviour.Items.Add(LS.Lang["OffDuringPeriod", "FRÅN under period"]);
-            this.cboBehaviour.SelectedIndex = selected;
+            this.cmbBehaviour.Items.Clear();
+            this.cmbBehaviour.Items.Add(LS.Lang["OnDuringPeriod", "TILL under period"]);
+            this.cmbBehaviour.Items.Add(LS.Lang["OffDuringPeriod", "FRÅN under period"]);
+            this.cmbBehaviour.SelectedIndex = selected;
             this.btnCancel.Text = LS.Lang["Cancel", "Avbryt"];
             this.btnOK.Text = LS.Lang["OK", "OK"];
         }
@@ -111,7 +111,7 @@ namespace FlexTime.Client.Forms {
 
         private void InitializeComponent() {
             this.lblBehaviour = new System.Windows.Forms.Label();
-            this.cboBehaviour = new System.Windows.Forms.ComboBox();
+            this.cmbBehaviour = new System.Windows.Forms.ComboBox();
             this.lblStart = new System.Windows.Forms.Label();
             this.dtpStart = new System.Windows.Forms.DateTimePicker();
             this.lblStop = new System.Windows.Forms.Label();
@@ -127,13 +127,13 @@ namespace FlexTime.Client.Forms {
             this.lblBehaviour.Name = "lblBehaviour";
             this.lblBehaviour.Text = "Beteende";
             // 
-            // cboBehaviour
+            // cmbBehaviour
             // 
-            this.cboBehaviour.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cboBehaviour.Location = new System.Drawing.Point(90, 12);
-            this.cboBehaviour.Name = "cboBehaviour";
-            this.cboBehaviour.Size = new System.Drawing.Size(180, 21);
-            this.cboBehaviour.TabIndex = 0;
+            this.cmbBehaviour.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbBehaviour.Location = new System.Drawing.Point(90, 12);
+            this.cmbBehaviour.Name = "cmbBehaviour";
+            this.cmbBehaviour.Size = new System.Drawing.Size(180, 21);
+            this.cmbBehaviour.TabIndex = 0;
             // 
             // lblStart
             // 
@@ -191,7 +191,7 @@ namespace FlexTime.Client.Forms {
             this.CancelButton = this.btnCancel;
             this.ClientSize = new System.Drawing.Size(284, 156);
             this.Controls.Add(this.lblBehaviour);
-            this.Controls.Add(this.cboBehaviour);
+            this.Controls.Add(this.cmbBehaviour);
             this.Controls.Add(this.lblStart);
             this.Controls.Add(this.dtpStart);
             this.Controls.Add(this.lblStop);
