@@ -169,7 +169,7 @@ namespace FlexTime.Tests
         }
 
         [Fact]
-        public void CalendarScheduleDaysMarkedOverARangeAndANewOneReachTheServer()
+        public void CalendarScheduleDaysMarkedOverARangeAndTwoNewOnesReachTheServer()
         {
             Run(() =>
             {
@@ -198,16 +198,22 @@ namespace FlexTime.Tests
                 Assert.Equal(16, summer.PeriodSchedule[Useful.Date2Index(first.AddDays(4))]);
                 Assert.Equal(sixth, summer.PeriodSchedule[Useful.Date2Index(first.AddDays(3))]);
 
-                // A new calendar schedule, from a right click below the rows.
-                MouseDown(periods, MouseButtons.Right, 40, periods.Height - 5);
+                // Two new calendar schedules, from a right click below the rows, before a save:
+                // the server reports slot 1 free both times.
                 ContextMenuStrip periodMenu = (ContextMenuStrip)Field(periods, "mnuPeriod");
-                WithDialog(() => Click(periodMenu.Items["miNew"]), d => OK(d, "Påsk"));
+                foreach (string name in new[] { "Påsk", "Extra" })
+                {
+                    MouseDown(periods, MouseButtons.Right, 40, periods.Height - 5);
+                    WithDialog(() => Click(periodMenu.Items["miNew"]), d => OK(d, name));
+                }
                 Assert.Equal("Påsk", FTClient.Client.Schedules.globalPeriodSchedules[1].Name);
-                Assert.Equal(2, days.Height / days.RowHeight);
+                Assert.Equal("Extra", FTClient.Client.Schedules.globalPeriodSchedules[2].Name);
+                Assert.Equal(3, days.Height / days.RowHeight);
 
                 Save();
-                Pump(() => ServerSchedules.globalPeriodSchedules[1].InUse && ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first)] == 2, "the server did not get the calendar schedules");
+                Pump(() => ServerSchedules.globalPeriodSchedules[2].InUse && ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first)] == 2, "the server did not get the calendar schedules");
                 Assert.Equal("Påsk", ServerSchedules.globalPeriodSchedules[1].Name);
+                Assert.Equal("Extra", ServerSchedules.globalPeriodSchedules[2].Name);
                 Assert.Equal(16, ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first.AddDays(4))]);
             });
         }
@@ -221,15 +227,19 @@ namespace FlexTime.Tests
                 ((TabControl)Find<TabControl>(ui, "tabSchedules")).SelectedTab = (TabPage)Find<TabPage>(ui, "tpTime");
                 ContextMenuStrip menu = (ContextMenuStrip)Field(periods, "mnuPeriod");
 
-                // New, from a right click beside the rows: the free slot 1.
+                // Two new ones, from a right click beside the rows: the free slot 1, then slot 2,
+                // though the server reports slot 1 free until a save.
                 MouseDown(periods, MouseButtons.Right, 5, periods.Height - 5);
                 WithDialog(() => Click(menu.Items["miNew"]), d => OK(d, "Kväll", "17:00", "22:30"));
+                MouseDown(periods, MouseButtons.Right, 5, periods.Height - 5);
+                WithDialog(() => Click(menu.Items["miNew"]), d => OK(d, "Natt", "23:00", "23:30"));
                 TimeSchedule evening = FTClient.Client.Schedules.timeSchedules[1];
                 Assert.True(evening.InUse);
                 Assert.Equal(1020, evening.StartStopTime[0].Start);
                 Assert.Equal(1350, evening.StartStopTime[0].Stop);
+                Assert.Equal("Natt", FTClient.Client.Schedules.timeSchedules[2].Name);
                 TkDay[] rows = periods.Controls.OfType<TkDay>().ToArray();
-                Assert.Equal(2, rows.Length);
+                Assert.Equal(3, rows.Length);
 
                 // Edit it from its own row's menu: a pair whose on is not before off is refused.
                 TkDay row = rows.Single(r => (int)r.Tag == 1);
@@ -254,12 +264,13 @@ namespace FlexTime.Tests
                 Save();
                 Pump(() => ServerSchedules.timeSchedules[1].InUse && ServerSchedules.timeSchedules[1].Name == "Kvällsdrift", "the server did not get the time schedule");
                 Assert.Equal(720, ServerSchedules.timeSchedules[1].StartStopTime[0].Stop);
+                Assert.Equal("Natt", ServerSchedules.timeSchedules[2].Name);
 
                 // Delete, confirmed.
                 target = periods.Controls.OfType<TkDay>().Single(r => (int)r.Tag == 1);
                 target.GetType().GetMethod("OnMouseDown", Any).Invoke(target, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0) });
                 WithDialog(() => Click(menu.Items["miDelete"]), m => m.DialogResult = DialogResult.OK);
-                Assert.Single(periods.Controls.OfType<TkDay>());
+                Assert.Equal(2, periods.Controls.OfType<TkDay>().Count());
                 Save();
                 Pump(() => !ServerSchedules.timeSchedules[1].InUse, "the server did not get the removal");
             });
@@ -270,7 +281,7 @@ namespace FlexTime.Tests
         {
             Run(() =>
             {
-                ComboBox weeks = Find<ComboBox>(ui, "cbWeek");
+                ComboBox weeks = Find<ComboBox>(ui, "cmbWeek");
                 TkWeek week = Find<TkWeek>(ui, "tkWeek");
                 Assert.Equal(new[] { "Kontor" }, weeks.Items.Cast<object>().Select(i => i.ToString()));
                 weeks.SelectedIndex = 0;

@@ -47,11 +47,15 @@ namespace FlexTime {
         }
 
         /// <summary>
-        /// A new time schedule in the first slot the server reports free.
+        /// A new time schedule in the first slot that the server reports free and this client
+        /// does not hold.
         /// </summary>
         public static DialogResult ShowDialogNew() {
             int index = FTClient.Client.GetFirstFreeTimeSchedule();
-            if (index < 0 || index >= FTClient.Client.Schedules.timeSchedules.Length) {
+            // The server knows only saved schedules; a new one not yet saved holds its slot here.
+            TimeSchedule[] ts = FTClient.Client.Schedules.timeSchedules;
+            while (index >= 0 && index < ts.Length && ts[index] != null && ts[index].InUse) index++;
+            if (index < 0 || index >= ts.Length) {
                 MessageBox.Show(LS.Lang["NoFreeSchedule", "Det finns ingen ledig plats för ett nytt schema."], LS.Lang["NewSchedule", "Nytt schema"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return DialogResult.Cancel;
             }
