@@ -61,6 +61,10 @@ namespace FlexTime
             ClearTSCInfoEvent += new ClearTSCInfoEventHandler(ClearTimeSchedule);
             LS.Lang.Initialize += InitLanguage;
             InitializeComponent();
+            // The override list and the tag tree re-enter themselves with Invoke on client events,
+            // which needs their handles, also while this page was never shown.
+            IntPtr p = tkSpcPeriod1.Handle;
+            p = tscTagTree1.Handle;
             
             // The timeout setting is in seconds and the timer takes milliseconds, so 30 becomes
             // 30000. The timer is not started here; OnRequest starts it. System.Timers.Timer
@@ -430,7 +434,7 @@ namespace FlexTime
                             break;
                         case TSCTagControlModes.PERIODSCHEDULE:
                             // A PeriodSchedule entry is either a state constant or a time-schedule
-                            // number offset by TimeScheduleOffset. A value matching neither adds
+                            // number offset by Constants.TIMESCHEDULE_MININDEX. A value matching neither adds
                             // no text.
                             if (tscTagTree1.SelectedTag.PeriodSchedule[ix] == (byte)PeriodScheduleTypes.AUTO)
                             {

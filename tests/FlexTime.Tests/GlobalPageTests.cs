@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FlexTime.Client;
+using FlexTimeDebug;
 using FlexTimeServer;
 using Xunit;
 using static FlexTime.Tests.PageHarness;
@@ -15,7 +16,7 @@ using static FlexTime.Tests.PageHarness;
 namespace FlexTime.Tests
 {
     /// <summary>
-    /// The Global page (GlobalTimeSchedule) in FlexTimeUI, against the stand-in server, under Xvfb.
+    /// The Global page (GlobalTimeSchedule) as FlexTimeDebug shows it, against the stand-in server, under Xvfb.
     /// </summary>
     public class GlobalPageTests
     {
@@ -56,20 +57,20 @@ namespace FlexTime.Tests
         }
 
         /// <summary>
-        /// FlexTimeUI in a shown form on its Global page, connected to a stand-in server with the
-        /// data above.
+        /// FlexTimeDebug as README starts it, connected to a stand-in server with the data above
+        /// (it opens on the setup page), then on its Global page.
         /// </summary>
         private class Page : IDisposable
         {
             public Server Server;
-            public Form Form;
+            public FlexTimeDebug_Main Host;
+            public StringWriter Output = new StringWriter();
             public FlexTimeUI UI;
             public GlobalTimeSchedule Global;
             public TreeView Tree;
             public CalendarCtrl Calendar;
             public CalendarDaySelector Days;
             public CalendarTSCTags Tags;
-            public List<ClientRequest> Requests = new List<ClientRequest>();
             private string dataFile;
             private bool specialDays;
             private int busy = UITests.BusyPoolThreads();
@@ -80,19 +81,10 @@ namespace FlexTime.Tests
                 File.WriteAllText(dataFile, Data);
                 Server = new Server(0, 0, dataFile);
                 Server.Start();
-                ClientParameters.Parameters.SetParameter(ParameterTypes.ServerMode, "1");
-                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryIP, "127.0.0.1");
-                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryPort, Server.Port.ToString());
 
                 FTClient.Client.AllSpecialDaysRecieved += m => specialDays = true;
-                Form = new Form();
-                Form.Size = new Size(1200, 800);
-                UI = new FlexTimeUI();
-                UI.Dock = DockStyle.Fill;
-                UI.Request += r => Requests.Add(r);
-                Form.Controls.Add(UI);
-                Form.Show();
-                UI.Action(ActionTypes.InitActiveX);
+                Host = StartHost(Output, "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + Server.Port, "InitActiveX", "Connect");
+                UI = Get<FlexTimeUI>(Get<FlexTimeAx>(Host, "flexTimeAx1"), "flexTimeUI1");
                 Get<ToolStripButton>(UI, "tsbGlobal").PerformClick();
                 Global = Get<GlobalTimeSchedule>(UI, "globalTimeSchedule");
                 Assert.True(Global.Visible && Global.Active, "the Global page is not shown");
@@ -100,7 +92,6 @@ namespace FlexTime.Tests
                 Calendar = Get<CalendarCtrl>(Global, "calendarCtrl1");
                 Days = Get<CalendarDaySelector>(Global, "calendarDaySelector1");
                 Tags = Get<CalendarTSCTags>(Global, "calendarTSCTags1");
-                UI.Action(ActionTypes.Connect);
                 Assert.True(PumpUntil(() => Tree.Nodes.Count == 2 && specialDays), "the filter tree did not load");
             }
 
@@ -156,7 +147,7 @@ namespace FlexTime.Tests
             /// </summary>
             public void Dispose()
             {
-                UITests.DisconnectAndClose(Form, busy);
+                UITests.DisconnectAndClose(Host, busy);
                 Server.Stop();
                 File.Delete(dataFile);
             }
@@ -301,6 +292,10 @@ namespace FlexTime.Tests
                     page.Menu("Fläkt FF1", t => page.SubItem(t, "miHoliday", 1));
                     Assert.True(PumpUntil(() => save.Enabled), "Save was not enabled");
 
+                    // The server's TSCTAG_UPDATE comes back as AllTSCTagsUpdated about a second
+                    // later, also to the Local page that was never shown.
+                    bool updated = false;
+                    FTClient.Client.AllTSCTagsUpdated += m => updated = true;
                     save.PerformClick();
                     // The stand-in stores the fields one after the other on its own thread, so the
                     // wait is for the last of them.
@@ -311,6 +306,10 @@ namespace FlexTime.Tests
                     Assert.Equal(16, stored.SpecialDays[0]);
                     Assert.Equal(1, stored.SpecialDays[1]);
                     Assert.Equal(TSCTagBehaviourTypes.AUTO, page.Stored("Belysning entré").Behaviour);
+                    Assert.True(PumpUntil(() => updated), "the update did not come back");
+                    // Its handlers run on pool threads; one that failed to reach the GUI thread
+                    // would end the process.
+                    Pump(500);
                 }
             });
         }
@@ -325,9 +324,8 @@ namespace FlexTime.Tests
                     page.ChoosePlan1();
                     FTClient.Client.TagSelection[page.Row("Fläkt FF1")].PictureName = "Plan1_FF1";
                     page.Menu("Fläkt FF1", t => Get<ToolStripItem>(t, "tsmiGotoPage"));
-                    Assert.True(PumpUntil(() => page.Requests.Count > 0), "no request reached the host");
-                    Assert.Equal(RequestTypes.GotoPage, page.Requests[0].RequestType);
-                    Assert.Equal("Plan1_FF1", page.Requests[0].RequestData);
+                    Assert.True(PumpUntil(() => HostLines(page.Output).Length > 0), "no request reached the host");
+                    Assert.Equal(new[] { "Request GotoPage Plan1_FF1" }, HostLines(page.Output));
                 }
             });
         }

@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using FlexTimeDebug;
 using Xunit;
 
 namespace FlexTime.Tests
@@ -46,6 +49,29 @@ namespace FlexTime.Tests
                 Thread.Sleep(10);
             }
             return true;
+        }
+
+        /// <summary>
+        /// FlexTimeDebug as README starts it, with these arguments: its form, shown, once it has
+        /// run them. What it prints (its Request and Error lines) goes to output.
+        /// </summary>
+        internal static FlexTimeDebug_Main StartHost(TextWriter output, params string[] args)
+        {
+            Console.SetOut(output);
+            FlexTimeDebug_Main host = new FlexTimeDebug_Main(args);
+            bool started = false;
+            host.Shown += (s, e) => started = true;
+            host.Show();
+            Assert.True(PumpUntil(() => started), "the host did not run its arguments");
+            return host;
+        }
+
+        /// <summary>
+        /// The host's Request and Error lines in what was printed (the stand-in prints there too).
+        /// </summary>
+        internal static string[] HostLines(StringWriter output)
+        {
+            return output.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Request ") || l.StartsWith("Error ")).ToArray();
         }
 
         internal static T Get<T>(object o, string field)

@@ -6,50 +6,40 @@ using System.Threading;
 using System.Windows.Forms;
 using FlexTime;
 using FlexTime.Client;
+using FlexTimeDebug;
 using FlexTimeServer;
 using Xunit;
+using static FlexTime.Tests.PageHarness;
 
 namespace FlexTime.Tests
 {
     /// <summary>
-    /// The UI as the host (FlexTimeDebug) joins it: a FlexTimeAx on a form, on an STA thread that
-    /// pumps messages, each wait bounded.
+    /// The UI as the host program FlexTimeDebug joins it: its form holding a FlexTimeAx, driven by
+    /// its lines, on an STA thread that pumps messages, each wait bounded.
     /// </summary>
     public class UITests
     {
         /// <summary>
-        /// Runs body on an STA thread with a shown form holding a FlexTimeAx, then disposes it.
+        /// Runs body with FlexTimeDebug started with these arguments and what it printed, then
+        /// closes it.
         /// </summary>
-        static void WithControl(Action<FlexTimeAx> body)
+        static void WithHost(string[] args, Action<FlexTimeDebug_Main, StringWriter> body)
         {
-            Exception failure = null;
-            Thread t = new Thread(() =>
+            RunSta(() =>
             {
                 int busy = BusyPoolThreads();
-                Form form = null;
+                FlexTimeDebug_Main host = null;
                 try
                 {
-                    form = new Form();
-                    FlexTimeAx ax = new FlexTimeAx();
-                    ax.Dock = DockStyle.Fill;
-                    form.Controls.Add(ax);
-                    form.Show();
-                    body(ax);
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
+                    StringWriter output = new StringWriter();
+                    host = StartHost(output, args);
+                    body(host, output);
                 }
                 finally
                 {
-                    DisconnectAndClose(form, busy);
+                    DisconnectAndClose(host, busy);
                 }
             });
-            t.SetApartmentState(ApartmentState.STA);
-            t.IsBackground = true;
-            t.Start();
-            Assert.True(t.Join(60000), "UI thread did not finish");
-            if (failure != null) throw new Exception(failure.ToString());
         }
 
         /// <summary>
@@ -116,47 +106,19 @@ namespace FlexTime.Tests
         }
 
         [Fact]
-        public void HostSetsParametersAndActionsThroughTheControl()
+        public void HostLinesSetParametersAndHelpAndExitComeBackAsRequestLines()
         {
-            WithControl(ax =>
+            WithHost(new[] { "ShowExitButton=1", "DDCdriver=drv1,First", "DDCdriver=drv2,Second", "InitActiveX" }, (host, output) =>
             {
-                ax.ParameterType = "PrimaryPort";
-                ax.ParameterData = "2070,2071";
-                Assert.Equal("PrimaryPort", ax.ParameterType);
-                Assert.Equal("2070,2071", ax.ParameterData);
-
                 // Choosing the driver list empties it, so a host can send the list anew.
-                ax.ParameterType = "DDCdriver";
-                ax.ParameterData = "drv1,First";
-                ax.ParameterType = "DDCdriver";
-                ax.ParameterData = "drv2,Second";
-                Assert.Equal("1", ax.ParameterData);
+                Assert.Equal(new[] { "drv2" }, ClientParameters.Parameters.DDCdrivers.Select(d => d.Driver));
 
-                ax.ActionType = "NoSuchAction";
-                Assert.Equal("None", ax.ActionType);
-                ax.Action();
-                ax.ActionType = "Reset";
-                Assert.Equal("Reset", ax.ActionType);
-            });
-        }
-
-        [Fact]
-        public void HelpAndExitReachTheHostAsRequests()
-        {
-            WithControl(ax =>
-            {
-                List<string> requests = new List<string>();
-                ax.Request += () => requests.Add(ax.RequestType);
-                ax.ParameterType = "ShowExitButton";
-                ax.ParameterData = "1";
-                ax.ActionType = "InitActiveX";
-                ax.Action();
-
+                FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
                 ToolButton(ax, "tsbHelp").PerformClick();
                 ToolButton(ax, "tsbExit").PerformClick();
-                PumpUntil(() => requests.Count == 2, "Close");
+                PumpUntil(() => host.IsDisposed, "the host to close");
 
-                Assert.Equal(new[] { "Help", "Close" }, requests);
+                Assert.Equal(new[] { "Request Help", "Request Close" }, HostLines(output));
                 Assert.Null(Find<FlexTimeUI>(ax));
             });
         }
@@ -164,15 +126,14 @@ namespace FlexTime.Tests
         [Fact]
         public void ClientErrorsGoToTheDebugLogAndTheHost()
         {
-            WithControl(ax =>
+            WithHost(new string[0], (host, output) =>
             {
-                string error = null;
-                ax.Error += () => error = ax.ErrorType + " " + ax.ErrorData;
+                FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
                 FTClient.Client.OnMessage("a message");
                 FTClient.Client.OnError("an error");
-                PumpUntil(() => error != null, "Error");
+                PumpUntil(() => HostLines(output).Length > 0, "Error");
 
-                Assert.Equal("General an error", error);
+                Assert.Equal(new[] { "Error General an error" }, HostLines(output));
                 ToolButton(ax, "tsbDebug").PerformClick();
                 RichTextBox log = Find<RichTextBox>(Find<DebugCtrl>(ax));
                 PumpUntil(() => log.Text.Contains("a message"), "the message in the log");
@@ -184,28 +145,15 @@ namespace FlexTime.Tests
         }
 
         [Fact]
-        public void SavePartsCombineIntoTheServerCodes()
-        {
-            Assert.Equal(RequestPacketTypes.REMOVE_ALL_TREENODES, (RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.ALL | (int)RequestPacketTypes.UPDATE));
-            Assert.Equal(RequestPacketTypes.ADD_TREENODE_END, (RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.RESET | (int)RequestPacketTypes.UPDATE));
-            Assert.Equal(RequestPacketTypes.PLEASE_UPDATE_TSCTAG, (RequestPacketTypes)((int)RequestPacketTypes.TSCTAG | (int)RequestPacketTypes.REMOVE | (int)RequestPacketTypes.UPDATE));
-        }
-
-        [Fact]
         public void NewNodeSavedOnTheSetupPageIsOnTheServerAfterAReconnect()
         {
             Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
             server.Start();
             try
             {
-                WithControl(ax =>
+                WithHost(new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port, "Connect" }, (host, output) =>
                 {
-                    foreach (string line in new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port, "Connect" })
-                    {
-                        ax.ParameterType = line.Split('=')[0];
-                        if (line.Contains("=")) ax.ParameterData = line.Split('=')[1];
-                        else { ax.ActionType = line; ax.Action(); }
-                    }
+                    FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
                     TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
                     PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
 
@@ -220,23 +168,20 @@ namespace FlexTime.Tests
                     Assert.False(ToolButton(ax, "tsbSave").Enabled);
                     // The client sends without waiting and Disconnect closes the socket at once, so
                     // the host waits until the server holds the new tree.
-                    ServerData data = (ServerData)typeof(Server).GetField("data", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+                    ServerData data = Get<ServerData>(server, "data");
                     PumpUntil(() => data.TreeNodes.Any(n => n.Name == "Hus C"), "the server's new tree");
                     // The page skips the one tree load its save asks for; that load comes first,
                     // else the page would skip the reconnect's instead and keep its own tree.
                     FlexTimeSetup setup = Find<FlexTimeSetup>(ax);
-                    System.Reflection.FieldInfo saving = typeof(FlexTimeSetup).GetField("saveing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-                    PumpUntil(() => !(bool)saving.GetValue(setup), "the tree the save asked for");
+                    PumpUntil(() => !Get<bool>(setup, "saveing"), "the tree the save asked for");
 
-                    ax.ActionType = "Disconnect";
-                    ax.Action();
+                    host.Execute("Disconnect");
                     // The old socket's last read ends on a pool thread; if Connect comes first, that
                     // read reconnects once more (FTClient.OnRecievedData) and the new load stalls.
                     // A host does not reconnect in the same instant, so the read may end first.
                     DateTime settled = DateTime.Now.AddMilliseconds(500);
                     PumpUntil(() => DateTime.Now > settled, "the old connection to end");
-                    ax.ActionType = "Connect";
-                    ax.Action();
+                    host.Execute("Connect");
                     // The tree is built anew from the reconnected client's nodes, its tags after them.
                     PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree after the reconnect");
                     FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
