@@ -84,11 +84,11 @@ namespace FlexTime.Client
 
         /// <summary>
         /// Strips trailing whitespace and NUL characters. A string made only of these comes back
-        /// unchanged, not empty.
+        /// empty.
         /// </summary>
         public static string TrimEndingZeros(string data)
         {
-            string returnString = data;
+            string returnString = "";
             byte[] b = new byte[1];
             string nullChar = Encoding.ASCII.GetString(b);
             for (int i = data.Length; i > 0; i--)

@@ -214,6 +214,8 @@ namespace FlexTime.Tests
                 Pump(() => ServerSchedules.globalPeriodSchedules[2].InUse && ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first)] == 2, "the server did not get the calendar schedules");
                 Assert.Equal("Påsk", ServerSchedules.globalPeriodSchedules[1].Name);
                 Assert.Equal("Extra", ServerSchedules.globalPeriodSchedules[2].Name);
+                // Its empty description field comes back empty, not as the field's zeros.
+                Assert.Equal("", ServerSchedules.globalPeriodSchedules[2].Description);
                 Assert.Equal(16, ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first.AddDays(4))]);
             });
         }
