@@ -211,11 +211,11 @@ namespace FlexTime.Tests
                 Assert.Equal(3, days.Height / days.RowHeight);
 
                 Save();
-                Pump(() => ServerSchedules.globalPeriodSchedules[2].InUse && ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first)] == 2, "the server did not get the calendar schedules");
+                // The stand-in stores the slots in order and each slot's fields one by one, so the
+                // wait is for the last one it checks.
+                Pump(() => ServerSchedules.globalPeriodSchedules[2].Name == "Extra", "the server did not get the calendar schedules");
+                Assert.Equal(2, ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first)]);
                 Assert.Equal("Påsk", ServerSchedules.globalPeriodSchedules[1].Name);
-                Assert.Equal("Extra", ServerSchedules.globalPeriodSchedules[2].Name);
-                // Its empty description field comes back empty, not as the field's zeros.
-                Assert.Equal("", ServerSchedules.globalPeriodSchedules[2].Description);
                 Assert.Equal(16, ServerSchedules.globalPeriodSchedules[0].PeriodSchedule[Useful.Date2Index(first.AddDays(4))]);
             });
         }
@@ -264,9 +264,12 @@ namespace FlexTime.Tests
                 Assert.Equal(720, evening.StartStopTime[0].Stop);
 
                 Save();
-                Pump(() => ServerSchedules.timeSchedules[1].InUse && ServerSchedules.timeSchedules[1].Name == "Kvällsdrift", "the server did not get the time schedule");
+                Pump(() => ServerSchedules.timeSchedules[2].StartStopTime[0].Start == 1380, "the server did not get the time schedules");
+                Assert.Equal("Kvällsdrift", ServerSchedules.timeSchedules[1].Name);
                 Assert.Equal(720, ServerSchedules.timeSchedules[1].StartStopTime[0].Stop);
                 Assert.Equal("Natt", ServerSchedules.timeSchedules[2].Name);
+                // Its empty description field comes back empty, not as the field's zeros.
+                Assert.Equal("", ServerSchedules.timeSchedules[2].Description);
 
                 // Delete, confirmed.
                 target = periods.Controls.OfType<TkDay>().Single(r => (int)r.Tag == 1);
