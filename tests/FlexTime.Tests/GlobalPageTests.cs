@@ -16,7 +16,8 @@ using static FlexTime.Tests.PageHarness;
 namespace FlexTime.Tests
 {
     /// <summary>
-    /// The Global page (GlobalTimeSchedule) as FlexTimeDebug shows it, against the stand-in server, under Xvfb.
+    /// The Global page (GlobalTimeSchedule) as FlexTimeDebug shows it, against the stand-in
+    /// server, under Xvfb.
     /// </summary>
     public class GlobalPageTests
     {
