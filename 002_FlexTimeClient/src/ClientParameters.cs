@@ -387,9 +387,8 @@ namespace FlexTime.Client {
       string result = "";
       switch (type) {
         case ParameterTypes.ServerMode:
-          // Gives the ServerModeTypes member name from enum ToString, not the number that
-          // SetParameter parses.
-          result = this.ServerMode.ToString();
+          // Gives the number, which SetParameter parses.
+          result = ((int)this.ServerMode).ToString();
           break;
         case ParameterTypes.PrimaryIP:
           result = string.Join(",", this.PrimaryIP);

@@ -41,7 +41,7 @@ namespace FlexTime.Client
                 this.dict.TryGetValue(key, out str);
                 if (str == null || str.Equals(""))
                 {
-                    if (this.editMode && !this.loading)
+                    if (this.editMode && !this.loading && !this.dict.ContainsKey(key))
                     {
                         this.dict.Add(key, "[missing]");
                     }

@@ -25,20 +25,29 @@ namespace FlexTime.Tests
             Assert.Equal("1", p.GetParameterDataAsString(ParameterTypes.ShowLocal));
             p.SetParameter(ParameterTypes.ShowLocal, "yes");
             Assert.Equal("0", p.GetParameterDataAsString(ParameterTypes.ShowLocal));
+
+            // The saved text of ServerMode sets it again.
+            p.SetParameter(ParameterTypes.ServerMode, "2");
+            string mode = p.GetParameterDataAsString(ParameterTypes.ServerMode);
+            p.SetParameter(ParameterTypes.ServerMode, "1");
+            p.SetParameter(ParameterTypes.ServerMode, mode);
+            Assert.Equal(ServerModeTypes.Redundant, p.ServerMode);
             p.SetParameter(port, "2068");
             p.SetParameter(ParameterTypes.ShowLocal, "1");
+            p.SetParameter(ParameterTypes.ServerMode, "0");
         }
 
         [Fact]
         public void LanguageFileIsLoadedReadAndSaved()
         {
             string file = Path.Combine(Path.GetTempPath(), "ft-lang-" + Guid.NewGuid() + ".txt");
-            File.WriteAllLines(file, new[] { "[Save] = \"Spara\"", "[Exit] = \"Avsluta\"" });
+            File.WriteAllLines(file, new[] { "[Save] = \"Spara\"", "[Exit] = \"Avsluta\"", "[Empty] = \"\"" });
             try
             {
                 Assert.True(LS.Lang.Load(file, true));
                 Assert.Equal("Spara", LS.Lang["Save"]);
                 Assert.Equal("[missing]", LS.Lang["NoSuchKey"]);
+                Assert.Equal("[missing]", LS.Lang["Empty"]);
                 Assert.Equal("Hjälp", LS.Lang["Help", "Hjälp"]);
 
                 LS.Lang.Save();
