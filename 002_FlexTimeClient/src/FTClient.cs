@@ -548,7 +548,7 @@ namespace FlexTime.Client
         /// <summary>
         /// In REDUNDANT mode both servers are dialled at the same time. OnConnect keeps whichever
         /// socket connects first and disconnects the other. Connecting again while connected closes
-        /// the current link first, without clearing data.
+        /// the current link and clears its data first; the new link loads it again.
         /// </summary>
         public void Connect()
         {
@@ -1523,6 +1523,7 @@ namespace FlexTime.Client
         /// </summary>
         public void GetScheduleIndex(ScheduleIndexTypes type)
         {
+            this.indexTimeOutTimer.Stop();
             this.indexTimeOut = false;
             this.validIndex = false;
             switch (type)
@@ -1625,6 +1626,7 @@ namespace FlexTime.Client
                         {
                             OnDisconnected("Redundant Connection failed.");
                         }
+                        pSocket.Close();
 
                         lock (this.conSettings)
                         {
