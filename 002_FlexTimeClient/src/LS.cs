@@ -108,9 +108,10 @@ namespace FlexTime.Client
             {
                 int linenumber = 0;
                 string key = "";
+                TextReader reader = null;
                 try
                 {
-                    TextReader reader = new StreamReader(languageFile);
+                    reader = new StreamReader(languageFile);
                     string line = reader.ReadLine();
                     while (line != null)
                     {
@@ -142,6 +143,13 @@ namespace FlexTime.Client
                     if (this.Error != null)
                     {
                         this.Error("Failed to load language at line: " + linenumber.ToString() + ", key: " + key + ". Reason: " + ex.Message);
+                    }
+                }
+                finally
+                {
+                    if (reader != null)
+                    {
+                        reader.Close();
                     }
                 }
             }

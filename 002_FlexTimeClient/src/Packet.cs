@@ -122,12 +122,16 @@ namespace FlexTime.Client
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(CitectRunPath));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPath));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPathPathFromFile));
+            bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(Communities.Count));
             for (int i = 0; i < Communities.Count; i++)
             {
                 bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(this.Communities[i]));
             }
             int useJavaScript = this.UseJavascriptForLocalTSC ? 1 : 0;
             bTmp = Useful.JoinByteArray(bTmp, System.BitConverter.GetBytes(useJavaScript));
+            //Reserved for future
+            bTmp = Useful.JoinByteArray(bTmp, new byte[8]);
+            bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(this.EnableOverridePeriods ? 1 : 0));
             return bTmp;
         }
 

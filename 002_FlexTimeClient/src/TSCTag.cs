@@ -70,7 +70,7 @@ namespace FlexTime.Client
       this.behaviour = TSCTagBehaviourTypes.INACTIVE;
       this.status = TSCTagStatusTypes.UNKNOWN;
       this.weekSchedule = -1;
-      this.watchdogInterval = 0;
+      this.watchdogInterval = -1;
       this.watchdogBehaviour = WhatchdogBehaviourTypes.DEFAULT;
       this.readCompareWrite = ReadWriteTypes.DEFAULT;
       this.writeEveryCycle = WriteCycleTypes.DEFAULT;
