@@ -357,6 +357,7 @@ namespace FlexTime
           cmsWeekdayCustom.Checked = true;
           miTagWeekChecked = false;
         }
+        miWeek.DropDown.Dispose();
         miWeek.DropDown = cmsWeekday;
         // Only schedules with InUse set are listed. Tag keeps the array index, so the gaps left by
         // unused schedules do not shift the stored value.
@@ -394,6 +395,7 @@ namespace FlexTime
         cmsCalendarNone.Tag = noTagIndex;
         cmsCalendar.Items.Add(cmsCalendarNone);
 
+        miCalendar.DropDown.Dispose();
         miCalendar.DropDown = cmsCalendar;
         List<int> activePeriodSchedules = FTClient.Client.Schedules.GetNbrOfActivePeriodSchedulesIndex();
         if (activePeriodSchedules.Count > 0)
@@ -445,6 +447,7 @@ namespace FlexTime
           miTagEveChecked = false;
         }
 
+        miEve.DropDown.Dispose();
         miEve.DropDown = cmsEve;
         for (int i = 0; i < FTClient.Client.Schedules.timeSchedules.Length; i++)
         {
@@ -490,6 +493,7 @@ namespace FlexTime
           cmsHolidayCustom.Checked = true;
           miTagHolidayChecked = false;
         }
+        miHoliday.DropDown.Dispose();
         miHoliday.DropDown = cmsHoliday;
         for (int i = 0; i < FTClient.Client.Schedules.timeSchedules.Length; i++)
         {
@@ -890,12 +894,13 @@ namespace FlexTime
 
     /// <summary>
     /// Clearing clickedTag turns hover tracking back on. The check then runs at once with the
-    /// current cursor position. Control.MousePosition is in screen coordinates.
+    /// current cursor position. Control.MousePosition is in screen coordinates, so it is turned
+    /// into this control's coordinates first.
     /// </summary>
     private void mnuTag_Closed(object sender, ToolStripDropDownClosedEventArgs e)
     {
       this.clickedTag = -1;
-      CheckForStateChange(Control.MousePosition);
+      CheckForStateChange(this.PointToClient(Control.MousePosition));
     }
     #endregion
 
