@@ -59,6 +59,7 @@ namespace FlexTime.Edit_Forms {
                     result = DialogResult.None;
                 }
             }
+            onoff2.Dispose();
 
             return result;
         }
@@ -238,6 +239,7 @@ namespace FlexTime.Edit_Forms {
         /// </summary>
         protected override void Dispose(bool disposing) {
             try {
+                LS.Lang.Initialize -= new LanguageInitEventHandler(this.InitLanguage);
                 if (disposing && (this.components != null)) {
                     this.components.Dispose();
                 }
