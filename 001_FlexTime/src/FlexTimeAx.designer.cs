@@ -189,7 +189,8 @@ namespace FlexTime
             RegistryKey rk = Registry.ClassesRoot.OpenSubKey(sb.ToString(), true);
             rk.DeleteSubKey("Control", false);
             RegistryKey ctrl = rk.OpenSubKey("InprocServer32", true);
-            rk.DeleteSubKey("CodeBase", false);
+            ctrl.DeleteValue("CodeBase", false);
+            ctrl.Close();
             rk.Close();
         }
         #endregion
