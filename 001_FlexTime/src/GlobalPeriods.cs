@@ -347,6 +347,7 @@ namespace FlexTime{
         {
             try
             {
+                ClientParameters.Parameters.Changed -= new ParameterChangeEventHandler(ClientParameters_Changed);
                 if (disposing && components != null)
                 {
                     components.Dispose();

@@ -446,6 +446,7 @@ namespace FlexTime
       // Exceptions during disposal are swallowed so that closing the screen cannot fail.
       try
       {
+        ClientParameters.Parameters.Changed -= new ParameterChangeEventHandler(ClientParameters_Changed);
         if( disposing && components != null)
         {
           components.Dispose();
