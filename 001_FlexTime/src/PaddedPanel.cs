@@ -47,16 +47,19 @@ namespace FlexTime
 
                 // Define the border color, which is the same as ForeColor, 
                 // and the size, which is 1 pixel wide.
-                Pen borderPen = new Pen(new SolidBrush(this.ForeColor), 1f);
+                Pen borderPen = new Pen(this.ForeColor, 1f);
 
                 // Define the box boundaries.
                 Rectangle borderRect = new Rectangle(Padding.Left, Math.Max(Padding.Top - 1, 0), Width - Padding.Left - Padding.Right, Math.Min(Height - Padding.Bottom - Padding.Top + 2, Height));
 
                 // Fill the area with the fill color so that it has the appropriate back color.
-                pe.Graphics.FillRectangle(new SolidBrush(FillColor), borderRect);
+                SolidBrush fillBrush = new SolidBrush(FillColor);
+                pe.Graphics.FillRectangle(fillBrush, borderRect);
+                fillBrush.Dispose();
 
                 // Draw the border.
                 pe.Graphics.DrawRectangle(borderPen, borderRect);
+                borderPen.Dispose();
             }
             catch
             {
