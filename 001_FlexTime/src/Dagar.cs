@@ -88,6 +88,8 @@ namespace FlexTime
                 }
                 else
                 {
+                    // Restores the date state that ValidateDatum cleared for the rejected value.
+                    ValidateDatum(datum);
                     throw new Exception("Felaktigt datumformat.");
                 }
             }
