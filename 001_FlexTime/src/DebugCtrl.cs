@@ -59,7 +59,7 @@ namespace FlexTime
                 this.Invoke(new EventHandler(tsmiSave_Click), new object[] { sender, e });
                 return;
             }
-            this.saveFileDialog1.FileName = "log (" + DateTime.Now.ToShortDateString() + ").rtf";
+            this.saveFileDialog1.FileName = "log (" + DateTime.Now.ToShortDateString().Replace('/', '-') + ").rtf";
             if(this.saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 // With only a path, SaveFile writes rich text, which matches the .rtf filter.
