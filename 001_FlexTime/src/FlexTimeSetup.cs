@@ -730,9 +730,11 @@ namespace FlexTime
                         tsmiCut.Enabled = true;
                         tsmiUnplacedTSC.Visible = false;
 
+                        // Plain paste would put the node inside the tag, so only paste before
+                        // and after are offered.
                         if (tnCopyPasteNode != null)
                         {
-                            tsmiPaste.Enabled = true;
+                            tsmiPaste.Enabled = false;
                             tsmiPasteBefore.Enabled = true;
                             tsmiPasteAfter.Enabled = true;
                         }
@@ -778,7 +780,7 @@ namespace FlexTime
                 tsmiCut.Enabled = true;
                 if (tnCopyPasteNode != null)
                 {
-                    tsmiPaste.Enabled = true;
+                    tsmiPaste.Enabled = !(e.Node.Tag is TSCTag);
                     tsmiPasteAfter.Enabled = true;
                     tsmiPasteBefore.Enabled = true;
                 }
@@ -987,7 +989,7 @@ namespace FlexTime
         {
             Cursor.Current = Cursors.WaitCursor;
             // The clone is inserted first, and only then is a cut source removed. A copy instead
-            // has its tags replaced by clones so they become separate tags.
+            // has its tags and filter nodes replaced by clones so they become separate ones.
             TreeNode pasteNode = (TreeNode)source.Clone();
             if (index == -1)
             {
@@ -1065,6 +1067,8 @@ namespace FlexTime
             }
             else
             {
+                // The pasted node's filter is derived anew, so it must not be the source's.
+                node.Tag = ((FilterTreeNode)node.Tag).Clone();
                 foreach (TreeNode childNode in node.Nodes)
                 {
                     MarkNodeTSCTagsAsNew(childNode);

@@ -104,6 +104,46 @@ namespace FlexTime.Tests
             return Find<FlexTimeUI>(ax).Controls.OfType<ToolStrip>().First(s => !(s is StatusStrip)).Items[name];
         }
 
+        /// <summary>
+        /// Runs body with FlexTimeDebug connected to a stand-in server of its own, once the setup
+        /// page holds the server's tree. args come before Connect.
+        /// </summary>
+        static void WithSetupPage(string[] args, Action<FlexTimeAx, TreeView, ServerData> body)
+        {
+            Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
+            server.Start();
+            try
+            {
+                ServerData data = Get<ServerData>(server, "data");
+                WithHost(new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port }.Concat(args).Concat(new[] { "Connect" }).ToArray(), (host, output) =>
+                {
+                    FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
+                    TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
+                    body(ax, tree, data);
+                });
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The node reached by these texts, from a root down.
+        /// </summary>
+        static TreeNode Node(TreeView tree, params string[] texts)
+        {
+            TreeNodeCollection nodes = tree.Nodes;
+            TreeNode node = null;
+            foreach (string text in texts)
+            {
+                node = nodes.Cast<TreeNode>().Single(n => n.Text == text);
+                nodes = node.Nodes;
+            }
+            return node;
+        }
+
         [Fact]
         public void HostLinesSetParametersAndHelpAndExitComeBackAsRequestLines()
         {
@@ -195,6 +235,28 @@ namespace FlexTime.Tests
             {
                 server.Stop();
             }
+        }
+
+        [Fact]
+        public void CopiedNodePastedUnderAnotherNodeLeavesTheSourceNodeOnTheServer()
+        {
+            WithSetupPage(new string[0], (ax, tree, data) =>
+            {
+                ToolStripItemCollection menu = tree.ContextMenuStrip.Items;
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 1");
+                menu["tsmiCopy"].PerformClick();
+                // A node pasted into a tag would hang under the tag.
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Empty(tree.SelectedNode.Nodes);
+
+                tree.SelectedNode = Node(tree, "Panncentral");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Equal("Hus A_Plan 1", ((FilterTreeNode)Node(tree, "Kontorshus A", "Plan 1").Tag).Filter);
+                ToolButton(ax, "tsbSave").PerformClick();
+                PumpUntil(() => data.TreeNodes.Any(n => n.Filter == "Hus B_Plan 1"), "the saved tree");
+                Assert.Equal(new[] { "Hus A", "Hus A_Plan 1", "Hus A_Plan 2", "Hus B", "Hus B_Plan 1" }, data.TreeNodes.Select(n => n.Filter).OrderBy(f => f));
+            });
         }
     }
 }
