@@ -528,8 +528,9 @@ namespace FlexTime
         public void SaveChanges()
         {
             // This is set before the lock, so the AllTreeNodesRecieved raised by RefreshTreeNodes
-            // below reaches InitNodeTree while the flag is still true.
-            saveing = true;
+            // below reaches InitNodeTree while the flag is still true. Only a node-tree save asks
+            // for that tree, so a save of tags alone leaves the flag as it was.
+            saveing |= treeNodeEdit.SaveNeeded;
 
             lock (treeViewSaveLocker)
             {

@@ -258,5 +258,20 @@ namespace FlexTime.Tests
                 Assert.Equal(new[] { "Hus A", "Hus A_Plan 1", "Hus A_Plan 2", "Hus B", "Hus B_Plan 1" }, data.TreeNodes.Select(n => n.Filter).OrderBy(f => f));
             });
         }
+
+        [Fact]
+        public void TheTreeAfterASaveOfATagAloneIsLoaded()
+        {
+            WithSetupPage(new string[0], (ax, tree, data) =>
+            {
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                Find<TextBox>(Find<TSCTagEdit>(ax), "txtCategory").Text = "Pumpar";
+                ToolButton(ax, "tsbSave").PerformClick();
+                PumpUntil(() => data.Tags.Single(t => t.Description == "Pump P1").Category == "Pumpar", "the tag's category on the server");
+                // Such a save asks for no tree, so the next tree the server sends is loaded.
+                tree.ContextMenuStrip.Items["uppdateraTrädToolStripMenuItem"].PerformClick();
+                PumpUntil(() => tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree loaded anew");
+            });
+        }
     }
 }
