@@ -189,7 +189,7 @@ namespace FlexTime
 			cbxHoliday.Checked = tscTag.UseHoliday == true;
 
 			// The overwrite mode comes from the -1 markers. Day, time and interval all -1 means
-			// Standard. Day and time set with interval -1 means Day and Time. Only the interval
+			// Standard. Day or time set with interval -1 means Day and Time. Only the interval
 			// set means Free interval. An enabled flag other than 1 means Inactive.
 			if (tscTag.DDCSaveDayToDDCEnabled == 1)
 			{
@@ -210,8 +210,8 @@ namespace FlexTime
 					cmbLocalDay.SelectedItem = null;
 					txtLocalTime.Text = "";
 				}
-				else if (tscTag.DDCSaveDay > -1 &&
-						 tscTag.DDCSaveTime > -1 &&
+				else if ((tscTag.DDCSaveDay > -1 ||
+						  tscTag.DDCSaveTime > -1) &&
 						 tscTag.DDCSaveInterval == -1)
 				{
 					rdbInactive.Checked = false;
@@ -226,7 +226,7 @@ namespace FlexTime
 					// cmbLocalDay index 0 is Söndag, so DDCSaveDay 0..6 maps directly onto the day
 					// list.
 					cmbLocalDay.SelectedIndex = tscTag.DDCSaveDay;
-					txtLocalTime.Text = GetLocalTimeFromInt(tscTag.DDCSaveTime);
+					txtLocalTime.Text = tscTag.DDCSaveTime > -1 ? GetLocalTimeFromInt(tscTag.DDCSaveTime) : "";
 				}
 				else if (tscTag.DDCSaveDay == -1 &&
 						 tscTag.DDCSaveTime == -1 &&
@@ -580,7 +580,7 @@ namespace FlexTime
 			if (custom == true)
 				cliDDCtyp = cmbDDCtyp.Text;
 			else
-				cliDDCtyp = (string)((ListItem)cmbDDCtyp.SelectedItem).Tag;
+				cliDDCtyp = (string)cmbDDCtyp.Items.Cast<ListItem>().First(v => v.Text == cmbDDCtyp.Text).Tag;
 
 			return cliDDCtyp;
 		}

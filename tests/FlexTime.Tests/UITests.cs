@@ -273,5 +273,32 @@ namespace FlexTime.Tests
                 PumpUntil(() => tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree loaded anew");
             });
         }
+
+        [Fact]
+        public void TagEditorStoresATypedDriverNameAndShowsDayAndTimeWithoutATime()
+        {
+            WithSetupPage(new[] { "DDCdriver=EXO,EXOline" }, (ax, tree, data) =>
+            {
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                TSCTag pump = (TSCTag)tree.SelectedNode.Tag;
+                TSCTagEdit edit = Find<TSCTagEdit>(ax);
+                // Typed into the combo's own text box, so no item is selected.
+                Get<TextBox>(Find<ComboBox>(edit, "cmbDDCtyp"), "textbox_ctrl").Text = "EXOline";
+                Assert.Equal("EXO", pump.DDCType);
+
+                // Day and Time with a day and an empty time, which stores the time as -1.
+                Find<RadioButton>(edit, "rdbDayTime").PerformClick();
+                ComboBox day = Find<ComboBox>(edit, "cmbLocalDay");
+                day.SelectedIndex = 2;
+                // The time box left empty, as when the user leaves it.
+                Find<MaskedTextBox>(edit, "txtLocalTime").Focus();
+                day.Focus();
+                Assert.Equal(-1, pump.DDCSaveTime);
+                tree.SelectedNode = Node(tree, "Panncentral", "Värme VS1");
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                Assert.True(Find<RadioButton>(edit, "rdbDayTime").Checked);
+                Assert.Equal(2, day.SelectedIndex);
+            });
+        }
     }
 }
