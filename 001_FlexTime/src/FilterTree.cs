@@ -284,10 +284,10 @@ namespace FlexTime
                         tn = TreeNodeSelectHelper(ref tn, hittat, filter);
                         break;
                     }
+                    tn = null;
                 }
-                // If no root prefix-matches, tn still holds the last root examined, and that node
-                // is the one selected. The helper returns null when nothing below a matching root
-                // matches, which clears the selection.
+                // If no root prefix-matches, nothing is selected. The helper returns null when
+                // nothing below a matching root matches, which clears the selection.
                 treeView1.SelectedNode = tn;
             }
         }

@@ -373,7 +373,7 @@ namespace FlexTime
                 {
                     pNode = treeView1.Nodes[i];
                     // The first root whose Name is a prefix of the filter is followed. If no root
-                    // matches, pNode is left at the last root, and that root is selected.
+                    // matches, nothing is selected.
                     if ((pNode.Name.Length <= flt.Length) && (pNode.Name == flt.Substring(0, pNode.Name.Length)))
                     {
                         path = pNode.Name;
@@ -382,6 +382,7 @@ namespace FlexTime
                         pNode = TreeNodeSelectHelper(ref pNode, path, flt);
                         break;
                     }
+                    pNode = null;
                 }
 
 

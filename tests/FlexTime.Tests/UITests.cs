@@ -300,5 +300,28 @@ namespace FlexTime.Tests
                 Assert.Equal(2, day.SelectedIndex);
             });
         }
+
+        [Fact]
+        public void AFilterThatNamesNoRootSelectsNothingInTheTrees()
+        {
+            try
+            {
+                WithSetupPage(new[] { "Filter=Hus" }, (ax, tree, data) =>
+                {
+                    FlexTimeUI ui = Find<FlexTimeUI>(ax);
+                    TreeView tagTree = Get<TreeView>(Get<FlexTime.Helpers.TSCTagTree>(Get<LocalTimeSchedule>(ui, "localTimeSchedule"), "tscTagTree1"), "treeView1");
+                    TreeView filterTree = Get<TreeView>(Get<FilterTree>(Get<GlobalTimeSchedule>(ui, "globalTimeSchedule"), "filterTree1"), "treeView1");
+                    PumpUntil(() => tagTree.Nodes.Count == 2 && filterTree.Nodes.Count == 2, "the other pages' trees");
+                    Assert.Equal("", FTClient.Client.CurrentTagFilter);
+                    Assert.Null(tree.SelectedNode);
+                    Assert.Null(tagTree.SelectedNode);
+                    Assert.Null(filterTree.SelectedNode);
+                });
+            }
+            finally
+            {
+                ClientParameters.Parameters.SetParameter(ParameterTypes.Filter, "");
+            }
+        }
     }
 }

@@ -232,6 +232,7 @@ namespace FlexTime.Helpers
                         node = TreeNodeSelectHelper(ref node, path, filter);
                         break;
                     }
+                    node = null;
                 }
 
                 treeView1.SelectedNode = node;
