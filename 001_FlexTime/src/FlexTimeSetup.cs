@@ -989,6 +989,10 @@ namespace FlexTime
 
         protected void NodeTransfer(TreeNode source, TreeNode target, bool cut, int index)
         {
+            // A cut node is not pasted into itself, whose removal would take the paste with it,
+            // and a tag not at the root level, outside any filter node.
+            for (TreeNode node = target; cut && (node != null); node = node.Parent) if (node == source) return;
+            if ((source.Tag is TSCTag) && (target == null)) return;
             Cursor.Current = Cursors.WaitCursor;
             // The clone is inserted first, and only then is a cut source removed. A copy instead
             // has its tags and filter nodes replaced by clones so they become separate ones.

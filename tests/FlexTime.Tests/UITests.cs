@@ -249,6 +249,21 @@ namespace FlexTime.Tests
                 tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
                 menu["tsmiPaste"].PerformClick();
                 Assert.Empty(tree.SelectedNode.Nodes);
+                // A cut node pasted into itself would go with it.
+                tree.SelectedNode = Node(tree, "Kontorshus A");
+                menu["tsmiCut"].PerformClick();
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 2");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Equal(2, tree.Nodes.Count);
+                // A tag pasted before a root would stand outside any filter node.
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                menu["tsmiCopy"].PerformClick();
+                tree.SelectedNode = Node(tree, "Kontorshus A");
+                menu["tsmiPasteBefore"].PerformClick();
+                Assert.Equal(2, tree.Nodes.Count);
+
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 1");
+                menu["tsmiCopy"].PerformClick();
 
                 tree.SelectedNode = Node(tree, "Panncentral");
                 menu["tsmiPaste"].PerformClick();
