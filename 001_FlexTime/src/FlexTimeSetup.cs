@@ -373,7 +373,7 @@ namespace FlexTime
                 {
                     pNode = treeView1.Nodes[i];
                     // The first root whose Name is a prefix of the filter is followed. If no root
-                    // matches, pNode is left at the last root, and that root is selected.
+                    // matches, nothing is selected.
                     if ((pNode.Name.Length <= flt.Length) && (pNode.Name == flt.Substring(0, pNode.Name.Length)))
                     {
                         path = pNode.Name;
@@ -382,6 +382,7 @@ namespace FlexTime
                         pNode = TreeNodeSelectHelper(ref pNode, path, flt);
                         break;
                     }
+                    pNode = null;
                 }
 
 
@@ -528,8 +529,9 @@ namespace FlexTime
         public void SaveChanges()
         {
             // This is set before the lock, so the AllTreeNodesRecieved raised by RefreshTreeNodes
-            // below reaches InitNodeTree while the flag is still true.
-            saveing = true;
+            // below reaches InitNodeTree while the flag is still true. Only a node-tree save asks
+            // for that tree, so a save of tags alone leaves the flag as it was.
+            saveing |= treeNodeEdit.SaveNeeded;
 
             lock (treeViewSaveLocker)
             {
@@ -730,9 +732,11 @@ namespace FlexTime
                         tsmiCut.Enabled = true;
                         tsmiUnplacedTSC.Visible = false;
 
+                        // Plain paste would put the node inside the tag, so only paste before
+                        // and after are offered.
                         if (tnCopyPasteNode != null)
                         {
-                            tsmiPaste.Enabled = true;
+                            tsmiPaste.Enabled = false;
                             tsmiPasteBefore.Enabled = true;
                             tsmiPasteAfter.Enabled = true;
                         }
@@ -778,7 +782,7 @@ namespace FlexTime
                 tsmiCut.Enabled = true;
                 if (tnCopyPasteNode != null)
                 {
-                    tsmiPaste.Enabled = true;
+                    tsmiPaste.Enabled = !(e.Node.Tag is TSCTag);
                     tsmiPasteAfter.Enabled = true;
                     tsmiPasteBefore.Enabled = true;
                 }
@@ -985,9 +989,13 @@ namespace FlexTime
 
         protected void NodeTransfer(TreeNode source, TreeNode target, bool cut, int index)
         {
+            // A cut node is not pasted into itself, whose removal would take the paste with it,
+            // and a tag not at the root level, outside any filter node.
+            for (TreeNode node = target; cut && (node != null); node = node.Parent) if (node == source) return;
+            if ((source.Tag is TSCTag) && (target == null)) return;
             Cursor.Current = Cursors.WaitCursor;
             // The clone is inserted first, and only then is a cut source removed. A copy instead
-            // has its tags replaced by clones so they become separate tags.
+            // has its tags and filter nodes replaced by clones so they become separate ones.
             TreeNode pasteNode = (TreeNode)source.Clone();
             if (index == -1)
             {
@@ -1065,6 +1073,8 @@ namespace FlexTime
             }
             else
             {
+                // The pasted node's filter is derived anew, so it must not be the source's.
+                node.Tag = ((FilterTreeNode)node.Tag).Clone();
                 foreach (TreeNode childNode in node.Nodes)
                 {
                     MarkNodeTSCTagsAsNew(childNode);

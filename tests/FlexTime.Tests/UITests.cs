@@ -104,6 +104,46 @@ namespace FlexTime.Tests
             return Find<FlexTimeUI>(ax).Controls.OfType<ToolStrip>().First(s => !(s is StatusStrip)).Items[name];
         }
 
+        /// <summary>
+        /// Runs body with FlexTimeDebug connected to a stand-in server of its own, once the setup
+        /// page holds the server's tree. args come before Connect.
+        /// </summary>
+        static void WithSetupPage(string[] args, Action<FlexTimeAx, TreeView, ServerData> body)
+        {
+            Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
+            server.Start();
+            try
+            {
+                ServerData data = Get<ServerData>(server, "data");
+                WithHost(new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port }.Concat(args).Concat(new[] { "Connect" }).ToArray(), (host, output) =>
+                {
+                    FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
+                    TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
+                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
+                    body(ax, tree, data);
+                });
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The node reached by these texts, from a root down.
+        /// </summary>
+        static TreeNode Node(TreeView tree, params string[] texts)
+        {
+            TreeNodeCollection nodes = tree.Nodes;
+            TreeNode node = null;
+            foreach (string text in texts)
+            {
+                node = nodes.Cast<TreeNode>().Single(n => n.Text == text);
+                nodes = node.Nodes;
+            }
+            return node;
+        }
+
         [Fact]
         public void HostLinesSetParametersAndHelpAndExitComeBackAsRequestLines()
         {
@@ -194,6 +234,108 @@ namespace FlexTime.Tests
             finally
             {
                 server.Stop();
+            }
+        }
+
+        [Fact]
+        public void CopiedNodePastedUnderAnotherNodeLeavesTheSourceNodeOnTheServer()
+        {
+            WithSetupPage(new string[0], (ax, tree, data) =>
+            {
+                ToolStripItemCollection menu = tree.ContextMenuStrip.Items;
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 1");
+                menu["tsmiCopy"].PerformClick();
+                // A node pasted into a tag would hang under the tag.
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Empty(tree.SelectedNode.Nodes);
+                // A cut node pasted into itself would go with it.
+                tree.SelectedNode = Node(tree, "Kontorshus A");
+                menu["tsmiCut"].PerformClick();
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 2");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Equal(2, tree.Nodes.Count);
+                // A tag pasted before a root would stand outside any filter node.
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                menu["tsmiCopy"].PerformClick();
+                tree.SelectedNode = Node(tree, "Kontorshus A");
+                menu["tsmiPasteBefore"].PerformClick();
+                Assert.Equal(2, tree.Nodes.Count);
+
+                tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 1");
+                menu["tsmiCopy"].PerformClick();
+
+                tree.SelectedNode = Node(tree, "Panncentral");
+                menu["tsmiPaste"].PerformClick();
+                Assert.Equal("Hus A_Plan 1", ((FilterTreeNode)Node(tree, "Kontorshus A", "Plan 1").Tag).Filter);
+                ToolButton(ax, "tsbSave").PerformClick();
+                PumpUntil(() => data.TreeNodes.Any(n => n.Filter == "Hus B_Plan 1"), "the saved tree");
+                Assert.Equal(new[] { "Hus A", "Hus A_Plan 1", "Hus A_Plan 2", "Hus B", "Hus B_Plan 1" }, data.TreeNodes.Select(n => n.Filter).OrderBy(f => f));
+            });
+        }
+
+        [Fact]
+        public void TheTreeAfterASaveOfATagAloneIsLoaded()
+        {
+            WithSetupPage(new string[0], (ax, tree, data) =>
+            {
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                Find<TextBox>(Find<TSCTagEdit>(ax), "txtCategory").Text = "Pumpar";
+                ToolButton(ax, "tsbSave").PerformClick();
+                PumpUntil(() => data.Tags.Single(t => t.Description == "Pump P1").Category == "Pumpar", "the tag's category on the server");
+                // Such a save asks for no tree, so the next tree the server sends is loaded.
+                tree.ContextMenuStrip.Items["uppdateraTrädToolStripMenuItem"].PerformClick();
+                PumpUntil(() => tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree loaded anew");
+            });
+        }
+
+        [Fact]
+        public void TagEditorStoresATypedDriverNameAndShowsDayAndTimeWithoutATime()
+        {
+            WithSetupPage(new[] { "DDCdriver=EXO,EXOline" }, (ax, tree, data) =>
+            {
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                TSCTag pump = (TSCTag)tree.SelectedNode.Tag;
+                TSCTagEdit edit = Find<TSCTagEdit>(ax);
+                // Typed into the combo's own text box, so no item is selected.
+                Get<TextBox>(Find<ComboBox>(edit, "cmbDDCtyp"), "textbox_ctrl").Text = "EXOline";
+                Assert.Equal("EXO", pump.DDCType);
+
+                // Day and Time with a day and an empty time, which stores the time as -1.
+                Find<RadioButton>(edit, "rdbDayTime").PerformClick();
+                ComboBox day = Find<ComboBox>(edit, "cmbLocalDay");
+                day.SelectedIndex = 2;
+                // The time box left empty, as when the user leaves it.
+                Find<MaskedTextBox>(edit, "txtLocalTime").Focus();
+                day.Focus();
+                Assert.Equal(-1, pump.DDCSaveTime);
+                tree.SelectedNode = Node(tree, "Panncentral", "Värme VS1");
+                tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
+                Assert.True(Find<RadioButton>(edit, "rdbDayTime").Checked);
+                Assert.Equal(2, day.SelectedIndex);
+            });
+        }
+
+        [Fact]
+        public void AFilterThatNamesNoRootSelectsNothingInTheTrees()
+        {
+            try
+            {
+                WithSetupPage(new[] { "Filter=Hus" }, (ax, tree, data) =>
+                {
+                    FlexTimeUI ui = Find<FlexTimeUI>(ax);
+                    TreeView tagTree = Get<TreeView>(Get<FlexTime.Helpers.TSCTagTree>(Get<LocalTimeSchedule>(ui, "localTimeSchedule"), "tscTagTree1"), "treeView1");
+                    TreeView filterTree = Get<TreeView>(Get<FilterTree>(Get<GlobalTimeSchedule>(ui, "globalTimeSchedule"), "filterTree1"), "treeView1");
+                    PumpUntil(() => tagTree.Nodes.Count == 2 && filterTree.Nodes.Count == 2, "the other pages' trees");
+                    Assert.Equal("", FTClient.Client.CurrentTagFilter);
+                    Assert.Null(tree.SelectedNode);
+                    Assert.Null(tagTree.SelectedNode);
+                    Assert.Null(filterTree.SelectedNode);
+                });
+            }
+            finally
+            {
+                ClientParameters.Parameters.SetParameter(ParameterTypes.Filter, "");
             }
         }
     }
