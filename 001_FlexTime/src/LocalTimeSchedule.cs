@@ -221,6 +221,7 @@ namespace FlexTime
                 // editors are hidden and the panel shows an error text instead of a partial
                 // schedule.
                 Cursor = Cursors.Default;
+                Enabled = true;
                 lblInfo.Text = LS.Lang["ErrorLoadingScheduleData", "Fel vid läsning av tidkanal"];
                 lblInfo.Visible = true;
                 tkLocal1.Visible = false;

@@ -19,7 +19,8 @@ namespace FlexTime.Tests
     /// </summary>
     public class LocalPageTests
     {
-        // Tags get the handles 1, 2, 3 in this order. VS1's controller holds one on/off pair a day.
+        // Tags get the handles 1, 2, 3, 4 in this order. VS1's controller holds one on/off pair a
+        // day; VS3's answers with a Monday that is no time.
         private const string Controller = "060018000600180006001800060018000600180008001400000000000700120009001000";
         private const string Data =
             "node|level=0|type=FILTER|image=0|name=Hus B|description=Panncentral|filter=Hus B\n" +
@@ -27,7 +28,9 @@ namespace FlexTime.Tests
             "tag|location=Hus B|description=Belysning|on=L_On|off=L_Off|week=-2|weekdays=0-6 0630-1800|behaviour=AUTO\n" +
             "tag|location=Hus B|description=Värme VS1|on=VS1_Start|off=VS1_Stop|tagNoPar=DDC1:VS1|ddcType=EXO|ddcSaves=1|useEve=1|useHoliday=1|behaviour=AUTO" +
             "|controller=" + Controller + "\n" +
-            "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n";
+            "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n" +
+            "tag|location=Hus B|description=Värme VS3|on=VS3_Start|off=VS3_Stop|tagNoPar=DDC1:VS3|ddcType=EXO|ddcSaves=1|behaviour=AUTO" +
+            "|controller=XX0018000600180006001800060018000600180008001400000000000700120009001000\n";
 
         #region Harness
 
@@ -72,7 +75,7 @@ namespace FlexTime.Tests
                 Local = Get<LocalTimeSchedule>(UI, "localTimeSchedule");
                 Tree = Get<TreeView>(Get<object>(Local, "tscTagTree1"), "treeView1");
                 UI.Action(ActionTypes.Connect);
-                Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 3), "the tag tree did not load");
+                Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 4), "the tag tree did not load");
             }
 
             public TSCTag Select(string description)
@@ -232,6 +235,11 @@ namespace FlexTime.Tests
                     Label info = Get<Label>(page.Local, "lblInfo");
                     Assert.True(PumpUntil(() => info.Visible && info.Text.Contains("No controller schedule")), "no 'no data' text: " + info.Text);
                     Assert.False(local.Visible);
+
+                    // A controller answer that is no time: the page says so and can still be used.
+                    page.Select("Värme VS3");
+                    Assert.True(PumpUntil(() => info.Text == LS.Lang["ErrorLoadingScheduleData", "Fel vid läsning av tidkanal"]), "no error text: " + info.Text);
+                    Assert.True(page.Local.Enabled);
                 }
             });
         }
