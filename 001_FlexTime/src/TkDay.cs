@@ -194,7 +194,9 @@ namespace FlexTime
 
         private void TkDay_MouseLeave(object sender, EventArgs e)
         {
+            activeCtrl = false;
             UpdateBackColor(false);
+            OnInActive(e);
         }
 
         private void tidkanalCtrl1_MouseEnter(object sender, EventArgs e)
@@ -206,7 +208,9 @@ namespace FlexTime
 
         private void tidkanalCtrl1_MouseLeave(object sender, EventArgs e)
         {
+            activeTk = false;
             UpdateBackColor(false);
+            OnInActive(e);
         }
 
 		protected void UpdateBackColor(bool mouseOver)

@@ -141,6 +141,7 @@ namespace FlexTime.Tests
             Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x(fromMinute), 5, 0));
             Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x(toMinute), 5, 0));
             Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x(toMinute), 5, 0));
+            Call(bar, "OnMouseLeave", EventArgs.Empty);
         }
 
         #endregion
@@ -179,6 +180,12 @@ namespace FlexTime.Tests
                     // Monday gets 20:00-22:00 by a drag on its bar; then Monday is copied to Tuesday.
                     Drag(rows[0], 20 * 60, 22 * 60);
                     Assert.Equal("0630180020002200", rows[0].OnOffList.ToString());
+                    // The mouse has left the bar; over the row itself and off it again.
+                    Assert.False(rows[0].IsActive);
+                    Call(rows[0], "OnMouseEnter", EventArgs.Empty);
+                    Call(rows[0], "OnMouseLeave", EventArgs.Empty);
+                    Assert.False(rows[0].IsActive);
+                    Assert.Null(Get<TkDay>(week, "activeTkDay"));
                     ContextMenuStrip menu = Get<ContextMenuStrip>(week, "mnuCopy");
                     Call(rows[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
                     Get<ToolStripMenuItem>(week, "muiCopy").PerformClick();
