@@ -183,6 +183,7 @@ namespace FlexTime
             // Applies the InfoWidth rule again, using the strip's current left edge as the info
             // width.
             tidkanalCtrl1.Width = this.Width - this.Padding.Right - this.InfoWidth;
+            base.OnResize(e);
         }
 
         private void TkDay_MouseEnter(object sender, EventArgs e)
