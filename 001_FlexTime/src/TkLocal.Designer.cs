@@ -209,6 +209,8 @@ namespace FlexTime
 			#region Suspend layout!
 			SuspendLayout();
 			nbrOfDays = 0;
+			for (int i = Controls.Count - 1; i >= 0; i--)
+				Controls[i].Dispose();
 			Controls.Clear();
 			#endregion
 			#region Create timeline

@@ -92,6 +92,8 @@ namespace FlexTime
 		{
 			SuspendLayout();
 			activePeriods.Clear();
+			for (int i = Controls.Count - 1; i >= 0; i--)
+				Controls[i].Dispose();
 			Controls.Clear();
 
 			TimeLine						tl = new TimeLine();

@@ -194,10 +194,12 @@ namespace FlexTime
             else if (this.week > -1)
               ws = FTClient.Client.Schedules.weekSchedules[week];
 
-            // Rows are rebuilt from scratch, so the handlers on the old rows are dropped together
-            // with the controls.
+            // Rows are rebuilt from scratch, so the old rows are disposed together with the
+            // handlers on them.
             nbrOfDays = 0;
 
+            for (int i = this.Controls.Count - 1; i >= 0; i--)
+              this.Controls[i].Dispose();
             this.Controls.Clear(); 
 
             TimeLine tl = new TimeLine();

@@ -192,6 +192,8 @@ namespace FlexTime.Tests
                     Call(rows[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
                     Get<ToolStripMenuItem>(week, "muiPaste").PerformClick();
                     menu.Close();
+                    // The paste built the rows anew; the old ones are gone.
+                    Assert.True(rows.All(r => r.IsDisposed));
                     rows = Rows(week);
                     Assert.Equal("0630180020002200", rows[1].OnOffList.ToString());
                     Drag(rows[7], 8 * 60, 10 * 60);
@@ -275,10 +277,18 @@ namespace FlexTime.Tests
                         Assert.Equal("05002300", rows[4].OnOffList.ToString());
 
                         Drag(rows[0], 6 * 60, 7 * 60);
+                        // Friday copied to Saturday through the rows' menu; the old rows are gone.
+                        Call(rows[4], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                        Get<ToolStripMenuItem>(local, "muiCopy").PerformClick();
+                        Call(rows[5], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                        Get<ToolStripMenuItem>(local, "muiPaste").PerformClick();
+                        Get<ContextMenuStrip>(local, "mnuCopy").Close();
+                        Assert.True(rows.All(r => r.IsDisposed));
                         Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
                         page.Save();
                         Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.Save)), "no Save request to the host");
                         Assert.Equal("06000700", ClientParameters.Parameters.Monday);
+                        Assert.Equal("05002300", ClientParameters.Parameters.Saturday);
                         Assert.Equal(Controller, page.StoredController(2));
                     }
                 }

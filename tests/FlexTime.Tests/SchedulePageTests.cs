@@ -254,6 +254,8 @@ namespace FlexTime.Tests
                 });
                 Assert.Equal("Kvällsdrift", evening.Name);
                 Assert.Equal(1020, evening.StartStopTime[0].Start);
+                // The edit built the rows anew; the old ones are gone.
+                Assert.True(rows.All(r => r.IsDisposed));
 
                 // Ctrl-drop Halvdag's row on it copies the times.
                 TkDay half = periods.Controls.OfType<TkDay>().Single(r => (int)r.Tag == 0);
