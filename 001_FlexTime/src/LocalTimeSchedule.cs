@@ -907,6 +907,8 @@ namespace FlexTime
             }
             catch (Exception) { }
 
+            FTClient.Client.PacketRecieved -= new PacketRecievedEventHandler(Client_PacketRecieved);
+            LS.Lang.Initialize -= InitLanguage;
             tdCol.Clear();
             tdCol = null;
             try

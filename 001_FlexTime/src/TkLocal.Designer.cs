@@ -637,6 +637,7 @@ namespace FlexTime
 				activeTkRightClick = null;
 			}
 			activeTSCTag = null;			
+			Client.LS.Lang.Initialize -= this.InitLanguage;
 			if (copyTkDay != null)
 			{
 				copyTkDay.Dispose();

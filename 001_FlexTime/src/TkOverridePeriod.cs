@@ -242,6 +242,8 @@ namespace FlexTime
             // raises from here.
             try
             {
+                FlexTime.Client.LS.Lang.Initialize -= new LanguageInitEventHandler(InitLanguage);
+                FTClient.Client.AllTSCTagsUpdated -= new NotificationEventHandler(Client_AllTSCTagsUpdated);
                 if (disposing && (components != null))
                 {
                     components.Dispose();

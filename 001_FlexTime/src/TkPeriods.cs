@@ -341,9 +341,10 @@ namespace FlexTime
 
             try {
 				// A new delegate for the same method and target removes the handler added in the
-				// constructor. This keeps client events from reaching a disposed panel.
+				// constructor. This keeps client and language events from reaching a disposed panel.
 				FTClient.Client.TimeScheduleRecieved -= new ScheduleRecievedEventHandler(client_TimeScheduleRecieved);
                 FTClient.Client.ClientInitialized -= new NotificationEventHandler(client_ClientInitialized);
+                LS.Lang.Initialize -= new LanguageInitEventHandler(InitLanguage);
             }
             catch (Exception) {}
 

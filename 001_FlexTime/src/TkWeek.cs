@@ -691,10 +691,11 @@ namespace FlexTime
 
             try
             {
-              // The client outlives this control, so its events are detached here. Otherwise the
-              // client would keep the disposed panel alive and keep calling it.
+              // The client and the language outlive this control, so their events are detached here.
+              // Otherwise they would keep the disposed panel alive and keep calling it.
               FTClient.Client.WeekScheduleRecieved -= new ScheduleRecievedEventHandler(client_WeekScheduleRecieved);
               FTClient.Client.ClientInitialized -= new NotificationEventHandler(client_ClientInitialized);
+              LS.Lang.Initialize -= new LanguageInitEventHandler(this.InitLanguage);
             }
             catch (Exception) { }
 

@@ -367,6 +367,13 @@ namespace FlexTime.Tests
                     Assert.Empty(list.Items);
                     page.Save();
                     Assert.True(PumpUntil(() => page.Stored(tag.Handle).OverridePeriods[0].Behaviour == OverridePeriod.Unused), "the removal did not reach the server");
+
+                    // Closed as the host closes it: the client and the language keep no handler of
+                    // the list, which would Invoke on it.
+                    page.UI.Dispose();
+                    Delegate[] handlers = new[] { Get<Delegate>(FTClient.Client, "AllTSCTagsUpdated"), Get<Delegate>(LS.Lang, "Initialize") }
+                        .Where(d => d != null).SelectMany(d => d.GetInvocationList()).ToArray();
+                    Assert.DoesNotContain(handlers, h => h.Target is TkOverridePeriod && ((Control)h.Target).IsDisposed);
                 }
             });
         }
