@@ -183,6 +183,7 @@ namespace FlexTime
             // Applies the InfoWidth rule again, using the strip's current left edge as the info
             // width.
             tidkanalCtrl1.Width = this.Width - this.Padding.Right - this.InfoWidth;
+            base.OnResize(e);
         }
 
         private void TkDay_MouseEnter(object sender, EventArgs e)
@@ -194,7 +195,9 @@ namespace FlexTime
 
         private void TkDay_MouseLeave(object sender, EventArgs e)
         {
+            activeCtrl = false;
             UpdateBackColor(false);
+            OnInActive(e);
         }
 
         private void tidkanalCtrl1_MouseEnter(object sender, EventArgs e)
@@ -206,7 +209,9 @@ namespace FlexTime
 
         private void tidkanalCtrl1_MouseLeave(object sender, EventArgs e)
         {
+            activeTk = false;
             UpdateBackColor(false);
+            OnInActive(e);
         }
 
 		protected void UpdateBackColor(bool mouseOver)

@@ -92,6 +92,8 @@ namespace FlexTime
 		{
 			SuspendLayout();
 			activePeriods.Clear();
+			for (int i = Controls.Count - 1; i >= 0; i--)
+				Controls[i].Dispose();
 			Controls.Clear();
 
 			TimeLine						tl = new TimeLine();
@@ -339,9 +341,10 @@ namespace FlexTime
 
             try {
 				// A new delegate for the same method and target removes the handler added in the
-				// constructor. This keeps client events from reaching a disposed panel.
+				// constructor. This keeps client and language events from reaching a disposed panel.
 				FTClient.Client.TimeScheduleRecieved -= new ScheduleRecievedEventHandler(client_TimeScheduleRecieved);
                 FTClient.Client.ClientInitialized -= new NotificationEventHandler(client_ClientInitialized);
+                LS.Lang.Initialize -= new LanguageInitEventHandler(InitLanguage);
             }
             catch (Exception) {}
 

@@ -194,10 +194,12 @@ namespace FlexTime
             else if (this.week > -1)
               ws = FTClient.Client.Schedules.weekSchedules[week];
 
-            // Rows are rebuilt from scratch, so the handlers on the old rows are dropped together
-            // with the controls.
+            // Rows are rebuilt from scratch, so the old rows are disposed together with the
+            // handlers on them.
             nbrOfDays = 0;
 
+            for (int i = this.Controls.Count - 1; i >= 0; i--)
+              this.Controls[i].Dispose();
             this.Controls.Clear(); 
 
             TimeLine tl = new TimeLine();
@@ -689,10 +691,11 @@ namespace FlexTime
 
             try
             {
-              // The client outlives this control, so its events are detached here. Otherwise the
-              // client would keep the disposed panel alive and keep calling it.
+              // The client and the language outlive this control, so their events are detached here.
+              // Otherwise they would keep the disposed panel alive and keep calling it.
               FTClient.Client.WeekScheduleRecieved -= new ScheduleRecievedEventHandler(client_WeekScheduleRecieved);
               FTClient.Client.ClientInitialized -= new NotificationEventHandler(client_ClientInitialized);
+              LS.Lang.Initialize -= new LanguageInitEventHandler(this.InitLanguage);
             }
             catch (Exception) { }
 

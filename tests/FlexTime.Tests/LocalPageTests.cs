@@ -19,7 +19,8 @@ namespace FlexTime.Tests
     /// </summary>
     public class LocalPageTests
     {
-        // Tags get the handles 1, 2, 3 in this order. VS1's controller holds one on/off pair a day.
+        // Tags get the handles 1, 2, 3, 4 in this order. VS1's controller holds one on/off pair a
+        // day; VS3's answers with a Monday that is no time.
         private const string Controller = "060018000600180006001800060018000600180008001400000000000700120009001000";
         private const string Data =
             "node|level=0|type=FILTER|image=0|name=Hus B|description=Panncentral|filter=Hus B\n" +
@@ -27,7 +28,9 @@ namespace FlexTime.Tests
             "tag|location=Hus B|description=Belysning|on=L_On|off=L_Off|week=-2|weekdays=0-6 0630-1800|behaviour=AUTO\n" +
             "tag|location=Hus B|description=Värme VS1|on=VS1_Start|off=VS1_Stop|tagNoPar=DDC1:VS1|ddcType=EXO|ddcSaves=1|useEve=1|useHoliday=1|behaviour=AUTO" +
             "|controller=" + Controller + "\n" +
-            "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n";
+            "tag|location=Hus B|description=Värme VS2|on=VS2_Start|off=VS2_Stop|tagNoPar=DDC1:VS2|ddcType=EXO|ddcSaves=1|behaviour=AUTO\n" +
+            "tag|location=Hus B|description=Värme VS3|on=VS3_Start|off=VS3_Stop|tagNoPar=DDC1:VS3|ddcType=EXO|ddcSaves=1|behaviour=AUTO" +
+            "|controller=XX0018000600180006001800060018000600180008001400000000000700120009001000\n";
 
         #region Harness
 
@@ -72,7 +75,7 @@ namespace FlexTime.Tests
                 Local = Get<LocalTimeSchedule>(UI, "localTimeSchedule");
                 Tree = Get<TreeView>(Get<object>(Local, "tscTagTree1"), "treeView1");
                 UI.Action(ActionTypes.Connect);
-                Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 3), "the tag tree did not load");
+                Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 4), "the tag tree did not load");
             }
 
             public TSCTag Select(string description)
@@ -138,6 +141,7 @@ namespace FlexTime.Tests
             Call(bar, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x(fromMinute), 5, 0));
             Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x(toMinute), 5, 0));
             Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x(toMinute), 5, 0));
+            Call(bar, "OnMouseLeave", EventArgs.Empty);
         }
 
         #endregion
@@ -176,12 +180,20 @@ namespace FlexTime.Tests
                     // Monday gets 20:00-22:00 by a drag on its bar; then Monday is copied to Tuesday.
                     Drag(rows[0], 20 * 60, 22 * 60);
                     Assert.Equal("0630180020002200", rows[0].OnOffList.ToString());
+                    // The mouse has left the bar; over the row itself and off it again.
+                    Assert.False(rows[0].IsActive);
+                    Call(rows[0], "OnMouseEnter", EventArgs.Empty);
+                    Call(rows[0], "OnMouseLeave", EventArgs.Empty);
+                    Assert.False(rows[0].IsActive);
+                    Assert.Null(Get<TkDay>(week, "activeTkDay"));
                     ContextMenuStrip menu = Get<ContextMenuStrip>(week, "mnuCopy");
                     Call(rows[0], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
                     Get<ToolStripMenuItem>(week, "muiCopy").PerformClick();
                     Call(rows[1], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
                     Get<ToolStripMenuItem>(week, "muiPaste").PerformClick();
                     menu.Close();
+                    // The paste built the rows anew; the old ones are gone.
+                    Assert.True(rows.All(r => r.IsDisposed));
                     rows = Rows(week);
                     Assert.Equal("0630180020002200", rows[1].OnOffList.ToString());
                     Drag(rows[7], 8 * 60, 10 * 60);
@@ -232,6 +244,11 @@ namespace FlexTime.Tests
                     Label info = Get<Label>(page.Local, "lblInfo");
                     Assert.True(PumpUntil(() => info.Visible && info.Text.Contains("No controller schedule")), "no 'no data' text: " + info.Text);
                     Assert.False(local.Visible);
+
+                    // A controller answer that is no time: the page says so and can still be used.
+                    page.Select("Värme VS3");
+                    Assert.True(PumpUntil(() => info.Text == LS.Lang["ErrorLoadingScheduleData", "Fel vid läsning av tidkanal"]), "no error text: " + info.Text);
+                    Assert.True(page.Local.Enabled);
                 }
             });
         }
@@ -260,10 +277,18 @@ namespace FlexTime.Tests
                         Assert.Equal("05002300", rows[4].OnOffList.ToString());
 
                         Drag(rows[0], 6 * 60, 7 * 60);
+                        // Friday copied to Saturday through the rows' menu; the old rows are gone.
+                        Call(rows[4], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                        Get<ToolStripMenuItem>(local, "muiCopy").PerformClick();
+                        Call(rows[5], "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 2, 2, 0));
+                        Get<ToolStripMenuItem>(local, "muiPaste").PerformClick();
+                        Get<ContextMenuStrip>(local, "mnuCopy").Close();
+                        Assert.True(rows.All(r => r.IsDisposed));
                         Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
                         page.Save();
                         Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.Save)), "no Save request to the host");
                         Assert.Equal("06000700", ClientParameters.Parameters.Monday);
+                        Assert.Equal("05002300", ClientParameters.Parameters.Saturday);
                         Assert.Equal(Controller, page.StoredController(2));
                     }
                 }
@@ -342,6 +367,13 @@ namespace FlexTime.Tests
                     Assert.Empty(list.Items);
                     page.Save();
                     Assert.True(PumpUntil(() => page.Stored(tag.Handle).OverridePeriods[0].Behaviour == OverridePeriod.Unused), "the removal did not reach the server");
+
+                    // Closed as the host closes it: the client and the language keep no handler of
+                    // the list, which would Invoke on it.
+                    page.UI.Dispose();
+                    Delegate[] handlers = new[] { Get<Delegate>(FTClient.Client, "AllTSCTagsUpdated"), Get<Delegate>(LS.Lang, "Initialize") }
+                        .Where(d => d != null).SelectMany(d => d.GetInvocationList()).ToArray();
+                    Assert.DoesNotContain(handlers, h => h.Target is TkOverridePeriod && ((Control)h.Target).IsDisposed);
                 }
             });
         }
