@@ -108,7 +108,7 @@ namespace FlexTime.Tests
         /// Runs body with FlexTimeDebug connected to a stand-in server of its own, once the setup
         /// page holds the server's tree. args come before Connect.
         /// </summary>
-        static void WithSetupPage(string[] args, Action<FlexTimeAx, TreeView, ServerData> body)
+        static void WithSetupPage(string[] args, Action<FlexTimeDebug_Main, FlexTimeAx, TreeView, ServerData> body)
         {
             Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
             server.Start();
@@ -120,7 +120,7 @@ namespace FlexTime.Tests
                     FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
                     TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
                     PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
-                    body(ax, tree, data);
+                    body(host, ax, tree, data);
                 });
             }
             finally
@@ -186,61 +186,47 @@ namespace FlexTime.Tests
         [Fact]
         public void NewNodeSavedOnTheSetupPageIsOnTheServerAfterAReconnect()
         {
-            Server server = new Server(0, 0, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "FlexTimeServer.dat"));
-            server.Start();
-            try
+            WithSetupPage(new string[0], (host, ax, tree, data) =>
             {
-                WithHost(new[] { "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + server.Port, "Connect" }, (host, output) =>
-                {
-                    FlexTimeAx ax = Get<FlexTimeAx>(host, "flexTimeAx1");
-                    TreeView tree = Find<TreeView>(Find<FlexTimeSetup>(ax));
-                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2, "the server's tree");
+                tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B");
+                tree.ContextMenuStrip.Items["miAddNode"].PerformClick();
+                TreeNodeEdit edit = Find<TreeNodeEdit>(ax);
+                Find<TextBox>(edit, "txtName").Text = "Hus C";
+                // As when the user leaves the name box.
+                edit.ValidateChildren();
+                Assert.True(ToolButton(ax, "tsbSave").Enabled);
+                ToolButton(ax, "tsbSave").PerformClick();
+                Assert.False(ToolButton(ax, "tsbSave").Enabled);
+                // The client sends without waiting and Disconnect closes the socket at once, so
+                // the host waits until the server holds the new tree.
+                PumpUntil(() => data.TreeNodes.Any(n => n.Name == "Hus C"), "the server's new tree");
+                // The page skips the one tree load its save asks for; that load comes first,
+                // else the page would skip the reconnect's instead and keep its own tree.
+                FlexTimeSetup setup = Find<FlexTimeSetup>(ax);
+                PumpUntil(() => !Get<bool>(setup, "saveing"), "the tree the save asked for");
 
-                    tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B");
-                    tree.ContextMenuStrip.Items["miAddNode"].PerformClick();
-                    TreeNodeEdit edit = Find<TreeNodeEdit>(ax);
-                    Find<TextBox>(edit, "txtName").Text = "Hus C";
-                    // As when the user leaves the name box.
-                    edit.ValidateChildren();
-                    Assert.True(ToolButton(ax, "tsbSave").Enabled);
-                    ToolButton(ax, "tsbSave").PerformClick();
-                    Assert.False(ToolButton(ax, "tsbSave").Enabled);
-                    // The client sends without waiting and Disconnect closes the socket at once, so
-                    // the host waits until the server holds the new tree.
-                    ServerData data = Get<ServerData>(server, "data");
-                    PumpUntil(() => data.TreeNodes.Any(n => n.Name == "Hus C"), "the server's new tree");
-                    // The page skips the one tree load its save asks for; that load comes first,
-                    // else the page would skip the reconnect's instead and keep its own tree.
-                    FlexTimeSetup setup = Find<FlexTimeSetup>(ax);
-                    PumpUntil(() => !Get<bool>(setup, "saveing"), "the tree the save asked for");
-
-                    host.Execute("Disconnect");
-                    // The old socket's last read ends on a pool thread; if Connect comes first, that
-                    // read reconnects once more (FTClient.OnRecievedData) and the new load stalls.
-                    // A host does not reconnect in the same instant, so the read may end first.
-                    DateTime settled = DateTime.Now.AddMilliseconds(500);
-                    PumpUntil(() => DateTime.Now > settled, "the old connection to end");
-                    host.Execute("Connect");
-                    // The tree is built anew from the reconnected client's nodes, its tags after them.
-                    PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree after the reconnect");
-                    FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
-                    Assert.Equal("Hus B_Hus C", saved.Filter);
-                    Assert.Equal(1, saved.Level);
-                    TreeNode shown = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes[0];
-                    Assert.Same(saved, shown.Tag);
-                    Assert.Equal("Hus C", shown.Text);
-                });
-            }
-            finally
-            {
-                server.Stop();
-            }
+                host.Execute("Disconnect");
+                // The old socket's last read ends on a pool thread; if Connect comes first, that
+                // read reconnects once more (FTClient.OnRecievedData) and the new load stalls.
+                // A host does not reconnect in the same instant, so the read may end first.
+                DateTime settled = DateTime.Now.AddMilliseconds(500);
+                PumpUntil(() => DateTime.Now > settled, "the old connection to end");
+                host.Execute("Connect");
+                // The tree is built anew from the reconnected client's nodes, its tags after them.
+                PumpUntil(() => FTClient.Client.Initialized && tree.Nodes.Count == 2 && FTClient.Client.FilterTreeNodes.Contains(tree.Nodes[0].Tag as FilterTreeNode), "the tree after the reconnect");
+                FilterTreeNode saved = FTClient.Client.FilterTreeNodes.Single(n => n.Name == "Hus C");
+                Assert.Equal("Hus B_Hus C", saved.Filter);
+                Assert.Equal(1, saved.Level);
+                TreeNode shown = tree.Nodes.Cast<TreeNode>().Single(n => n.Name == "Hus B").Nodes[0];
+                Assert.Same(saved, shown.Tag);
+                Assert.Equal("Hus C", shown.Text);
+            });
         }
 
         [Fact]
         public void CopiedNodePastedUnderAnotherNodeLeavesTheSourceNodeOnTheServer()
         {
-            WithSetupPage(new string[0], (ax, tree, data) =>
+            WithSetupPage(new string[0], (host, ax, tree, data) =>
             {
                 ToolStripItemCollection menu = tree.ContextMenuStrip.Items;
                 tree.SelectedNode = Node(tree, "Kontorshus A", "Plan 1");
@@ -277,7 +263,7 @@ namespace FlexTime.Tests
         [Fact]
         public void TheTreeAfterASaveOfATagAloneIsLoaded()
         {
-            WithSetupPage(new string[0], (ax, tree, data) =>
+            WithSetupPage(new string[0], (host, ax, tree, data) =>
             {
                 tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
                 Find<TextBox>(Find<TSCTagEdit>(ax), "txtCategory").Text = "Pumpar";
@@ -292,7 +278,7 @@ namespace FlexTime.Tests
         [Fact]
         public void TagEditorStoresATypedDriverNameAndShowsDayAndTimeWithoutATime()
         {
-            WithSetupPage(new[] { "DDCdriver=EXO,EXOline" }, (ax, tree, data) =>
+            WithSetupPage(new[] { "DDCdriver=EXO,EXOline" }, (host, ax, tree, data) =>
             {
                 tree.SelectedNode = Node(tree, "Panncentral", "Pump P1");
                 TSCTag pump = (TSCTag)tree.SelectedNode.Tag;
@@ -321,7 +307,7 @@ namespace FlexTime.Tests
         {
             try
             {
-                WithSetupPage(new[] { "Filter=Hus" }, (ax, tree, data) =>
+                WithSetupPage(new[] { "Filter=Hus" }, (host, ax, tree, data) =>
                 {
                     FlexTimeUI ui = Find<FlexTimeUI>(ax);
                     TreeView tagTree = Get<TreeView>(Get<FlexTime.Helpers.TSCTagTree>(Get<LocalTimeSchedule>(ui, "localTimeSchedule"), "tscTagTree1"), "treeView1");
