@@ -181,6 +181,8 @@ namespace FlexTime
     /// </summary>
     protected void InitAreas()
     {
+      foreach (TagState state in this.tagStates)
+        state.StatusBrush.Dispose();
       this.tagStates.Clear();
       
       // Example: 3 tags at rowHeight 16 with Padding 2 top and bottom gives 2 + 2 + 48 = 52.
@@ -231,7 +233,7 @@ namespace FlexTime
     /// </summary>
     protected Brush GetBrushFromTagBehaviour(TSCTag tag)
     {
-      Brush tagBrush = new SolidBrush(this.localColor);
+      Brush tagBrush = null;
       switch (tag.Behaviour)
       {
         case TSCTagBehaviourTypes.INACTIVE: tagBrush = new SolidBrush(this.localColor); break;
@@ -240,7 +242,7 @@ namespace FlexTime
         case TSCTagBehaviourTypes.AUTO: tagBrush = new SolidBrush(this.autoColor); break;        
       }
 
-      return tagBrush;
+      return tagBrush ?? new SolidBrush(this.localColor);
     }
 
     # endregion
@@ -880,6 +882,7 @@ namespace FlexTime
         if (stateChanged)
         {
           // tagIndex is the row index, because tagStates is built one-to-one with TagSelection.
+          this.tagStates[tagIndex].StatusBrush.Dispose();
           this.tagStates[tagIndex].StatusBrush = GetBrushFromTagBehaviour(FTClient.Client.TagSelection[tagIndex]);
           this.tagStates[tagIndex].StatusText = GetStringFromTagBehaviour(FTClient.Client.TagSelection[tagIndex]);
           OnTSCTagChanged(tagIndex);

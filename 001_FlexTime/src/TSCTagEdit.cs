@@ -746,7 +746,8 @@ namespace FlexTime
 		/// <summary>
 		/// Walks only the direct child controls, so boxes inside grpLocalBehaviour are not
 		/// searched. Each changed text raises its TextChanged handler, which writes to the tag and
-		/// marks the save as needed.
+		/// marks the save as needed. The watchdog interval box writes only when validated, so it is
+		/// validated here when its text changed.
 		/// </summary>
 		private void tsmiSearchReplace_Click(object sender, EventArgs e)
 		{
@@ -754,12 +755,20 @@ namespace FlexTime
 			string replaceWith = "";
 			if (Helpers.Replace.ShowReplace(ref searchReplace, ref replaceWith) == DialogResult.OK)
 			{
+				string interval = txtWatchdogInterval.Text;
 				foreach (Control c in this.Controls)
 				{
 					if (c is TextBox)
 						((TextBox)c).Text = ((TextBox)c).Text.Replace(searchReplace, replaceWith);
 					else if (c is Helpers.CitectTextBox)
 						((Helpers.CitectTextBox)c).Text = ((Helpers.CitectTextBox)c).Text.Replace(searchReplace, replaceWith);
+				}
+				if (txtWatchdogInterval.Text != interval)
+				{
+					CancelEventArgs validating = new CancelEventArgs();
+					txtWatchdogInterval_Validating(txtWatchdogInterval, validating);
+					if (!validating.Cancel)
+						txtWatchdogInterval_Validated(txtWatchdogInterval, EventArgs.Empty);
 				}
 			}
 		}
