@@ -1,7 +1,7 @@
 // Stand-in: a plain stand-in for the FlexTime schedule server, not the real server. The real
 // server drives the building's controllers through the SCADA system; this one keeps the data of
 // its data file (ServerData) in memory and answers the client library's protocol
-// (002_FlexTimeClient) so that the client and the UI can run
+// (FlexTime.Client) so that the client and the UI can run
 // here. Packets are read and written with the client library's own classes; only what the
 // library cannot write (WELCOME, SERVER_STATUS, SPECIALDAY, CITECTTAG, DDCDRIVER, handles,
 // indexes, controller results) is written here by hand. Listens on 127.0.0.1 only.

@@ -32,7 +32,7 @@ namespace FlexTime.Tests
         [Fact]
         public void ExamplePrintsTheYearsDays()
         {
-            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../004_FlexTimeHolidays/example/bin/Debug/net48/Example.exe"));
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../FlexTime.Holidays/example/bin/Debug/net48/Example.exe"));
             ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\" 2026") { RedirectStandardOutput = true, UseShellExecute = false };
             using (Process process = Process.Start(info))
             {
