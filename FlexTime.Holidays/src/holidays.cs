@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Windows.Forms;
-using System.Runtime;
-using System.Reflection.Emit;
 
 
 namespace FlexTime.Holidays 
@@ -15,17 +12,17 @@ namespace FlexTime.Holidays
 		public bool Skartorsdagen            = true;
 		public bool Paskafton                = true;
 		public bool Nyarsdagen               = true;
-		public bool Treddondagen             = true;
+		public bool Trettondagen             = true;
 		public bool ForstaMaj                = true;
 		public bool Nationaldagen            = true;
 		public bool Langfredagen             = true;
 		public bool Paskdagen                = true;
 		public bool AnnandagPask             = true;
-		public bool DagForeKrisihimmelsfard  = true;
+		public bool DagForeKristihimmelsfard = true;
 		public bool Kristihimmelsfard        = true;
 		public bool Pingstafton              = true;
 		public bool Pingstdagen              = true;
-		public bool Midsoffarafton           = true;
+		public bool Midsommarafton           = true;
 		public bool Midsommardagen           = true;
 		public bool DagForeAllaHelgonsdag    = true;
 		public bool AllaHelgonsdag           = true;
