@@ -154,10 +154,9 @@ namespace FlexTimeTrace
 
             // Handle the keystrokes shown below locally in this application as well
 
-            if (e.KeyChar == 'i' || e.KeyChar == 'I' || e.KeyChar == 't' || e.KeyChar == 'T' || e.KeyChar == 'p' || e.KeyChar == 'P' || e.KeyChar == 27)
+            if (e.KeyChar == 'i' || e.KeyChar == 'I' || e.KeyChar == 't' || e.KeyChar == 'T' || e.KeyChar == 'p' || e.KeyChar == 'P' || e.KeyChar == (char)Keys.Escape)
             {
                 // Marking these keys handled keeps the list box from moving the selection itself.
-                // 27 is Escape.
                 e.Handled = true;
 
                 // Move to the end of the list of items
