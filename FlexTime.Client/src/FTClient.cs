@@ -899,18 +899,18 @@ namespace FlexTime.Client
                         // Only server protocol versions 8198 to 8202 are accepted. The client then
                         // reports its own version, 8202, and starts the initial load. Any other
                         // version only raises Error and loads nothing.
-                        if (serverProtocolVersion >= 8198 && serverProtocolVersion <= 8202)
+                        if (serverProtocolVersion >= Constants.MINSERVERVERSION && serverProtocolVersion <= Constants.PROTOCOLVERSION)
                         {
                             this.OnPacketRecieved(packet);
                             RequestPacket requestPacket = new RequestPacket(RequestPacketTypes.PROTOCOLVERSION);
-                            requestPacket.AddPiggyData(BitConverter.GetBytes(8202));
+                            requestPacket.AddPiggyData(BitConverter.GetBytes(Constants.PROTOCOLVERSION));
                             SendRequestToServer(requestPacket);
 
                             InitializeClient();
                         }
                         else
                         {
-                            OnError("Protokollversioner matchar inte.\nKlient-version: " + 8202.ToString() + "\nServer-version: " + serverProtocolVersion.ToString());
+                            OnError("Protokollversioner matchar inte.\nKlient-version: " + Constants.PROTOCOLVERSION.ToString() + "\nServer-version: " + serverProtocolVersion.ToString());
                         }
                         break;
                     case PacketTypes.SERVER_STATUS:
@@ -1253,7 +1253,7 @@ namespace FlexTime.Client
                     tmpBuffer = Useful.JoinByteArray(tmpBuffer, ((IPacketData)packet).PacketToData());
                 }
 
-                if (tmpBuffer.Length > 16384)
+                if (tmpBuffer.Length > Constants.MAX_PACKET_SIZE)
                 {
                     throw new Exception("Packetsize too big!");
                 }
