@@ -468,7 +468,7 @@ namespace FlexTime.Client
         public GlobalPeriodSchedule(ref FlexTimeSchedules schedules)
         {
             this.schedules = schedules;
-            this.periodSchedule = new byte[7320];
+            this.periodSchedule = new byte[Constants.MAX_DAYS];
 
         }
 
@@ -549,7 +549,7 @@ namespace FlexTime.Client
             }
             set
             {
-                for (int i = 0; i < Math.Min(value.Length, 7320); i++)
+                for (int i = 0; i < Math.Min(value.Length, Constants.MAX_DAYS); i++)
                 {
                     this.periodSchedule[i] = value[i];
                 }
@@ -559,7 +559,7 @@ namespace FlexTime.Client
 
         public void ClearPeriodSchedules()
         {
-            this.periodSchedule = new byte[7320];
+            this.periodSchedule = new byte[Constants.MAX_DAYS];
         }
 
         public void SetPeriodSchedule(int index, byte value)
@@ -758,7 +758,7 @@ namespace FlexTime.Client
 
         public Day()
         {
-            this.startStopTime = new StartStopTime[16];
+            this.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 this.startStopTime[i] = new StartStopTime();
@@ -773,7 +773,7 @@ namespace FlexTime.Client
 
         public Day(byte[] data, ref int pos)
         {
-            this.startStopTime = new StartStopTime[16];
+            this.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 this.startStopTime[i] = new StartStopTime();
@@ -786,7 +786,7 @@ namespace FlexTime.Client
         {
             Day newDay = new Day();
             newDay.changed = this.changed;
-            newDay.startStopTime = new StartStopTime[16];
+            newDay.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 newDay.startStopTime[i] = this.startStopTime[i].Clone();
@@ -831,7 +831,7 @@ namespace FlexTime.Client
             }
             set
             {
-                for (int i = 0; i < Math.Min(value.Length, 16); i++)
+                for (int i = 0; i < Math.Min(value.Length, Constants.MAX_START_STOP); i++)
                 {
                     this.startStopTime[i] = value[i];
                 }

@@ -75,18 +75,18 @@ namespace FlexTime.Client
       this.readCompareWrite = ReadWriteTypes.DEFAULT;
       this.writeEveryCycle = WriteCycleTypes.DEFAULT;
       this.serverCommand = TSCTagServerCmdTypes.UNKNOWN;
-      this.specialDays = new byte[8];
-      this.globalPeriodSchedule = new byte[256];
-      this.periodSchedule = new byte[7320];
+      this.specialDays = new byte[Constants.MAX_SPECIALDAYS];
+      this.globalPeriodSchedule = new byte[Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC];
+      this.periodSchedule = new byte[Constants.MAX_DAYS];
       this.channelSpecificWeekSchedule = new WeekSchedule();
       this.channelSpecificWeekSchedule.InUse = true;
-      this.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      this.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < channelSpecificSpecialDaySchedule.Length; i++)
       {
         this.channelSpecificSpecialDaySchedule[i] = new TimeSchedule();
         this.channelSpecificSpecialDaySchedule[i].InUse = true;
       }
-      this.overridePeriods = new OverridePeriod[16];
+      this.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         this.overridePeriods[i] = new OverridePeriod();
@@ -107,18 +107,18 @@ namespace FlexTime.Client
       this.readCompareWrite = ReadWriteTypes.DEFAULT;
       this.writeEveryCycle = WriteCycleTypes.DEFAULT;
       this.serverCommand = TSCTagServerCmdTypes.UNKNOWN;
-      this.specialDays = new byte[8];
-      this.globalPeriodSchedule = new byte[256];
-      this.periodSchedule = new byte[7320];
+      this.specialDays = new byte[Constants.MAX_SPECIALDAYS];
+      this.globalPeriodSchedule = new byte[Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC];
+      this.periodSchedule = new byte[Constants.MAX_DAYS];
       this.channelSpecificWeekSchedule = new WeekSchedule();
       this.channelSpecificWeekSchedule.InUse = true;
-      this.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      this.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < channelSpecificSpecialDaySchedule.Length; i++)
       {
         this.channelSpecificSpecialDaySchedule[i] = new TimeSchedule();
         this.channelSpecificSpecialDaySchedule[i].InUse = true;
       }
-      this.overridePeriods = new OverridePeriod[16];
+      this.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         this.overridePeriods[i] = new OverridePeriod();
@@ -194,12 +194,12 @@ namespace FlexTime.Client
       tsctag.globalPeriodSchedule = (byte[])this.globalPeriodSchedule.Clone();
       tsctag.periodSchedule = (byte[])this.periodSchedule.Clone();
       tsctag.channelSpecificWeekSchedule = this.channelSpecificWeekSchedule.Clone();
-      tsctag.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      tsctag.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < this.channelSpecificSpecialDaySchedule.Length; i++)
       {
         tsctag.channelSpecificSpecialDaySchedule[i] = this.channelSpecificSpecialDaySchedule[i].Clone();
       }
-      tsctag.overridePeriods = new OverridePeriod[16];
+      tsctag.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         tsctag.overridePeriods[i] = this.overridePeriods[i].Clone();
@@ -1148,7 +1148,7 @@ namespace FlexTime.Client
       }
       else if (mode == TSCTagControlModes.SPECIALDAY)
       {
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Constants.MAX_SPECIALDAYS; i++)
         {
           if ((this.specialDays[i] > 0) && (FTClient.Client.SpecialDays.IsSpecialDay(i, dateIndex) == true))
           {
@@ -1470,11 +1470,11 @@ namespace FlexTime.Client
         // EnsureLength pads a short or missing array with zeros up to the expected size. The date
         // and slot indexing elsewhere then never runs past the end. A longer array is kept
         // unchanged.
-        this.globalPeriodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 256);
+        this.globalPeriodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.periodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 7320);
+        this.periodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_DAYS);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
@@ -1490,7 +1490,7 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.specialDays = EnsureLength(Useful.DecompressData(data, ref pos), 8);
+        this.specialDays = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_SPECIALDAYS);
       }
       if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE) != 0
         || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
@@ -1545,7 +1545,7 @@ namespace FlexTime.Client
           int ovPos = 0;
           // Always exactly 16 override periods. Each gets a fresh object with Index set before
           // decoding, and its Changed mark starts cleared.
-          for (int i = 0; i < 16; i++)
+          for (int i = 0; i < Constants.MAX_OVERRIDEPERIODS; i++)
           {
             this.overridePeriods[i] = null;
             this.overridePeriods[i] = new OverridePeriod();
@@ -1736,7 +1736,7 @@ namespace FlexTime.Client
         if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           byte[] ovData = new byte[0];
-          for (int i = 0; i < 16; i++)
+          for (int i = 0; i < Constants.MAX_OVERRIDEPERIODS; i++)
           {
             ovData = Useful.JoinByteArray(ovData, this.overridePeriods[i].PacketToData());
           }

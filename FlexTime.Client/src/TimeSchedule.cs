@@ -39,7 +39,7 @@ namespace FlexTime.Client
         {
             // The slot count is fixed at 16 because the packet carries exactly that many entries,
             // and both DataToPacket and PacketToData walk the whole array.
-            this.startStopTime = new StartStopTime[16];
+            this.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 this.startStopTime[i] = new StartStopTime();
@@ -66,7 +66,7 @@ namespace FlexTime.Client
             ts.description = this.description;
             // The clone gets its own array of cloned slots, so editing the copy's slots does not
             // reach this instance.
-            ts.startStopTime = new StartStopTime[16];
+            ts.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 ts.startStopTime[i] = this.startStopTime[i].Clone();
@@ -169,7 +169,7 @@ namespace FlexTime.Client
                 // At most 16 entries are taken. A shorter array replaces only the leading slots
                 // and keeps the rest, and extra entries are ignored. Entries are stored as given,
                 // not cloned.
-                for (int i = 0; i < Math.Min(value.Length, 16); i++)
+                for (int i = 0; i < Math.Min(value.Length, Constants.MAX_START_STOP); i++)
                 {
                     this.startStopTime[i] = value[i];
                 }

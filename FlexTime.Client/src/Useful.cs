@@ -174,7 +174,7 @@ namespace FlexTime.Client
             if (date.Month > 12) dateIndex += 31;
             
             if(dateIndex < 0) dateIndex = 0;
-            if(dateIndex >= 7320) dateIndex = 7319;
+            if(dateIndex >= Constants.MAX_DAYS) dateIndex = Constants.MAX_DAYS - 1;
             return dateIndex;
         }
 
