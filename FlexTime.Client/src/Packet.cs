@@ -598,11 +598,11 @@ namespace FlexTime.Client
                 {
                     retval = true;
                 }
-                else if (schedule >= 16)
+                else if (schedule >= Constants.TIMESCHEDULE_MININDEX)
                 {
-                    if (this.schedules.timeSchedules[schedule - 16] != null)
+                    if (this.schedules.timeSchedules[schedule - Constants.TIMESCHEDULE_MININDEX] != null)
                     {
-                        if (this.schedules.timeSchedules[schedule - 16].InUse)
+                        if (this.schedules.timeSchedules[schedule - Constants.TIMESCHEDULE_MININDEX].InUse)
                         {
                             retval = true;
                         }

@@ -902,7 +902,7 @@ namespace FlexTime.Client
       {
         // periodID is a stored byte value, so it must be 16 or more for the index to be valid. The
         // period also counts only while the shared global schedule is in use.
-        if (gPer == periodID && this.schedules.globalPeriodSchedules[periodID - 16].InUse)
+        if (gPer == periodID && this.schedules.globalPeriodSchedules[periodID - Constants.GLOBALPERIODSCHEDULE_MININDEX].InUse)
         {
           activePeriod = true;
           break;
@@ -925,7 +925,7 @@ namespace FlexTime.Client
       {
         // Bytes below 16 are not global period references. The ID minus 16 indexes the shared
         // global period list.
-        int tmpPeriodID = globalPeriodSchedule[i] - 16;
+        int tmpPeriodID = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
 
         if (tmpPeriodID >= 0)
         {
@@ -947,7 +947,7 @@ namespace FlexTime.Client
 
       for (int i = 0; i < this.globalPeriodSchedule.Length; i++)
       {
-        int tmpPeriodID = globalPeriodSchedule[i] - 16;
+        int tmpPeriodID = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
         if (tmpPeriodID >= 0)
         {
           if ((this.schedules.globalPeriodSchedules[tmpPeriodID] != null) &&
@@ -971,9 +971,9 @@ namespace FlexTime.Client
       bool activePeriod = false;
 
       // A period byte of 16 or more is a shared time schedule at index value minus 16.
-      if (this.periodSchedule[dateIndex] >= 16)
+      if (this.periodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
       {
-        int tmpPeriodID = this.periodSchedule[dateIndex] - 16;
+        int tmpPeriodID = this.periodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
 
         if ((this.schedules.timeSchedules[tmpPeriodID] != null) && (this.schedules.timeSchedules[tmpPeriodID].InUse == true))
         {
@@ -1113,9 +1113,9 @@ namespace FlexTime.Client
           retVal[0].Start = 0;
           retVal[0].Stop = 1440;
         }
-        else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= 16)
+        else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
         {
-          retVal = this.schedules.timeSchedules[(int)scheduleIndex - 16].StartStopTime;
+          retVal = this.schedules.timeSchedules[(int)scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
         }
       }
       else if (mode == TSCTagControlModes.GLOBALPERIOD)
@@ -1125,7 +1125,7 @@ namespace FlexTime.Client
         {
           // When several global periods are active for the day, only the first in
           // globalPeriodSchedule order decides the times.
-          int idx = this.globalPeriodSchedule[tmpIdxList[0]] - 16;
+          int idx = this.globalPeriodSchedule[tmpIdxList[0]] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
           // The global period's own per-day byte, decoded with the same marker and 16-offset rules
           // as this channel's period schedule.
           scheduleIndex = this.schedules.globalPeriodSchedules[idx].PeriodSchedule[dateIndex];
@@ -1139,9 +1139,9 @@ namespace FlexTime.Client
               retVal[0].Start = 0;
               retVal[0].Stop = 1440;
             }
-            else if (scheduleIndex >= 16)
+            else if (scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
             {
-              retVal = this.schedules.timeSchedules[(int)scheduleIndex - 16].StartStopTime;
+              retVal = this.schedules.timeSchedules[(int)scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
             }
           }
         }
@@ -1161,7 +1161,7 @@ namespace FlexTime.Client
             }
             else
             {
-              scheduleIndex = this.specialDays[i] - 16;
+              scheduleIndex = this.specialDays[i] - Constants.TIMESCHEDULE_MININDEX;
 
               retVal = this.schedules.timeSchedules[scheduleIndex].StartStopTime;
               break;
