@@ -302,7 +302,7 @@ namespace FlexTime.Client
         public SpecialDay()
         {
             this.name = "";
-            this.date = new DateTime(2008, 1, 1);
+            this.date = new DateTime(Constants.FIRST_YEAR, 1, 1);
             this.daytype = 0;
         }
 

@@ -15,7 +15,7 @@ namespace FlexTime.Client
         /// <summary>
         /// DateTime2Index treats anything later than this as out of range.
         /// </summary>
-        public static DateTime MaxDate { get { return new DateTime(2027, 12, 31, 0, 0, 0, 0); } }
+        public static DateTime MaxDate { get { return new DateTime(Constants.LAST_YEAR, 12, 31, 0, 0, 0, 0); } }
 
         #endregion
 
@@ -158,7 +158,7 @@ namespace FlexTime.Client
         /// </summary>
         public static int Date2Index(DateTime date)
         {
-            int dateIndex = (int)(365.25 * (date.Year - 2008));
+            int dateIndex = (int)(365.25 * (date.Year - Constants.FIRST_YEAR));
             dateIndex += date.Day;
             if (date.Month > 1) dateIndex += 31;
             if (date.Month > 2) dateIndex += 28;
@@ -198,11 +198,11 @@ namespace FlexTime.Client
         public static DateTime Index2Date(int index)
         {
             int remainder = 0;
-            int year = 2008;
+            int year = Constants.FIRST_YEAR;
             int month = 1;
             int day = 1;
-            year = (int)Math.Floor(index / 365.25) + 2008;
-            remainder = index - (int)(365.25 * (year - 2008));
+            year = (int)Math.Floor(index / 365.25) + Constants.FIRST_YEAR;
+            remainder = index - (int)(365.25 * (year - Constants.FIRST_YEAR));
             if (remainder - 365 > 0) { month = 13; remainder -= 365; }
             if (remainder - 334 > 0) { month = 12; remainder -= 334; }
             if (remainder - 304 > 0) { month = 11; remainder -= 304; }
