@@ -299,7 +299,7 @@ namespace FlexTime.Client {
             // Clamp to 0..16. For example, "20" stores 16 and "-3" stores 0. A non-numeric value
             // throws before the clamp, so the old value stays.
             if (this.MaxOnOffs < 0) { this.MaxOnOffs = 0; }
-            if (this.MaxOnOffs > 16) { this.MaxOnOffs = 16; }
+            if (this.MaxOnOffs > Constants.MAX_START_STOP) { this.MaxOnOffs = Constants.MAX_START_STOP; }
             break;
           case ParameterTypes.SpcdCount:
             this.SpcdCount = int.Parse(value);

@@ -571,7 +571,7 @@ namespace FlexTime.Client
         {
           // Clamped to -2..255, the range used by the -2/-1 markers and the shared week schedule
           // index.
-          this.weekSchedule = (int)Math.Min(Math.Max(-2, value), 255);
+          this.weekSchedule = (int)Math.Min(Math.Max(-2, value), Constants.WEEKSCHEDULE_MAXINDEX);
           this.updateFlags |= (int)TSCTagUpdateFlags.WEEKSCHEDULE;
         }
       }
@@ -1463,7 +1463,7 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.weekSchedule = (int)Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), 255);
+        this.weekSchedule = (int)Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), Constants.WEEKSCHEDULE_MAXINDEX);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
