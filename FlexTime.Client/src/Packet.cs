@@ -328,7 +328,7 @@ namespace FlexTime.Client
         {
             name = Useful.PacketToString(data, ref pos);
             date = Useful.Index2Date(Useful.PacketToShort(data, ref pos));
-            daytype = (ushort)Useful.PacketToShort(data, ref pos);
+            daytype = Useful.PacketToShort(data, ref pos);
         }
 
         public byte[] PacketToData()
@@ -687,7 +687,7 @@ namespace FlexTime.Client
             }
             set
             {
-                this.start = (short)Math.Min(Math.Max(value, (short)0), (short)1440);
+                this.start = Math.Min(Math.Max(value, (short)0), (short)1440);
                 this.changed = true;
             }
         }
@@ -699,7 +699,7 @@ namespace FlexTime.Client
             }
             set
             {
-                this.stop = (short)Math.Min(Math.Max(value, (short)0), (short)1440);
+                this.stop = Math.Min(Math.Max(value, (short)0), (short)1440);
                 this.changed = true;
             }
         }

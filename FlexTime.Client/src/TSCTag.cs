@@ -571,7 +571,7 @@ namespace FlexTime.Client
         {
           // Clamped to -2..255, the range used by the -2/-1 markers and the shared week schedule
           // index.
-          this.weekSchedule = (int)Math.Min(Math.Max(-2, value), Constants.WEEKSCHEDULE_MAXINDEX);
+          this.weekSchedule = Math.Min(Math.Max(-2, value), Constants.WEEKSCHEDULE_MAXINDEX);
           this.updateFlags |= (int)TSCTagUpdateFlags.WEEKSCHEDULE;
         }
       }
@@ -725,7 +725,7 @@ namespace FlexTime.Client
     /// </summary>
     public void SetOverridePeriods(int index, OverridePeriod value)
     {
-      if (!this.overridePeriods[index].Equals((object)value))
+      if (!this.overridePeriods[index].Equals(value))
       {
         this.overridePeriods[index] = value;
         // The stored index follows the slot, whatever Index the passed object had.
@@ -1115,7 +1115,7 @@ namespace FlexTime.Client
         }
         else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
         {
-          retVal = this.schedules.timeSchedules[(int)scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
+          retVal = this.schedules.timeSchedules[scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
         }
       }
       else if (mode == TSCTagControlModes.GLOBALPERIOD)
@@ -1141,7 +1141,7 @@ namespace FlexTime.Client
             }
             else if (scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
             {
-              retVal = this.schedules.timeSchedules[(int)scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
+              retVal = this.schedules.timeSchedules[scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
             }
           }
         }
@@ -1463,7 +1463,7 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.weekSchedule = (int)Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), Constants.WEEKSCHEDULE_MAXINDEX);
+        this.weekSchedule = Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), Constants.WEEKSCHEDULE_MAXINDEX);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
@@ -1650,15 +1650,15 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOn));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(OverridePeriodOn));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOff));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(OverridePeriodOff));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)this.WeekSchedule));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.WeekSchedule));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {

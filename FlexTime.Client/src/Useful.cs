@@ -186,7 +186,7 @@ namespace FlexTime.Client
         {
             DateTime dt = Index2Date(index / 1440);
             int hourmin = index % 1440;
-            dt = dt.AddMinutes((float)hourmin);
+            dt = dt.AddMinutes(hourmin);
             return dt;
         }
 
@@ -248,7 +248,7 @@ namespace FlexTime.Client
 
                         result = Useful.JoinByteArray(
                                     result,
-                                        new byte[] { BitConverter.GetBytes((int)(groupCount - 1))[0], toFind });
+                                        new byte[] { BitConverter.GetBytes(groupCount - 1)[0], toFind });
 
                         count++;
                         toFind = data[pos];
@@ -263,7 +263,7 @@ namespace FlexTime.Client
                     {
                         result = Useful.JoinByteArray(
                                     result,
-                                        new byte[] { BitConverter.GetBytes((int)(groupCount - 1))[0], toFind });
+                                        new byte[] { BitConverter.GetBytes(groupCount - 1)[0], toFind });
 
                         count++;
                     }
@@ -273,7 +273,7 @@ namespace FlexTime.Client
             if(result.Length < data.Length && count > 0)
             {
                 result = Useful.JoinByteArray(
-                                    BitConverter.GetBytes((int)count),
+                                    BitConverter.GetBytes(count),
                                         result);
             }
             else
@@ -338,7 +338,7 @@ namespace FlexTime.Client
         /// </summary>
         public static int TimeShort2TimeInt(short time)
         {
-            int hour = (int)Math.Floor((float)(time / 60f));
+            int hour = (int)Math.Floor(time / 60f);
             int min = time - (hour * 60);
             return hour * 100 + min;
         }
@@ -348,7 +348,7 @@ namespace FlexTime.Client
         /// </summary>
         public static short TimeInt2TimeShort(int time)
         {
-            int hour = (int)Math.Floor((float)(time / 100f));
+            int hour = (int)Math.Floor(time / 100f);
             int min = time - (hour * 100);
             return (short)(hour * 60 + min);                
         }
