@@ -884,7 +884,7 @@ namespace FlexTime.Client
                         this.allowedTSCTagCount = packet.AllowedTSCTagCount;
                         this.citectRunPath = packet.CitectRunPath;
                         this.tscProjectPath = packet.TSCProjectPath;
-                        this.tscProjectPathFromFile = packet.TSCProjectPathPathFromFile;
+                        this.tscProjectPathFromFile = packet.TSCProjectPathFromFile;
                         this.communities = packet.Communities;
                         if (ClientParameters.Parameters.AlwaysUseEventForLocalTSC)
                         {

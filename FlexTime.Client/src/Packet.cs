@@ -69,7 +69,7 @@ namespace FlexTime.Client
         public int AllowedTSCTagCount;
         public string CitectRunPath;
         public string TSCProjectPath;
-        public string TSCProjectPathPathFromFile;
+        public string TSCProjectPathFromFile;
         public bool UseJavascriptForLocalTSC;
         public bool EnableOverridePeriods;
 
@@ -93,7 +93,7 @@ namespace FlexTime.Client
                 AllowedTSCTagCount = Useful.PacketToInt(data, ref pos);
                 CitectRunPath = Useful.PacketToString(data, ref pos);
                 TSCProjectPath = Useful.PacketToString(data, ref pos);
-                TSCProjectPathPathFromFile = Useful.PacketToString(data, ref pos);
+                TSCProjectPathFromFile = Useful.PacketToString(data, ref pos);
                 int nbrOfCommunities = Useful.PacketToInt(data, ref pos);
                 this.Communities.Clear();
                 for (int i = 0; i < nbrOfCommunities; i++)
@@ -121,7 +121,7 @@ namespace FlexTime.Client
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(AllowedTSCTagCount));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(CitectRunPath));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPath));
-            bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPathPathFromFile));
+            bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPathFromFile));
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(Communities.Count));
             for (int i = 0; i < Communities.Count; i++)
             {
