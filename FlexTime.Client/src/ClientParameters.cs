@@ -107,7 +107,7 @@ namespace FlexTime.Client {
     /// <summary>
     /// SetParameter and GetParameterDataAsString reach this field under the key UseLocalTree.
     /// </summary>
-    public bool UserLocalTree;
+    public bool UseLocalTree;
     public string TreeBase = "";
     public string TreeDescription = "";
     public string TreeSchedules = "";
@@ -353,7 +353,7 @@ namespace FlexTime.Client {
             this.Special5 = value;
             break;
           case ParameterTypes.UseLocalTree:
-            this.UserLocalTree = (value.ToUpper() == "TRUE") || (value == "1");
+            this.UseLocalTree = (value.ToUpper() == "TRUE") || (value == "1");
             break;
           case ParameterTypes.TreeBase:
             this.TreeBase = value;
@@ -587,7 +587,7 @@ namespace FlexTime.Client {
           result = this.Special5;
           break;
         case ParameterTypes.UseLocalTree:
-          result = this.UserLocalTree ? "1" : "0";
+          result = this.UseLocalTree ? "1" : "0";
           break;
         case ParameterTypes.TreeBase:
           result = this.TreeBase;
