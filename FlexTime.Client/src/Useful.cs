@@ -293,21 +293,21 @@ namespace FlexTime.Client
         /// </summary>
         public static byte[] DecompressData(byte[] data, ref int pos)
         {
-            int callback = PacketToInt(data, ref pos);
+            int header = PacketToInt(data, ref pos);
             int remaining = data.Length - pos;
             byte[] bytes;
             // Rejects headers that claim more pairs or raw bytes than remain after pos.
-            if (callback > remaining / 2 || callback < -remaining)
+            if (header > remaining / 2 || header < -remaining)
                 throw new ArgumentException("Packet length does not match the data.", "data");
-            if (callback > 0)
+            if (header > 0)
             {
                 // Each pair expands to at most 256 bytes, so this buffer always fits. The result
                 // is trimmed to the actual count.
-                byte[] newBytes = new byte[callback * 256];
+                byte[] newBytes = new byte[header * 256];
                 byte toFind;
                 int toFindCNT;
                 int count = 0;
-                for (int i = 0; i < callback; i++)
+                for (int i = 0; i < header; i++)
                 {
                     toFindCNT = data[pos] + 1;
                     toFind = data[pos + 1];
@@ -325,9 +325,9 @@ namespace FlexTime.Client
             }
             else
             {
-                bytes = new byte[-callback];
-                Buffer.BlockCopy(data, pos, bytes, 0, -callback);
-                pos += -callback;
+                bytes = new byte[-header];
+                Buffer.BlockCopy(data, pos, bytes, 0, -header);
+                pos += -header;
             }
 
             return bytes;
