@@ -420,10 +420,10 @@ namespace FlexTime.Client
         public void SetMultiNodeType(int value)
         {
             this.multiNodetype = value;
-            int tmp = (int)Math.Floor(value / 10f);
-            int tmp2 = value - (tmp * 10);
-            this.imageIndex = tmp;
-            this.nodeType = (NodeTypes)tmp2;
+            int imagePart = (int)Math.Floor(value / 10f);
+            int nodeTypePart = value - (imagePart * 10);
+            this.imageIndex = imagePart;
+            this.nodeType = (NodeTypes)nodeTypePart;
         }
 
         public FilterTreeNode Clone()
