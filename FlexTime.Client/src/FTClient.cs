@@ -859,10 +859,10 @@ namespace FlexTime.Client
         {
             if (pBuffer.HeaderRecieved)
             {
-                TSCTag tmpTag;
+                TSCTag incomingTag;
                 int index;
                 int startPos;
-                byte[] tempBuffer;
+                byte[] scheduleData;
 
                 int bufferPos = 0;
                 Header header = pBuffer.Header;
@@ -926,7 +926,7 @@ namespace FlexTime.Client
                         // array drops the packet without raising an event.
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.globalPeriodSchedules.Length; i++)
@@ -936,7 +936,7 @@ namespace FlexTime.Client
                                     schedules.globalPeriodSchedules[i] = new GlobalPeriodSchedule(ref schedules);
                                 }
 
-                                schedules.globalPeriodSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.globalPeriodSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.globalPeriodSchedules.Length)
@@ -950,7 +950,7 @@ namespace FlexTime.Client
                                 schedules.globalPeriodSchedules[index] = new GlobalPeriodSchedule(ref schedules);
                             }
 
-                            schedules.globalPeriodSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.globalPeriodSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
 
                         // This event is raised with the index as received, including -1. During
@@ -961,7 +961,7 @@ namespace FlexTime.Client
                         OnPacketRecieved(header);
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.timeSchedules.Length; i++)
@@ -971,7 +971,7 @@ namespace FlexTime.Client
                                     schedules.timeSchedules[i] = new TimeSchedule();
                                 }
 
-                                schedules.timeSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.timeSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.timeSchedules.Length)
@@ -985,7 +985,7 @@ namespace FlexTime.Client
                                 schedules.timeSchedules[index] = new TimeSchedule();
                             }
 
-                            schedules.timeSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.timeSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
 
                         OnTimeScheduleRecieved(index);
@@ -994,7 +994,7 @@ namespace FlexTime.Client
                         OnPacketRecieved(header);
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.weekSchedules.Length; i++)
@@ -1004,7 +1004,7 @@ namespace FlexTime.Client
                                     schedules.weekSchedules[i] = new WeekSchedule();
                                 }
 
-                                schedules.weekSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.weekSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.weekSchedules.Length)
@@ -1018,7 +1018,7 @@ namespace FlexTime.Client
                                 schedules.weekSchedules[index] = new WeekSchedule();
                             }
 
-                            schedules.weekSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.weekSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
                         OnWeekScheduleRecieved(index);
                         break;
@@ -1045,29 +1045,29 @@ namespace FlexTime.Client
                         // existing object, so references held elsewhere stay valid. An unknown
                         // handle is added with its flags cleared, so it does not count as a local
                         // change.
-                        tmpTag = new TSCTag(ref schedules);
-                        tmpTag.DataToPacket(buffer, ref bufferPos);
-                        if (this.tSCTags.Exists(ans => ans.Handle == tmpTag.Handle))
+                        incomingTag = new TSCTag(ref schedules);
+                        incomingTag.DataToPacket(buffer, ref bufferPos);
+                        if (this.tSCTags.Exists(ans => ans.Handle == incomingTag.Handle))
                         {
-                            if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.REMOVE)
+                            if ((incomingTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.REMOVE)
                             {
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                                 this.tSCTags.RemoveAt(index);
                             }
                             else
                             {
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
-                                this.tSCTags[index].UpdateFromPacket(tmpTag);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
+                                this.tSCTags[index].UpdateFromPacket(incomingTag);
                             }
 
                         }
                         else
                         {
-                            tmpTag.ClearUpdateFlags();
-                            this.tSCTags.Add(tmpTag);
+                            incomingTag.ClearUpdateFlags();
+                            this.tSCTags.Add(incomingTag);
                         }
 
-                        CheckCategory(tmpTag.Category);
+                        CheckCategory(incomingTag.Category);
                         break;
                     case PacketTypes.TSCTAG_END:
                         OnPacketRecieved(header);
@@ -1086,21 +1086,21 @@ namespace FlexTime.Client
                         // restarted at the end of the case.
                         tmrUpdateTscTags.Stop();
 
-                        tmpTag = new TSCTag(ref schedules);
-                        tmpTag.DataToPacket(buffer, ref bufferPos);
+                        incomingTag = new TSCTag(ref schedules);
+                        incomingTag.DataToPacket(buffer, ref bufferPos);
 
                         
                         // Removals are always applied, both to the full list and to the current
                         // selection.
-                        if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) != (int)TSCTagUpdateFlags.NOTHING)
+                        if ((incomingTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) != (int)TSCTagUpdateFlags.NOTHING)
                         {
-                            OnMessage("Remove Tag: " + tmpTag.Location + " " + tmpTag.Description);
-                            index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                            OnMessage("Remove Tag: " + incomingTag.Location + " " + incomingTag.Description);
+                            index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                             if (index != -1)
                             {
                                 this.tSCTags.RemoveAt(index);
                             }
-                            index = this.tagSelection.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                            index = this.tagSelection.FindIndex(ans => ans.Handle == incomingTag.Handle);
                             if (index != -1)
                             {
                                 this.tagSelection.RemoveAt(index);
@@ -1115,27 +1115,27 @@ namespace FlexTime.Client
                                 // A status-only update raises TSCTagStatusChanged on its own. Any
                                 // other kind marks the burst for a full AllTSCTagsUpdated when the
                                 // debounce ends.
-                                if (tmpTag.UpdateFlags != (int)TSCTagUpdateFlags.STATUS)
+                                if (incomingTag.UpdateFlags != (int)TSCTagUpdateFlags.STATUS)
                                 {
                                     onlyStatusUpdate = false;
                                 }
                                 else
                                 {
-                                    OnTSCTagStatusChanged(tmpTag);
+                                    OnTSCTagStatusChanged(incomingTag);
                                 }
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                                 if (index != -1)
                                 {
-                                    this.tSCTags[index].UpdateFromPacket(tmpTag);
+                                    this.tSCTags[index].UpdateFromPacket(incomingTag);
                                 }
                                 else
                                 {
-                                    this.tSCTags.Add(tmpTag);
+                                    this.tSCTags.Add(incomingTag);
                                 }
                             }
                         }
 
-                        CheckCategory(tmpTag.Category);
+                        CheckCategory(incomingTag.Category);
 
                         tmrUpdateTscTags.Start();
                         break;
@@ -1246,14 +1246,14 @@ namespace FlexTime.Client
             Header header = new Header(packet);
             if (client != null && client.Connected)
             {
-                byte[] tmpBuffer = header.PacketToData();
+                byte[] frame = header.PacketToData();
 
                 if (packet is IPacketData)
                 {
-                    tmpBuffer = Useful.JoinByteArray(tmpBuffer, ((IPacketData)packet).PacketToData());
+                    frame = Useful.JoinByteArray(frame, ((IPacketData)packet).PacketToData());
                 }
 
-                if (tmpBuffer.Length > Constants.MAX_PACKET_SIZE)
+                if (frame.Length > Constants.MAX_PACKET_SIZE)
                 {
                     throw new Exception("Packetsize too big!");
                 }
@@ -1262,7 +1262,7 @@ namespace FlexTime.Client
                 {
                     // The header is passed as state so that OnSentData can report which packet
                     // went out.
-                    client.BeginSend(tmpBuffer, 0, tmpBuffer.Length, SocketFlags.None, new AsyncCallback(OnSentData), header);
+                    client.BeginSend(frame, 0, frame.Length, SocketFlags.None, new AsyncCallback(OnSentData), header);
                 }
                 catch (Exception e)
                 {
