@@ -874,8 +874,7 @@ namespace FlexTime.Client
                         // The server's keep-alive is echoed back, and the 30 s watchdog restarts
                         // from this moment.
                         this.keepAliveTimer.Stop();
-                        KeepAlivePacket kaPacket = new KeepAlivePacket();
-                        SendPacketToServer(kaPacket);
+                        SendPacketToServer(new KeepAlivePacket());
                         this.keepAliveTimer.Start();
                         break;
                     case PacketTypes.WELCOME:
@@ -915,8 +914,7 @@ namespace FlexTime.Client
                         break;
                     case PacketTypes.SERVER_STATUS:
                         OnPacketRecieved(header);
-                        ServerStatusPacket SSPacket = new ServerStatusPacket(buffer, ref bufferPos);
-                        OnServerStatusChanged(SSPacket);
+                        OnServerStatusChanged(new ServerStatusPacket(buffer, ref bufferPos));
                         break;
                     case PacketTypes.GLOBALPERIODSCHEDULE:
                         OnPacketRecieved(header);
@@ -1162,8 +1160,7 @@ namespace FlexTime.Client
                         break;
                     case PacketTypes.SPECIALDAY:
                         OnPacketRecieved(header);
-                        SpecialDay specialDay = new SpecialDay(buffer, ref bufferPos);
-                        this.specialDays.Add(specialDay);
+                        this.specialDays.Add(new SpecialDay(buffer, ref bufferPos));
                         break;
                     case PacketTypes.SPECIALDAY_END:
                         OnPacketRecieved(header);
@@ -1227,8 +1224,7 @@ namespace FlexTime.Client
 
         public void SendRequestToServer(RequestPacketTypes request)
         {
-            RequestPacket rPacket = new RequestPacket(request);
-            SendPacketToServer(rPacket);
+            SendPacketToServer(new RequestPacket(request));
         }
 
         public void SendRequestToServer(RequestPacket request)
@@ -1345,8 +1341,7 @@ namespace FlexTime.Client
 
             filterTreeNodes.Clear();
 
-            RequestPacket request = new RequestPacket(RequestPacketTypes.REQUEST_TREENODES);
-            this.SendRequestToServer(request);
+            this.SendRequestToServer(new RequestPacket(RequestPacketTypes.REQUEST_TREENODES));
         }
 
         /// <summary>

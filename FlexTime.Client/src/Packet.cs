@@ -127,8 +127,7 @@ namespace FlexTime.Client
             {
                 bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(this.Communities[i]));
             }
-            int useJavaScript = this.UseJavascriptForLocalTSC ? 1 : 0;
-            bTmp = Useful.JoinByteArray(bTmp, System.BitConverter.GetBytes(useJavaScript));
+            bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(this.UseJavascriptForLocalTSC ? 1 : 0));
             //Reserved for future
             bTmp = Useful.JoinByteArray(bTmp, new byte[8]);
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(this.EnableOverridePeriods ? 1 : 0));

@@ -1717,10 +1717,8 @@ namespace FlexTime.Client
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(ddcType));
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.nbrSpcd));
         // Booleans go out as int 1 or 0. The reader treats only 1 as true.
-        int tmp = (this.useEve ? 1 : 0);
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(tmp));
-        tmp = (this.useHoliday ? 1 : 0);
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(tmp));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.useEve ? 1 : 0));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.useHoliday ? 1 : 0));
       }
 
       if (FTClient.ServerProtocolVersion >= 0x2007)
