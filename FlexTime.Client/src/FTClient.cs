@@ -178,8 +178,8 @@ namespace FlexTime.Client
         private bool disconnecting = false;
         private ConnectionSettings conSettings;
         private Socket client;
-        private Socket c1;
-        private Socket c2;
+        private Socket primarySocket;
+        private Socket redundantSocket;
         private AsyncCallback acConnect1;
         /// <summary>
         /// Retry timer for reconnecting. It fires every 5 seconds after both connection attempts
@@ -450,12 +450,12 @@ namespace FlexTime.Client
             this.conTimer.Elapsed -= new ElapsedEventHandler(conTimer_Elapsed);
             this.keepAliveTimer.Elapsed -= new ElapsedEventHandler(keepAliveTimer_Elapsed);
             this.tmrUpdateTscTags.Elapsed -= new ElapsedEventHandler(tmrUpdateTscTags_Elapsed);
-            // c1 and c2 may be null or never connected. Any failure here is swallowed so the rest
-            // of the teardown still runs.
+            // primarySocket and redundantSocket may be null or never connected. Any failure here is
+            // swallowed so the rest of the teardown still runs.
             try
             {
-                c1.Disconnect(false);
-                c1 = null;
+                primarySocket.Disconnect(false);
+                primarySocket = null;
             }
             catch (Exception)
             {
@@ -463,8 +463,8 @@ namespace FlexTime.Client
 
             try
             {
-                c2.Disconnect(false);
-                c2 = null;
+                redundantSocket.Disconnect(false);
+                redundantSocket = null;
             }
             catch (Exception)
             {
@@ -564,17 +564,17 @@ namespace FlexTime.Client
                 switch (this.conSettings.ConnectionType)
                 {
                     case ConnectionType.SINGLE:
-                        this.c1 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint1 = new IPEndPoint(this.conSettings.PrimaryIP, this.conSettings.PrimaryPort);
-                        this.c1.BeginConnect(pEndPoint1, acConnect1, c1);
+                        this.primarySocket.BeginConnect(pEndPoint1, acConnect1, primarySocket);
                         break;
                     case ConnectionType.REDUNDANT:
-                        this.c1 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint1a = new IPEndPoint(this.conSettings.PrimaryIP, this.conSettings.PrimaryPort);
-                        this.c1.BeginConnect(pEndPoint1a, acConnect1, c1);
-                        this.c2 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket.BeginConnect(pEndPoint1a, acConnect1, primarySocket);
+                        this.redundantSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint2 = new IPEndPoint(this.conSettings.RedundantIP, this.conSettings.RedundantPort);
-                        this.c2.BeginConnect(pEndPoint2, acConnect2, c2);
+                        this.redundantSocket.BeginConnect(pEndPoint2, acConnect2, redundantSocket);
                         break;
                     // NONE (the default from NoServerSetup) starts no connection and no retry
                     // timer.
@@ -1587,7 +1587,7 @@ namespace FlexTime.Client
                         {
                             if (this.conSettings.ActiveConnection == ActiveConnectionType.NONE)
                             {
-                                if (pSocket == this.c1)
+                                if (pSocket == this.primarySocket)
                                 {
                                     this.conSettings.ActiveConnection = ActiveConnectionType.PRIMARY;
                                     OnConnected("Primary Connection established.");
@@ -1613,7 +1613,7 @@ namespace FlexTime.Client
                     }
                     else
                     {
-                        if (pSocket == this.c1)
+                        if (pSocket == this.primarySocket)
                         {
                             OnDisconnected("Primary Connection failed.");
                         }
