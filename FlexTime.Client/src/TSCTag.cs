@@ -925,12 +925,12 @@ namespace FlexTime.Client
       {
         // Bytes below 16 are not global period references. The ID minus 16 indexes the shared
         // global period list.
-        int tmpPeriodID = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
+        int periodIndex = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
 
-        if (tmpPeriodID >= 0)
+        if (periodIndex >= 0)
         {
-          if ((this.schedules.globalPeriodSchedules[tmpPeriodID] != null) 
-              && this.schedules.globalPeriodSchedules[tmpPeriodID].CheckForActivePeriod(dateIndex) == true)
+          if ((this.schedules.globalPeriodSchedules[periodIndex] != null) 
+              && this.schedules.globalPeriodSchedules[periodIndex].CheckForActivePeriod(dateIndex) == true)
           {
             activePeriod = true;
             break;
@@ -947,11 +947,11 @@ namespace FlexTime.Client
 
       for (int i = 0; i < this.globalPeriodSchedule.Length; i++)
       {
-        int tmpPeriodID = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
-        if (tmpPeriodID >= 0)
+        int periodIndex = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
+        if (periodIndex >= 0)
         {
-          if ((this.schedules.globalPeriodSchedules[tmpPeriodID] != null) &&
-              (this.schedules.globalPeriodSchedules[tmpPeriodID].CheckForActivePeriod(dateIndex) == true))
+          if ((this.schedules.globalPeriodSchedules[periodIndex] != null) &&
+              (this.schedules.globalPeriodSchedules[periodIndex].CheckForActivePeriod(dateIndex) == true))
           {
             idxList.Add(i);
           }
@@ -973,9 +973,9 @@ namespace FlexTime.Client
       // A period byte of 16 or more is a shared time schedule at index value minus 16.
       if (this.periodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
       {
-        int tmpPeriodID = this.periodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
+        int timeScheduleIndex = this.periodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
 
-        if ((this.schedules.timeSchedules[tmpPeriodID] != null) && (this.schedules.timeSchedules[tmpPeriodID].InUse == true))
+        if ((this.schedules.timeSchedules[timeScheduleIndex] != null) && (this.schedules.timeSchedules[timeScheduleIndex].InUse == true))
         {
           activePeriod = true;
         }
