@@ -38,44 +38,44 @@ namespace FlexTime.Client
 
         public List<int> GetNbrOfActivePeriodSchedulesIndex()
         {
-            List<int> tmp = new List<int>();
+            List<int> indexes = new List<int>();
             for (int i = 0; i < this.globalPeriodSchedules.Length; i++)
             {
                 if (globalPeriodSchedules[i] != null && globalPeriodSchedules[i].InUse)
                 {
-                    tmp.Add(i);
+                    indexes.Add(i);
                 }
             }
 
-            return tmp;
+            return indexes;
         }
 
         public List<int> GetNbrOfActiveTimeSchedulesIndex()
         {
-            List<int> tmp = new List<int>();
+            List<int> indexes = new List<int>();
             for (int i = 0; i < this.timeSchedules.Length; i++)
             {
                 if (timeSchedules[i] != null && timeSchedules[i].InUse)
                 {
-                    tmp.Add(i);
+                    indexes.Add(i);
                 }
             }
 
-            return tmp;
+            return indexes;
         }
 
         public List<int> GetNbrOfActiveWeekSchedulesIndex()
         {
-            List<int> tmp = new List<int>();
+            List<int> indexes = new List<int>();
             for (int i = 0; i < this.weekSchedules.Length; i++)
             {
                 if (weekSchedules[i] != null && weekSchedules[i].InUse)
                 {
-                    tmp.Add(i);
+                    indexes.Add(i);
                 }
             }
 
-            return tmp;
+            return indexes;
         }
 
         #endregion
