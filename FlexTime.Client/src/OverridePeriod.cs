@@ -56,17 +56,17 @@ namespace FlexTime.Client
         /// Start and Stop are only compared when behaviour is nonzero, so two periods with
         /// behaviour 0 and different dates count as equal.
         /// </summary>
-        public Boolean IsEqual(OverridePeriod destination)
+        public Boolean IsEqual(OverridePeriod other)
         {
-            if (destination.Behaviour != this.Behaviour)
+            if (other.Behaviour != this.Behaviour)
                 return false;
-            if (destination.Index != this.Index)
+            if (other.Index != this.Index)
                 return false;
-            if (destination.Behaviour != 0)
+            if (other.Behaviour != 0)
             {
-                if (destination.Start != this.Start)
+                if (other.Start != this.Start)
                     return false;
-                if (destination.Stop != this.Stop)
+                if (other.Stop != this.Stop)
                     return false;
             }
 
