@@ -1068,12 +1068,12 @@ namespace FlexTime.Client {
     private void SetColor(ref Color color, string value) {
       try {
         if (value.Contains(",")) {
-          string[] argb = value.Split(new char[] { ',' });
+          string[] rgb = value.Split(new char[] { ',' });
           // Four parts, as in "255,0,0,0", are ignored rather than read as ARGB.
-          if (argb.Length == 3) {
-            int r = int.Parse(argb[0]);
-            int g = int.Parse(argb[1]);
-            int b = int.Parse(argb[2]);
+          if (rgb.Length == 3) {
+            int r = int.Parse(rgb[0]);
+            int g = int.Parse(rgb[1]);
+            int b = int.Parse(rgb[2]);
             if ((r >= 0) && (r <= 255) && (g >= 0) && (g <= 255) && (b >= 0) && (b <= 255)) {
               color = Color.FromArgb(r, g, b);
             }
