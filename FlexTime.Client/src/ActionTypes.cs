@@ -1,143 +1,43 @@
-using System;
-
 namespace FlexTime.Client
 {
-    #region ActionTypes -------------------------------------------------
-
-    public class ClientError
+    /// <summary>
+    /// Lists the actions the client performs. None is the default value (zero) when no action is
+    /// set.
+    /// </summary>
+    public enum ActionTypes
     {
-        public ErrorTypes ErrorType;
-        public string ErrorData = "";
+        None,
 
-        #region Constructors ------------------------------------
+        /// <summary>
+        /// connecting action
+        /// </summary>
+        Connect,
 
-        public ClientError()
-        {
-        }
+        /// <summary>
+        /// disconnecting action
+        /// </summary>
+        Disconnect,
 
-        public ClientError(ErrorTypes type, string data)
-        {
-            ErrorType = type;
-            ErrorData = data;
-        }
+        /// <summary>
+        /// load panel action
+        /// </summary>
+        LoadTree,
 
-        #endregion
+        /// <summary>
+        /// load special panel action
+        /// </summary>
+        LoadSchedule,
 
-        #region Functions ---------------------------------------
+        /// <summary>
+        /// close action
+        /// </summary>
+        Close,
 
-        public static string ErrorTypeToString(ErrorTypes type)
-        {
-            string tmpStr = "";
+        InitActiveX,
 
-            switch (type)
-            {
-                case ErrorTypes.None:
-                    tmpStr = "None";
-                    break;
-                case ErrorTypes.General:
-                    tmpStr = "General";
-                    break;
-                case ErrorTypes.Connection:
-                    tmpStr = "Connection";
-                    break;
-            }
-
-            return tmpStr;
-        }
-
-        #endregion
+        /// <summary>
+        /// show the user interface again after it has been closed
+        /// </summary>
+        RESET
     }
-
-    public class ClientAction
-    {
-        public ActionTypes ActionType;
-
-        #region Constructors ------------------------------------
-
-        public ClientAction()
-        {
-        }
-
-        public ClientAction(ActionTypes type)
-        {
-            ActionType = type;
-        }
-
-        #endregion
-
-        #region Functions ---------------------------------------
-
-        public static string ActionTypeToString(ActionTypes type)
-        {
-            string tmpStr = "";
-
-            switch (type)
-            {
-                case ActionTypes.None:
-                    tmpStr = "None";
-                    break;
-                case ActionTypes.Connect:
-                    tmpStr = "Connect";
-                    break;
-                case ActionTypes.Disconnect:
-                    tmpStr = "Disconnect";
-                    break;
-                case ActionTypes.LoadTree:
-                    tmpStr = "LoadTree";
-                    break;
-                case ActionTypes.LoadSchedule:
-                    tmpStr = "LoadSchedule";
-                    break;
-                case ActionTypes.Close:
-                    tmpStr = "Close";
-                    break;
-                case ActionTypes.InitActiveX:
-                    tmpStr = "InitActiveX";
-                    break;
-                case ActionTypes.RESET:
-                    tmpStr = "Reset";
-                    break;
-            }
-            return tmpStr;
-        }
-
-        public static ActionTypes GetActionType(string type)
-        {
-            ActionTypes tmpType = ActionTypes.None;
-
-            switch (type.ToLower())
-            {
-                case "none":
-                    tmpType = ActionTypes.None;
-                    break;
-                case "connect":
-                    tmpType = ActionTypes.Connect;
-                    break;
-                case "disconnect":
-                    tmpType = ActionTypes.Disconnect;
-                    break;
-                case "loadtree":
-                    tmpType = ActionTypes.LoadTree;
-                    break;
-                case "loadschedule":
-                    tmpType = ActionTypes.LoadSchedule;
-                    break;
-                case "close":
-                    tmpType = ActionTypes.Close;
-                    break;
-                case "initactivex":
-                    tmpType = ActionTypes.InitActiveX;
-                    break;
-                case "reset":
-                    tmpType = ActionTypes.RESET;
-                    break;
-            }
-
-            return tmpType;
-        }
-
-        #endregion
-    }
-
-    #endregion
 }

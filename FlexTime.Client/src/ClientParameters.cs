@@ -107,7 +107,7 @@ namespace FlexTime.Client {
     /// <summary>
     /// SetParameter and GetParameterDataAsString reach this field under the key UseLocalTree.
     /// </summary>
-    public bool UserLocalTree;
+    public bool UseLocalTree;
     public string TreeBase = "";
     public string TreeDescription = "";
     public string TreeSchedules = "";
@@ -299,7 +299,7 @@ namespace FlexTime.Client {
             // Clamp to 0..16. For example, "20" stores 16 and "-3" stores 0. A non-numeric value
             // throws before the clamp, so the old value stays.
             if (this.MaxOnOffs < 0) { this.MaxOnOffs = 0; }
-            if (this.MaxOnOffs > 16) { this.MaxOnOffs = 16; }
+            if (this.MaxOnOffs > Constants.MAX_START_STOP) { this.MaxOnOffs = Constants.MAX_START_STOP; }
             break;
           case ParameterTypes.SpcdCount:
             this.SpcdCount = int.Parse(value);
@@ -353,7 +353,7 @@ namespace FlexTime.Client {
             this.Special5 = value;
             break;
           case ParameterTypes.UseLocalTree:
-            this.UserLocalTree = (value.ToUpper() == "TRUE") || (value == "1");
+            this.UseLocalTree = (value.ToUpper() == "TRUE") || (value == "1");
             break;
           case ParameterTypes.TreeBase:
             this.TreeBase = value;
@@ -587,7 +587,7 @@ namespace FlexTime.Client {
           result = this.Special5;
           break;
         case ParameterTypes.UseLocalTree:
-          result = this.UserLocalTree ? "1" : "0";
+          result = this.UseLocalTree ? "1" : "0";
           break;
         case ParameterTypes.TreeBase:
           result = this.TreeBase;
@@ -1068,12 +1068,12 @@ namespace FlexTime.Client {
     private void SetColor(ref Color color, string value) {
       try {
         if (value.Contains(",")) {
-          string[] argb = value.Split(new char[] { ',' });
+          string[] rgb = value.Split(new char[] { ',' });
           // Four parts, as in "255,0,0,0", are ignored rather than read as ARGB.
-          if (argb.Length == 3) {
-            int r = int.Parse(argb[0]);
-            int g = int.Parse(argb[1]);
-            int b = int.Parse(argb[2]);
+          if (rgb.Length == 3) {
+            int r = int.Parse(rgb[0]);
+            int g = int.Parse(rgb[1]);
+            int b = int.Parse(rgb[2]);
             if ((r >= 0) && (r <= 255) && (g >= 0) && (g <= 255) && (b >= 0) && (b <= 255)) {
               color = Color.FromArgb(r, g, b);
             }

@@ -178,8 +178,8 @@ namespace FlexTime.Client
         private bool disconnecting = false;
         private ConnectionSettings conSettings;
         private Socket client;
-        private Socket c1;
-        private Socket c2;
+        private Socket primarySocket;
+        private Socket redundantSocket;
         private AsyncCallback acConnect1;
         /// <summary>
         /// Retry timer for reconnecting. It fires every 5 seconds after both connection attempts
@@ -450,12 +450,12 @@ namespace FlexTime.Client
             this.conTimer.Elapsed -= new ElapsedEventHandler(conTimer_Elapsed);
             this.keepAliveTimer.Elapsed -= new ElapsedEventHandler(keepAliveTimer_Elapsed);
             this.tmrUpdateTscTags.Elapsed -= new ElapsedEventHandler(tmrUpdateTscTags_Elapsed);
-            // c1 and c2 may be null or never connected. Any failure here is swallowed so the rest
-            // of the teardown still runs.
+            // primarySocket and redundantSocket may be null or never connected. Any failure here is
+            // swallowed so the rest of the teardown still runs.
             try
             {
-                c1.Disconnect(false);
-                c1 = null;
+                primarySocket.Disconnect(false);
+                primarySocket = null;
             }
             catch (Exception)
             {
@@ -463,8 +463,8 @@ namespace FlexTime.Client
 
             try
             {
-                c2.Disconnect(false);
-                c2 = null;
+                redundantSocket.Disconnect(false);
+                redundantSocket = null;
             }
             catch (Exception)
             {
@@ -564,17 +564,17 @@ namespace FlexTime.Client
                 switch (this.conSettings.ConnectionType)
                 {
                     case ConnectionType.SINGLE:
-                        this.c1 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint1 = new IPEndPoint(this.conSettings.PrimaryIP, this.conSettings.PrimaryPort);
-                        this.c1.BeginConnect(pEndPoint1, acConnect1, c1);
+                        this.primarySocket.BeginConnect(pEndPoint1, acConnect1, primarySocket);
                         break;
                     case ConnectionType.REDUNDANT:
-                        this.c1 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint1a = new IPEndPoint(this.conSettings.PrimaryIP, this.conSettings.PrimaryPort);
-                        this.c1.BeginConnect(pEndPoint1a, acConnect1, c1);
-                        this.c2 = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+                        this.primarySocket.BeginConnect(pEndPoint1a, acConnect1, primarySocket);
+                        this.redundantSocket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                         IPEndPoint pEndPoint2 = new IPEndPoint(this.conSettings.RedundantIP, this.conSettings.RedundantPort);
-                        this.c2.BeginConnect(pEndPoint2, acConnect2, c2);
+                        this.redundantSocket.BeginConnect(pEndPoint2, acConnect2, redundantSocket);
                         break;
                     // NONE (the default from NoServerSetup) starts no connection and no retry
                     // timer.
@@ -859,10 +859,10 @@ namespace FlexTime.Client
         {
             if (pBuffer.HeaderRecieved)
             {
-                TSCTag tmpTag;
+                TSCTag incomingTag;
                 int index;
                 int startPos;
-                byte[] tempBuffer;
+                byte[] scheduleData;
 
                 int bufferPos = 0;
                 Header header = pBuffer.Header;
@@ -874,8 +874,7 @@ namespace FlexTime.Client
                         // The server's keep-alive is echoed back, and the 30 s watchdog restarts
                         // from this moment.
                         this.keepAliveTimer.Stop();
-                        KeepAlivePacket kaPacket = new KeepAlivePacket();
-                        SendPacketToServer(kaPacket);
+                        SendPacketToServer(new KeepAlivePacket());
                         this.keepAliveTimer.Start();
                         break;
                     case PacketTypes.WELCOME:
@@ -884,7 +883,7 @@ namespace FlexTime.Client
                         this.allowedTSCTagCount = packet.AllowedTSCTagCount;
                         this.citectRunPath = packet.CitectRunPath;
                         this.tscProjectPath = packet.TSCProjectPath;
-                        this.tscProjectPathFromFile = packet.TSCProjectPathPathFromFile;
+                        this.tscProjectPathFromFile = packet.TSCProjectPathFromFile;
                         this.communities = packet.Communities;
                         if (ClientParameters.Parameters.AlwaysUseEventForLocalTSC)
                         {
@@ -899,24 +898,23 @@ namespace FlexTime.Client
                         // Only server protocol versions 8198 to 8202 are accepted. The client then
                         // reports its own version, 8202, and starts the initial load. Any other
                         // version only raises Error and loads nothing.
-                        if (serverProtocolVersion >= 8198 && serverProtocolVersion <= 8202)
+                        if (serverProtocolVersion >= Constants.MINSERVERVERSION && serverProtocolVersion <= Constants.PROTOCOLVERSION)
                         {
                             this.OnPacketRecieved(packet);
                             RequestPacket requestPacket = new RequestPacket(RequestPacketTypes.PROTOCOLVERSION);
-                            requestPacket.AddPiggyData(BitConverter.GetBytes(8202));
+                            requestPacket.AddPiggyData(BitConverter.GetBytes(Constants.PROTOCOLVERSION));
                             SendRequestToServer(requestPacket);
 
                             InitializeClient();
                         }
                         else
                         {
-                            OnError("Protokollversioner matchar inte.\nKlient-version: " + 8202.ToString() + "\nServer-version: " + serverProtocolVersion.ToString());
+                            OnError("Protokollversioner matchar inte.\nKlient-version: " + Constants.PROTOCOLVERSION.ToString() + "\nServer-version: " + serverProtocolVersion.ToString());
                         }
                         break;
                     case PacketTypes.SERVER_STATUS:
                         OnPacketRecieved(header);
-                        ServerStatusPacket SSPacket = new ServerStatusPacket(buffer, ref bufferPos);
-                        OnServerStatusChanged(SSPacket);
+                        OnServerStatusChanged(new ServerStatusPacket(buffer, ref bufferPos));
                         break;
                     case PacketTypes.GLOBALPERIODSCHEDULE:
                         OnPacketRecieved(header);
@@ -926,7 +924,7 @@ namespace FlexTime.Client
                         // array drops the packet without raising an event.
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.globalPeriodSchedules.Length; i++)
@@ -936,7 +934,7 @@ namespace FlexTime.Client
                                     schedules.globalPeriodSchedules[i] = new GlobalPeriodSchedule(ref schedules);
                                 }
 
-                                schedules.globalPeriodSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.globalPeriodSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.globalPeriodSchedules.Length)
@@ -950,7 +948,7 @@ namespace FlexTime.Client
                                 schedules.globalPeriodSchedules[index] = new GlobalPeriodSchedule(ref schedules);
                             }
 
-                            schedules.globalPeriodSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.globalPeriodSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
 
                         // This event is raised with the index as received, including -1. During
@@ -961,7 +959,7 @@ namespace FlexTime.Client
                         OnPacketRecieved(header);
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.timeSchedules.Length; i++)
@@ -971,7 +969,7 @@ namespace FlexTime.Client
                                     schedules.timeSchedules[i] = new TimeSchedule();
                                 }
 
-                                schedules.timeSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.timeSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.timeSchedules.Length)
@@ -985,7 +983,7 @@ namespace FlexTime.Client
                                 schedules.timeSchedules[index] = new TimeSchedule();
                             }
 
-                            schedules.timeSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.timeSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
 
                         OnTimeScheduleRecieved(index);
@@ -994,7 +992,7 @@ namespace FlexTime.Client
                         OnPacketRecieved(header);
                         index = Useful.PacketToInt(buffer, ref bufferPos);
                         startPos = 0;
-                        tempBuffer = Useful.DecompressData(buffer, ref bufferPos);
+                        scheduleData = Useful.DecompressData(buffer, ref bufferPos);
                         if (index == -1)
                         {
                             for (int i = 0; i < schedules.weekSchedules.Length; i++)
@@ -1004,7 +1002,7 @@ namespace FlexTime.Client
                                     schedules.weekSchedules[i] = new WeekSchedule();
                                 }
 
-                                schedules.weekSchedules[i].DataToPacket(tempBuffer, ref startPos);
+                                schedules.weekSchedules[i].DataToPacket(scheduleData, ref startPos);
                             }
                         }
                         else if (index < 0 || index >= schedules.weekSchedules.Length)
@@ -1018,7 +1016,7 @@ namespace FlexTime.Client
                                 schedules.weekSchedules[index] = new WeekSchedule();
                             }
 
-                            schedules.weekSchedules[index].DataToPacket(tempBuffer, ref startPos);
+                            schedules.weekSchedules[index].DataToPacket(scheduleData, ref startPos);
                         }
                         OnWeekScheduleRecieved(index);
                         break;
@@ -1045,29 +1043,29 @@ namespace FlexTime.Client
                         // existing object, so references held elsewhere stay valid. An unknown
                         // handle is added with its flags cleared, so it does not count as a local
                         // change.
-                        tmpTag = new TSCTag(ref schedules);
-                        tmpTag.DataToPacket(buffer, ref bufferPos);
-                        if (this.tSCTags.Exists(ans => ans.Handle == tmpTag.Handle))
+                        incomingTag = new TSCTag(ref schedules);
+                        incomingTag.DataToPacket(buffer, ref bufferPos);
+                        if (this.tSCTags.Exists(ans => ans.Handle == incomingTag.Handle))
                         {
-                            if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.REMOVE)
+                            if ((incomingTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) == (int)TSCTagUpdateFlags.REMOVE)
                             {
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                                 this.tSCTags.RemoveAt(index);
                             }
                             else
                             {
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
-                                this.tSCTags[index].UpdateFromPacket(tmpTag);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
+                                this.tSCTags[index].UpdateFromPacket(incomingTag);
                             }
 
                         }
                         else
                         {
-                            tmpTag.ClearUpdateFlags();
-                            this.tSCTags.Add(tmpTag);
+                            incomingTag.ClearUpdateFlags();
+                            this.tSCTags.Add(incomingTag);
                         }
 
-                        CheckCategory(tmpTag.Category);
+                        CheckCategory(incomingTag.Category);
                         break;
                     case PacketTypes.TSCTAG_END:
                         OnPacketRecieved(header);
@@ -1086,21 +1084,21 @@ namespace FlexTime.Client
                         // restarted at the end of the case.
                         tmrUpdateTscTags.Stop();
 
-                        tmpTag = new TSCTag(ref schedules);
-                        tmpTag.DataToPacket(buffer, ref bufferPos);
+                        incomingTag = new TSCTag(ref schedules);
+                        incomingTag.DataToPacket(buffer, ref bufferPos);
 
                         
                         // Removals are always applied, both to the full list and to the current
                         // selection.
-                        if ((tmpTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) != (int)TSCTagUpdateFlags.NOTHING)
+                        if ((incomingTag.UpdateFlags & (int)TSCTagUpdateFlags.REMOVE) != (int)TSCTagUpdateFlags.NOTHING)
                         {
-                            OnMessage("Remove Tag: " + tmpTag.Location + " " + tmpTag.Description);
-                            index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                            OnMessage("Remove Tag: " + incomingTag.Location + " " + incomingTag.Description);
+                            index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                             if (index != -1)
                             {
                                 this.tSCTags.RemoveAt(index);
                             }
-                            index = this.tagSelection.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                            index = this.tagSelection.FindIndex(ans => ans.Handle == incomingTag.Handle);
                             if (index != -1)
                             {
                                 this.tagSelection.RemoveAt(index);
@@ -1115,27 +1113,27 @@ namespace FlexTime.Client
                                 // A status-only update raises TSCTagStatusChanged on its own. Any
                                 // other kind marks the burst for a full AllTSCTagsUpdated when the
                                 // debounce ends.
-                                if (tmpTag.UpdateFlags != (int)TSCTagUpdateFlags.STATUS)
+                                if (incomingTag.UpdateFlags != (int)TSCTagUpdateFlags.STATUS)
                                 {
                                     onlyStatusUpdate = false;
                                 }
                                 else
                                 {
-                                    OnTSCTagStatusChanged(tmpTag);
+                                    OnTSCTagStatusChanged(incomingTag);
                                 }
-                                index = this.tSCTags.FindIndex(ans => ans.Handle == tmpTag.Handle);
+                                index = this.tSCTags.FindIndex(ans => ans.Handle == incomingTag.Handle);
                                 if (index != -1)
                                 {
-                                    this.tSCTags[index].UpdateFromPacket(tmpTag);
+                                    this.tSCTags[index].UpdateFromPacket(incomingTag);
                                 }
                                 else
                                 {
-                                    this.tSCTags.Add(tmpTag);
+                                    this.tSCTags.Add(incomingTag);
                                 }
                             }
                         }
 
-                        CheckCategory(tmpTag.Category);
+                        CheckCategory(incomingTag.Category);
 
                         tmrUpdateTscTags.Start();
                         break;
@@ -1162,8 +1160,7 @@ namespace FlexTime.Client
                         break;
                     case PacketTypes.SPECIALDAY:
                         OnPacketRecieved(header);
-                        SpecialDay specialDay = new SpecialDay(buffer, ref bufferPos);
-                        this.specialDays.Add(specialDay);
+                        this.specialDays.Add(new SpecialDay(buffer, ref bufferPos));
                         break;
                     case PacketTypes.SPECIALDAY_END:
                         OnPacketRecieved(header);
@@ -1227,8 +1224,7 @@ namespace FlexTime.Client
 
         public void SendRequestToServer(RequestPacketTypes request)
         {
-            RequestPacket rPacket = new RequestPacket(request);
-            SendPacketToServer(rPacket);
+            SendPacketToServer(new RequestPacket(request));
         }
 
         public void SendRequestToServer(RequestPacket request)
@@ -1246,14 +1242,14 @@ namespace FlexTime.Client
             Header header = new Header(packet);
             if (client != null && client.Connected)
             {
-                byte[] tmpBuffer = header.PacketToData();
+                byte[] frame = header.PacketToData();
 
                 if (packet is IPacketData)
                 {
-                    tmpBuffer = Useful.JoinByteArray(tmpBuffer, ((IPacketData)packet).PacketToData());
+                    frame = Useful.JoinByteArray(frame, ((IPacketData)packet).PacketToData());
                 }
 
-                if (tmpBuffer.Length > 16384)
+                if (frame.Length > Constants.MAX_PACKET_SIZE)
                 {
                     throw new Exception("Packetsize too big!");
                 }
@@ -1262,7 +1258,7 @@ namespace FlexTime.Client
                 {
                     // The header is passed as state so that OnSentData can report which packet
                     // went out.
-                    client.BeginSend(tmpBuffer, 0, tmpBuffer.Length, SocketFlags.None, new AsyncCallback(OnSentData), header);
+                    client.BeginSend(frame, 0, frame.Length, SocketFlags.None, new AsyncCallback(OnSentData), header);
                 }
                 catch (Exception e)
                 {
@@ -1345,8 +1341,7 @@ namespace FlexTime.Client
 
             filterTreeNodes.Clear();
 
-            RequestPacket request = new RequestPacket(RequestPacketTypes.REQUEST_TREENODES);
-            this.SendRequestToServer(request);
+            this.SendRequestToServer(new RequestPacket(RequestPacketTypes.REQUEST_TREENODES));
         }
 
         /// <summary>
@@ -1592,7 +1587,7 @@ namespace FlexTime.Client
                         {
                             if (this.conSettings.ActiveConnection == ActiveConnectionType.NONE)
                             {
-                                if (pSocket == this.c1)
+                                if (pSocket == this.primarySocket)
                                 {
                                     this.conSettings.ActiveConnection = ActiveConnectionType.PRIMARY;
                                     OnConnected("Primary Connection established.");
@@ -1618,7 +1613,7 @@ namespace FlexTime.Client
                     }
                     else
                     {
-                        if (pSocket == this.c1)
+                        if (pSocket == this.primarySocket)
                         {
                             OnDisconnected("Primary Connection failed.");
                         }

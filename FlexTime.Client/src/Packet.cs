@@ -69,7 +69,7 @@ namespace FlexTime.Client
         public int AllowedTSCTagCount;
         public string CitectRunPath;
         public string TSCProjectPath;
-        public string TSCProjectPathPathFromFile;
+        public string TSCProjectPathFromFile;
         public bool UseJavascriptForLocalTSC;
         public bool EnableOverridePeriods;
 
@@ -93,7 +93,7 @@ namespace FlexTime.Client
                 AllowedTSCTagCount = Useful.PacketToInt(data, ref pos);
                 CitectRunPath = Useful.PacketToString(data, ref pos);
                 TSCProjectPath = Useful.PacketToString(data, ref pos);
-                TSCProjectPathPathFromFile = Useful.PacketToString(data, ref pos);
+                TSCProjectPathFromFile = Useful.PacketToString(data, ref pos);
                 int nbrOfCommunities = Useful.PacketToInt(data, ref pos);
                 this.Communities.Clear();
                 for (int i = 0; i < nbrOfCommunities; i++)
@@ -121,14 +121,13 @@ namespace FlexTime.Client
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(AllowedTSCTagCount));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(CitectRunPath));
             bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPath));
-            bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPathPathFromFile));
+            bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(TSCProjectPathFromFile));
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(Communities.Count));
             for (int i = 0; i < Communities.Count; i++)
             {
                 bTmp = Useful.JoinByteArray(bTmp, Useful.StringToBytes(this.Communities[i]));
             }
-            int useJavaScript = this.UseJavascriptForLocalTSC ? 1 : 0;
-            bTmp = Useful.JoinByteArray(bTmp, System.BitConverter.GetBytes(useJavaScript));
+            bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(this.UseJavascriptForLocalTSC ? 1 : 0));
             //Reserved for future
             bTmp = Useful.JoinByteArray(bTmp, new byte[8]);
             bTmp = Useful.JoinByteArray(bTmp, BitConverter.GetBytes(this.EnableOverridePeriods ? 1 : 0));
@@ -302,7 +301,7 @@ namespace FlexTime.Client
         public SpecialDay()
         {
             this.name = "";
-            this.date = new DateTime(2008, 1, 1);
+            this.date = new DateTime(Constants.FIRST_YEAR, 1, 1);
             this.daytype = 0;
         }
 
@@ -328,7 +327,7 @@ namespace FlexTime.Client
         {
             name = Useful.PacketToString(data, ref pos);
             date = Useful.Index2Date(Useful.PacketToShort(data, ref pos));
-            daytype = (ushort)Useful.PacketToShort(data, ref pos);
+            daytype = Useful.PacketToShort(data, ref pos);
         }
 
         public byte[] PacketToData()
@@ -420,10 +419,10 @@ namespace FlexTime.Client
         public void SetMultiNodeType(int value)
         {
             this.multiNodetype = value;
-            int tmp = (int)Math.Floor(value / 10f);
-            int tmp2 = value - (tmp * 10);
-            this.imageIndex = tmp;
-            this.nodeType = (NodeTypes)tmp2;
+            int imagePart = (int)Math.Floor(value / 10f);
+            int nodeTypePart = value - (imagePart * 10);
+            this.imageIndex = imagePart;
+            this.nodeType = (NodeTypes)nodeTypePart;
         }
 
         public FilterTreeNode Clone()
@@ -468,7 +467,7 @@ namespace FlexTime.Client
         public GlobalPeriodSchedule(ref FlexTimeSchedules schedules)
         {
             this.schedules = schedules;
-            this.periodSchedule = new byte[7320];
+            this.periodSchedule = new byte[Constants.MAX_DAYS];
 
         }
 
@@ -549,7 +548,7 @@ namespace FlexTime.Client
             }
             set
             {
-                for (int i = 0; i < Math.Min(value.Length, 7320); i++)
+                for (int i = 0; i < Math.Min(value.Length, Constants.MAX_DAYS); i++)
                 {
                     this.periodSchedule[i] = value[i];
                 }
@@ -559,7 +558,7 @@ namespace FlexTime.Client
 
         public void ClearPeriodSchedules()
         {
-            this.periodSchedule = new byte[7320];
+            this.periodSchedule = new byte[Constants.MAX_DAYS];
         }
 
         public void SetPeriodSchedule(int index, byte value)
@@ -598,11 +597,11 @@ namespace FlexTime.Client
                 {
                     retval = true;
                 }
-                else if (schedule >= 16)
+                else if (schedule >= Constants.TIMESCHEDULE_MININDEX)
                 {
-                    if (this.schedules.timeSchedules[schedule - 16] != null)
+                    if (this.schedules.timeSchedules[schedule - Constants.TIMESCHEDULE_MININDEX] != null)
                     {
-                        if (this.schedules.timeSchedules[schedule - 16].InUse)
+                        if (this.schedules.timeSchedules[schedule - Constants.TIMESCHEDULE_MININDEX].InUse)
                         {
                             retval = true;
                         }
@@ -687,7 +686,7 @@ namespace FlexTime.Client
             }
             set
             {
-                this.start = (short)Math.Min(Math.Max(value, (short)0), (short)1440);
+                this.start = Math.Min(Math.Max(value, (short)0), (short)1440);
                 this.changed = true;
             }
         }
@@ -699,7 +698,7 @@ namespace FlexTime.Client
             }
             set
             {
-                this.stop = (short)Math.Min(Math.Max(value, (short)0), (short)1440);
+                this.stop = Math.Min(Math.Max(value, (short)0), (short)1440);
                 this.changed = true;
             }
         }
@@ -758,7 +757,7 @@ namespace FlexTime.Client
 
         public Day()
         {
-            this.startStopTime = new StartStopTime[16];
+            this.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 this.startStopTime[i] = new StartStopTime();
@@ -773,7 +772,7 @@ namespace FlexTime.Client
 
         public Day(byte[] data, ref int pos)
         {
-            this.startStopTime = new StartStopTime[16];
+            this.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 this.startStopTime[i] = new StartStopTime();
@@ -786,7 +785,7 @@ namespace FlexTime.Client
         {
             Day newDay = new Day();
             newDay.changed = this.changed;
-            newDay.startStopTime = new StartStopTime[16];
+            newDay.startStopTime = new StartStopTime[Constants.MAX_START_STOP];
             for (int i = 0; i < this.startStopTime.Length; i++)
             {
                 newDay.startStopTime[i] = this.startStopTime[i].Clone();
@@ -831,7 +830,7 @@ namespace FlexTime.Client
             }
             set
             {
-                for (int i = 0; i < Math.Min(value.Length, 16); i++)
+                for (int i = 0; i < Math.Min(value.Length, Constants.MAX_START_STOP); i++)
                 {
                     this.startStopTime[i] = value[i];
                 }

@@ -75,18 +75,18 @@ namespace FlexTime.Client
       this.readCompareWrite = ReadWriteTypes.DEFAULT;
       this.writeEveryCycle = WriteCycleTypes.DEFAULT;
       this.serverCommand = TSCTagServerCmdTypes.UNKNOWN;
-      this.specialDays = new byte[8];
-      this.globalPeriodSchedule = new byte[256];
-      this.periodSchedule = new byte[7320];
+      this.specialDays = new byte[Constants.MAX_SPECIALDAYS];
+      this.globalPeriodSchedule = new byte[Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC];
+      this.periodSchedule = new byte[Constants.MAX_DAYS];
       this.channelSpecificWeekSchedule = new WeekSchedule();
       this.channelSpecificWeekSchedule.InUse = true;
-      this.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      this.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < channelSpecificSpecialDaySchedule.Length; i++)
       {
         this.channelSpecificSpecialDaySchedule[i] = new TimeSchedule();
         this.channelSpecificSpecialDaySchedule[i].InUse = true;
       }
-      this.overridePeriods = new OverridePeriod[16];
+      this.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         this.overridePeriods[i] = new OverridePeriod();
@@ -107,18 +107,18 @@ namespace FlexTime.Client
       this.readCompareWrite = ReadWriteTypes.DEFAULT;
       this.writeEveryCycle = WriteCycleTypes.DEFAULT;
       this.serverCommand = TSCTagServerCmdTypes.UNKNOWN;
-      this.specialDays = new byte[8];
-      this.globalPeriodSchedule = new byte[256];
-      this.periodSchedule = new byte[7320];
+      this.specialDays = new byte[Constants.MAX_SPECIALDAYS];
+      this.globalPeriodSchedule = new byte[Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC];
+      this.periodSchedule = new byte[Constants.MAX_DAYS];
       this.channelSpecificWeekSchedule = new WeekSchedule();
       this.channelSpecificWeekSchedule.InUse = true;
-      this.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      this.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < channelSpecificSpecialDaySchedule.Length; i++)
       {
         this.channelSpecificSpecialDaySchedule[i] = new TimeSchedule();
         this.channelSpecificSpecialDaySchedule[i].InUse = true;
       }
-      this.overridePeriods = new OverridePeriod[16];
+      this.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         this.overridePeriods[i] = new OverridePeriod();
@@ -194,12 +194,12 @@ namespace FlexTime.Client
       tsctag.globalPeriodSchedule = (byte[])this.globalPeriodSchedule.Clone();
       tsctag.periodSchedule = (byte[])this.periodSchedule.Clone();
       tsctag.channelSpecificWeekSchedule = this.channelSpecificWeekSchedule.Clone();
-      tsctag.channelSpecificSpecialDaySchedule = new TimeSchedule[8];
+      tsctag.channelSpecificSpecialDaySchedule = new TimeSchedule[Constants.MAX_SPECIALDAYS];
       for (int i = 0; i < this.channelSpecificSpecialDaySchedule.Length; i++)
       {
         tsctag.channelSpecificSpecialDaySchedule[i] = this.channelSpecificSpecialDaySchedule[i].Clone();
       }
-      tsctag.overridePeriods = new OverridePeriod[16];
+      tsctag.overridePeriods = new OverridePeriod[Constants.MAX_OVERRIDEPERIODS];
       for (int i = 0; i < this.overridePeriods.Length; i++)
       {
         tsctag.overridePeriods[i] = this.overridePeriods[i].Clone();
@@ -571,7 +571,7 @@ namespace FlexTime.Client
         {
           // Clamped to -2..255, the range used by the -2/-1 markers and the shared week schedule
           // index.
-          this.weekSchedule = (int)Math.Min(Math.Max(-2, value), 255);
+          this.weekSchedule = Math.Min(Math.Max(-2, value), Constants.WEEKSCHEDULE_MAXINDEX);
           this.updateFlags |= (int)TSCTagUpdateFlags.WEEKSCHEDULE;
         }
       }
@@ -725,7 +725,7 @@ namespace FlexTime.Client
     /// </summary>
     public void SetOverridePeriods(int index, OverridePeriod value)
     {
-      if (!this.overridePeriods[index].Equals((object)value))
+      if (!this.overridePeriods[index].Equals(value))
       {
         this.overridePeriods[index] = value;
         // The stored index follows the slot, whatever Index the passed object had.
@@ -902,7 +902,7 @@ namespace FlexTime.Client
       {
         // periodID is a stored byte value, so it must be 16 or more for the index to be valid. The
         // period also counts only while the shared global schedule is in use.
-        if (gPer == periodID && this.schedules.globalPeriodSchedules[periodID - 16].InUse)
+        if (gPer == periodID && this.schedules.globalPeriodSchedules[periodID - Constants.GLOBALPERIODSCHEDULE_MININDEX].InUse)
         {
           activePeriod = true;
           break;
@@ -925,12 +925,12 @@ namespace FlexTime.Client
       {
         // Bytes below 16 are not global period references. The ID minus 16 indexes the shared
         // global period list.
-        int tmpPeriodID = globalPeriodSchedule[i] - 16;
+        int periodIndex = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
 
-        if (tmpPeriodID >= 0)
+        if (periodIndex >= 0)
         {
-          if ((this.schedules.globalPeriodSchedules[tmpPeriodID] != null) 
-              && this.schedules.globalPeriodSchedules[tmpPeriodID].CheckForActivePeriod(dateIndex) == true)
+          if ((this.schedules.globalPeriodSchedules[periodIndex] != null) 
+              && this.schedules.globalPeriodSchedules[periodIndex].CheckForActivePeriod(dateIndex) == true)
           {
             activePeriod = true;
             break;
@@ -947,11 +947,11 @@ namespace FlexTime.Client
 
       for (int i = 0; i < this.globalPeriodSchedule.Length; i++)
       {
-        int tmpPeriodID = globalPeriodSchedule[i] - 16;
-        if (tmpPeriodID >= 0)
+        int periodIndex = globalPeriodSchedule[i] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
+        if (periodIndex >= 0)
         {
-          if ((this.schedules.globalPeriodSchedules[tmpPeriodID] != null) &&
-              (this.schedules.globalPeriodSchedules[tmpPeriodID].CheckForActivePeriod(dateIndex) == true))
+          if ((this.schedules.globalPeriodSchedules[periodIndex] != null) &&
+              (this.schedules.globalPeriodSchedules[periodIndex].CheckForActivePeriod(dateIndex) == true))
           {
             idxList.Add(i);
           }
@@ -971,11 +971,11 @@ namespace FlexTime.Client
       bool activePeriod = false;
 
       // A period byte of 16 or more is a shared time schedule at index value minus 16.
-      if (this.periodSchedule[dateIndex] >= 16)
+      if (this.periodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
       {
-        int tmpPeriodID = this.periodSchedule[dateIndex] - 16;
+        int timeScheduleIndex = this.periodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
 
-        if ((this.schedules.timeSchedules[tmpPeriodID] != null) && (this.schedules.timeSchedules[tmpPeriodID].InUse == true))
+        if ((this.schedules.timeSchedules[timeScheduleIndex] != null) && (this.schedules.timeSchedules[timeScheduleIndex].InUse == true))
         {
           activePeriod = true;
         }
@@ -1113,9 +1113,9 @@ namespace FlexTime.Client
           retVal[0].Start = 0;
           retVal[0].Stop = 1440;
         }
-        else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= 16)
+        else if (scheduleIndex != (int)PeriodScheduleTypes.OFFALLDAY && scheduleIndex != (int)PeriodScheduleTypes.AUTO && scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
         {
-          retVal = this.schedules.timeSchedules[(int)scheduleIndex - 16].StartStopTime;
+          retVal = this.schedules.timeSchedules[scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
         }
       }
       else if (mode == TSCTagControlModes.GLOBALPERIOD)
@@ -1125,7 +1125,7 @@ namespace FlexTime.Client
         {
           // When several global periods are active for the day, only the first in
           // globalPeriodSchedule order decides the times.
-          int idx = this.globalPeriodSchedule[tmpIdxList[0]] - 16;
+          int idx = this.globalPeriodSchedule[tmpIdxList[0]] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
           // The global period's own per-day byte, decoded with the same marker and 16-offset rules
           // as this channel's period schedule.
           scheduleIndex = this.schedules.globalPeriodSchedules[idx].PeriodSchedule[dateIndex];
@@ -1139,16 +1139,16 @@ namespace FlexTime.Client
               retVal[0].Start = 0;
               retVal[0].Stop = 1440;
             }
-            else if (scheduleIndex >= 16)
+            else if (scheduleIndex >= Constants.TIMESCHEDULE_MININDEX)
             {
-              retVal = this.schedules.timeSchedules[(int)scheduleIndex - 16].StartStopTime;
+              retVal = this.schedules.timeSchedules[scheduleIndex - Constants.TIMESCHEDULE_MININDEX].StartStopTime;
             }
           }
         }
       }
       else if (mode == TSCTagControlModes.SPECIALDAY)
       {
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Constants.MAX_SPECIALDAYS; i++)
         {
           if ((this.specialDays[i] > 0) && (FTClient.Client.SpecialDays.IsSpecialDay(i, dateIndex) == true))
           {
@@ -1161,7 +1161,7 @@ namespace FlexTime.Client
             }
             else
             {
-              scheduleIndex = this.specialDays[i] - 16;
+              scheduleIndex = this.specialDays[i] - Constants.TIMESCHEDULE_MININDEX;
 
               retVal = this.schedules.timeSchedules[scheduleIndex].StartStopTime;
               break;
@@ -1463,18 +1463,18 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.weekSchedule = (int)Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), 255);
+        this.weekSchedule = Math.Min(Math.Max(-2, Useful.PacketToInt(data, ref pos)), Constants.WEEKSCHEDULE_MAXINDEX);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
         // EnsureLength pads a short or missing array with zeros up to the expected size. The date
         // and slot indexing elsewhere then never runs past the end. A longer array is kept
         // unchanged.
-        this.globalPeriodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 256);
+        this.globalPeriodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_GLOBALPERIODSCHEDULES_PER_TSC);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.PERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.periodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), 7320);
+        this.periodSchedule = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_DAYS);
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.DDCTIMEANDINTERVAL) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
@@ -1490,7 +1490,7 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.SPECIALDAY) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        this.specialDays = EnsureLength(Useful.DecompressData(data, ref pos), 8);
+        this.specialDays = EnsureLength(Useful.DecompressData(data, ref pos), Constants.MAX_SPECIALDAYS);
       }
       if ((updateFlags & (int)TSCTagUpdateFlags.CHANNELSPECIFICSPECIALDAYSCHEDULE) != 0
         || updateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
@@ -1545,7 +1545,7 @@ namespace FlexTime.Client
           int ovPos = 0;
           // Always exactly 16 override periods. Each gets a fresh object with Index set before
           // decoding, and its Changed mark starts cleared.
-          for (int i = 0; i < 16; i++)
+          for (int i = 0; i < Constants.MAX_OVERRIDEPERIODS; i++)
           {
             this.overridePeriods[i] = null;
             this.overridePeriods[i] = new OverridePeriod();
@@ -1650,15 +1650,15 @@ namespace FlexTime.Client
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_ON) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOn));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(OverridePeriodOn));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD_OFF) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)OverridePeriodOff));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(OverridePeriodOff));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.WEEKSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes((int)this.WeekSchedule));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.WeekSchedule));
       }
       if (((UpdateFlags & (int)TSCTagUpdateFlags.GLOBALPERIODSCHEDULE) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
       {
@@ -1717,10 +1717,8 @@ namespace FlexTime.Client
         tempData = Useful.JoinByteArray(tempData, Useful.StringToBytes(ddcType));
         tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.nbrSpcd));
         // Booleans go out as int 1 or 0. The reader treats only 1 as true.
-        int tmp = (this.useEve ? 1 : 0);
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(tmp));
-        tmp = (this.useHoliday ? 1 : 0);
-        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(tmp));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.useEve ? 1 : 0));
+        tempData = Useful.JoinByteArray(tempData, BitConverter.GetBytes(this.useHoliday ? 1 : 0));
       }
 
       if (FTClient.ServerProtocolVersion >= 0x2007)
@@ -1736,7 +1734,7 @@ namespace FlexTime.Client
         if (((UpdateFlags & (int)TSCTagUpdateFlags.OVERRIDEPERIOD) != 0) || UpdateFlags == (int)TSCTagUpdateFlags.EVERYTHING)
         {
           byte[] ovData = new byte[0];
-          for (int i = 0; i < 16; i++)
+          for (int i = 0; i < Constants.MAX_OVERRIDEPERIODS; i++)
           {
             ovData = Useful.JoinByteArray(ovData, this.overridePeriods[i].PacketToData());
           }

@@ -15,7 +15,7 @@ namespace FlexTime.Client
         /// <summary>
         /// DateTime2Index treats anything later than this as out of range.
         /// </summary>
-        public static DateTime MaxDate { get { return new DateTime(2027, 12, 31, 0, 0, 0, 0); } }
+        public static DateTime MaxDate { get { return new DateTime(Constants.LAST_YEAR, 12, 31, 0, 0, 0, 0); } }
 
         #endregion
 
@@ -158,7 +158,7 @@ namespace FlexTime.Client
         /// </summary>
         public static int Date2Index(DateTime date)
         {
-            int dateIndex = (int)(365.25 * (date.Year - 2008));
+            int dateIndex = (int)(365.25 * (date.Year - Constants.FIRST_YEAR));
             dateIndex += date.Day;
             if (date.Month > 1) dateIndex += 31;
             if (date.Month > 2) dateIndex += 28;
@@ -174,7 +174,7 @@ namespace FlexTime.Client
             if (date.Month > 12) dateIndex += 31;
             
             if(dateIndex < 0) dateIndex = 0;
-            if(dateIndex >= 7320) dateIndex = 7319;
+            if(dateIndex >= Constants.MAX_DAYS) dateIndex = Constants.MAX_DAYS - 1;
             return dateIndex;
         }
 
@@ -186,7 +186,7 @@ namespace FlexTime.Client
         {
             DateTime dt = Index2Date(index / 1440);
             int hourmin = index % 1440;
-            dt = dt.AddMinutes((float)hourmin);
+            dt = dt.AddMinutes(hourmin);
             return dt;
         }
 
@@ -198,11 +198,11 @@ namespace FlexTime.Client
         public static DateTime Index2Date(int index)
         {
             int remainder = 0;
-            int year = 2008;
+            int year = Constants.FIRST_YEAR;
             int month = 1;
             int day = 1;
-            year = (int)Math.Floor(index / 365.25) + 2008;
-            remainder = index - (int)(365.25 * (year - 2008));
+            year = (int)Math.Floor(index / 365.25) + Constants.FIRST_YEAR;
+            remainder = index - (int)(365.25 * (year - Constants.FIRST_YEAR));
             if (remainder - 365 > 0) { month = 13; remainder -= 365; }
             if (remainder - 334 > 0) { month = 12; remainder -= 334; }
             if (remainder - 304 > 0) { month = 11; remainder -= 304; }
@@ -248,7 +248,7 @@ namespace FlexTime.Client
 
                         result = Useful.JoinByteArray(
                                     result,
-                                        new byte[] { BitConverter.GetBytes((int)(groupCount - 1))[0], toFind });
+                                        new byte[] { BitConverter.GetBytes(groupCount - 1)[0], toFind });
 
                         count++;
                         toFind = data[pos];
@@ -263,7 +263,7 @@ namespace FlexTime.Client
                     {
                         result = Useful.JoinByteArray(
                                     result,
-                                        new byte[] { BitConverter.GetBytes((int)(groupCount - 1))[0], toFind });
+                                        new byte[] { BitConverter.GetBytes(groupCount - 1)[0], toFind });
 
                         count++;
                     }
@@ -273,7 +273,7 @@ namespace FlexTime.Client
             if(result.Length < data.Length && count > 0)
             {
                 result = Useful.JoinByteArray(
-                                    BitConverter.GetBytes((int)count),
+                                    BitConverter.GetBytes(count),
                                         result);
             }
             else
@@ -293,21 +293,21 @@ namespace FlexTime.Client
         /// </summary>
         public static byte[] DecompressData(byte[] data, ref int pos)
         {
-            int callback = PacketToInt(data, ref pos);
+            int header = PacketToInt(data, ref pos);
             int remaining = data.Length - pos;
             byte[] bytes;
             // Rejects headers that claim more pairs or raw bytes than remain after pos.
-            if (callback > remaining / 2 || callback < -remaining)
+            if (header > remaining / 2 || header < -remaining)
                 throw new ArgumentException("Packet length does not match the data.", "data");
-            if (callback > 0)
+            if (header > 0)
             {
                 // Each pair expands to at most 256 bytes, so this buffer always fits. The result
                 // is trimmed to the actual count.
-                byte[] newBytes = new byte[callback * 256];
+                byte[] newBytes = new byte[header * 256];
                 byte toFind;
                 int toFindCNT;
                 int count = 0;
-                for (int i = 0; i < callback; i++)
+                for (int i = 0; i < header; i++)
                 {
                     toFindCNT = data[pos] + 1;
                     toFind = data[pos + 1];
@@ -325,9 +325,9 @@ namespace FlexTime.Client
             }
             else
             {
-                bytes = new byte[-callback];
-                Buffer.BlockCopy(data, pos, bytes, 0, -callback);
-                pos += -callback;
+                bytes = new byte[-header];
+                Buffer.BlockCopy(data, pos, bytes, 0, -header);
+                pos += -header;
             }
 
             return bytes;
@@ -338,7 +338,7 @@ namespace FlexTime.Client
         /// </summary>
         public static int TimeShort2TimeInt(short time)
         {
-            int hour = (int)Math.Floor((float)(time / 60f));
+            int hour = (int)Math.Floor(time / 60f);
             int min = time - (hour * 60);
             return hour * 100 + min;
         }
@@ -348,7 +348,7 @@ namespace FlexTime.Client
         /// </summary>
         public static short TimeInt2TimeShort(int time)
         {
-            int hour = (int)Math.Floor((float)(time / 100f));
+            int hour = (int)Math.Floor(time / 100f);
             int min = time - (hour * 100);
             return (short)(hour * 60 + min);                
         }
