@@ -278,7 +278,7 @@ namespace FlexTime
         {
             tsmiUnplacedTSC.DropDownItems.Clear();
 
-            foreach (TSCTag tag in (List<TSCTag>)FTClient.Client.TagCollection)
+            foreach (TSCTag tag in FTClient.Client.TagCollection)
             {
                 bool used = false;
                 // Tags flagged ALLOW_DUPLICATE_LOCATIONS are never listed as unplaced, even when
@@ -544,14 +544,14 @@ namespace FlexTime
 
                     // The send order is ALL|UPDATE, then every node in tree order, then
                     // RESET|UPDATE. The whole tree is resent between those two requests.
-                    FTClient.Client.SendRequestToServer(new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.ALL | (int)RequestPacketTypes.UPDATE)));
+                    FTClient.Client.SendRequestToServer(new RequestPacket(RequestPacketTypes.FILTERTREENODE | RequestPacketTypes.ALL | RequestPacketTypes.UPDATE));
 
                     foreach (TreeNode node in flattenedNodes)
                     {
                         SendNodeToServer(node);
                     }
 
-                    FTClient.Client.SendRequestToServer(new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.RESET | (int)RequestPacketTypes.UPDATE)));
+                    FTClient.Client.SendRequestToServer(new RequestPacket(RequestPacketTypes.FILTERTREENODE | RequestPacketTypes.RESET | RequestPacketTypes.UPDATE));
                 }
                 // Tags are sent after the nodes, so the tag Locations refer to filters the server
                 // has just received.
@@ -564,7 +564,7 @@ namespace FlexTime
 
                     foreach (TSCTag removedTag in removedTags)
                     {
-                        RequestPacket rp = new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.TSCTAG | (int)RequestPacketTypes.REMOVE | (int)RequestPacketTypes.UPDATE));
+                        RequestPacket rp = new RequestPacket(RequestPacketTypes.TSCTAG | RequestPacketTypes.REMOVE | RequestPacketTypes.UPDATE);
                         rp.AddPiggyData(removedTag.PacketToData());
                         FTClient.Client.SendPacketToServer(rp);
                     }
