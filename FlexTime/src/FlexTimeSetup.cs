@@ -870,7 +870,6 @@ namespace FlexTime
 
             if (treeView1.SelectedNode != null)
             {
-                int childCount = treeView1.SelectedNode.Nodes.Count;
                 TreeNode newTn = new TreeNode();
                     newTn.ImageIndex = 0;
                     // A new child takes the image of the first filter sibling, or 0 when there is
@@ -1066,8 +1065,7 @@ namespace FlexTime
             {
                 // The cloned tag replaces the original in the pasted node, so edits to the copy do
                 // not change the source tag.
-                TSCTag newTag = ((TSCTag)node.Tag).Clone();
-                node.Tag = newTag;
+                node.Tag = ((TSCTag)node.Tag).Clone();
                 OnChanged();
                 tscTagEdit.SaveNeeded = true;
             }

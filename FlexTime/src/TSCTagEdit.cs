@@ -641,7 +641,7 @@ namespace FlexTime
 				if (txtLocalTime.Text != "" && txtLocalTime.Text != "  :")
 					try
 					{
-						DateTime tmpDate = DateTime.Parse(txtLocalTime.Text);
+						DateTime.Parse(txtLocalTime.Text);
 					}
 					catch (Exception)
 					{
