@@ -193,7 +193,7 @@ namespace FlexTime
                         // Calendar keys are offset by 16 so they never collide with week keys in
                         // the same tree, and this offset number is what CalendarSchedule later
                         // reports. For example, index 0 gets key "16".
-                        calRoot.Nodes.Add((i + 16).ToString(), FTClient.Client.Schedules.globalPeriodSchedules[i].Name);
+                        calRoot.Nodes.Add((i + Constants.GLOBALPERIODSCHEDULE_MININDEX).ToString(), FTClient.Client.Schedules.globalPeriodSchedules[i].Name);
                     }
                 }
             }

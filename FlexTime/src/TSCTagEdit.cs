@@ -175,7 +175,7 @@ namespace FlexTime
 
 			// Grows the start/stop list so a stored count can be selected. Growth stops once the
 			// list holds 17 items (indices 0..16).
-			while (cmbNbrStartStop.Items.Count <= tscTag.DDCSaveNumberOnOff && cmbNbrStartStop.Items.Count <= 16)
+			while (cmbNbrStartStop.Items.Count <= tscTag.DDCSaveNumberOnOff && cmbNbrStartStop.Items.Count <= Constants.MAX_START_STOP)
 				cmbNbrStartStop.Items.Add(cmbNbrStartStop.Items.Count.ToString());
 			// Setting SelectedIndex to a value outside the list throws. The exception is swallowed
 			// and the previous selection stays.
