@@ -241,7 +241,7 @@ namespace FlexTime
                     // The parent filter is the node's filter minus its own name and one divider
                     // character. For example, "A.B.C" with name "C" gives "A.B". This assumes a
                     // one-character divider; level 0 nodes get "" as their parent.
-                    string parentFilter = (n.Level != 0) ? n.Filter.Substring(0, n.Filter.Length - n.Name.Length - 1) : parentFilter = "";
+                    string parentFilter = (n.Level != 0) ? n.Filter.Substring(0, n.Filter.Length - n.Name.Length - 1) : "";
 
                     // A child whose parent was filtered out or skipped is never added to the tree.
                     if (nodeDict.ContainsKey(parentFilter))
