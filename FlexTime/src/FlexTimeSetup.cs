@@ -398,10 +398,10 @@ namespace FlexTime
         protected TreeNode TreeNodeSelectHelper(ref TreeNode node, string path, string filter)
         {
             TreeNode rtn = null;
-            string tmpStr = path;
-            if ((tmpStr.Length <= filter.Length) && (tmpStr == filter.Substring(0, tmpStr.Length)))
+            string subPath = path;
+            if ((subPath.Length <= filter.Length) && (subPath == filter.Substring(0, subPath.Length)))
             {
-                if (tmpStr == filter)
+                if (subPath == filter)
                 {
                     rtn = node;
                     if (ClientParameters.Parameters.ExpandSelectedNode) rtn.Expand();
@@ -416,17 +416,17 @@ namespace FlexTime
                         {
                             // A tag child's key is Name + Divider + Text, where Name holds the
                             // parent filter. A filter child's key is path + Divider + Name.
-                            tmpStr = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
+                            subPath = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
                         }
                         else
                         {
                             // For example, path "A", Divider "/" and child Name "B" give "A/B".
-                            tmpStr = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
+                            subPath = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
                         }
 
-                        if ((tmpStr.Length <= filter.Length) && (tmpStr == filter.Substring(0, tmpStr.Length)))
+                        if ((subPath.Length <= filter.Length) && (subPath == filter.Substring(0, subPath.Length)))
                         {
-                            if (tmpStr == filter)
+                            if (subPath == filter)
                             {
                                 rtn = node.Nodes[i];
                                 if (ClientParameters.Parameters.ExpandSelectedNode) rtn.Expand();
@@ -436,7 +436,7 @@ namespace FlexTime
                             {
                                 TreeNode pass = node.Nodes[i];
                                 pass.Expand();
-                                rtn = TreeNodeSelectHelper(ref pass, tmpStr, filter);
+                                rtn = TreeNodeSelectHelper(ref pass, subPath, filter);
                                 break;
                             }
                         }

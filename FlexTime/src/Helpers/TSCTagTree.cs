@@ -177,10 +177,10 @@ namespace FlexTime.Helpers
 
                 foreach (TSCTag _tag in FTClient.Client.GetTSCTagCollection("", "", -1, null))
                 {
-                    TreeNode roo;
+                    TreeNode parentNode;
                     // A tag appears only under the node whose Filter equals its Location exactly.
                     // Tags with no such node are not shown.
-                    if (dict.TryGetValue(_tag.Location, out roo))
+                    if (dict.TryGetValue(_tag.Location, out parentNode))
                     {
                         TreeNode tagTreeNode = new TreeNode(_tag.Description);
                         tagTreeNode.Name = _tag.Location;
@@ -189,7 +189,7 @@ namespace FlexTime.Helpers
                         tagTreeNode.ImageIndex = imageList1.Images.Count - 1;
                         tagTreeNode.SelectedImageIndex = imageList1.Images.Count - 1;
                         tagTreeNode.Tag = _tag;
-                        roo.Nodes.Add(tagTreeNode);
+                        parentNode.Nodes.Add(tagTreeNode);
                     }
                 }
             }
@@ -253,11 +253,11 @@ namespace FlexTime.Helpers
         protected TreeNode TreeNodeSelectHelper(ref TreeNode node, string path, string filter)
         {
             TreeNode retVal = null;
-            string path2 = path;
+            string subPath = path;
             // Check if it is possible that node is filter (or a parent to it)
-            if (path2.Length <= filter.Length && path2 == filter.Substring(0, path2.Length))
+            if (subPath.Length <= filter.Length && subPath == filter.Substring(0, subPath.Length))
             {
-                if (path2 == filter)
+                if (subPath == filter)
                 {
                     retVal = node;
 
@@ -286,12 +286,12 @@ namespace FlexTime.Helpers
                         // A tag child's path is built from its location and text, not from the
                         // parent path. This mirrors the format in treeView1_AfterSelect.
                         if (node.Nodes[i].Tag is TSCTag)
-                            path2 = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
+                            subPath = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
                         else
-                            path2 = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
-                        if (path2.Length <= filter.Length && path2 == filter.Substring(0, path2.Length))
+                            subPath = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
+                        if (subPath.Length <= filter.Length && subPath == filter.Substring(0, subPath.Length))
                         {
-                            if(path2 == filter)
+                            if(subPath == filter)
                             {
                                 retVal = node.Nodes[i];
 
@@ -311,11 +311,11 @@ namespace FlexTime.Helpers
 
                             else
                             {
-                                TreeNode node2 = node.Nodes[i];
-                                node2.Expand();
+                                TreeNode childNode = node.Nodes[i];
+                                childNode.Expand();
                                 // The search descends only into the first child whose path is a
                                 // prefix of the filter. Siblings after it are not tried.
-                                retVal = TreeNodeSelectHelper(ref node2,  path2, filter);
+                                retVal = TreeNodeSelectHelper(ref childNode,  subPath, filter);
                                 return retVal;
                             }
                         }
