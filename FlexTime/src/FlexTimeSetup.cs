@@ -448,7 +448,7 @@ namespace FlexTime
 
         /// <summary>
         /// This recomputes filters and Locations for a subtree at its new position. A tag takes its
-        /// parent's filter only when the parent is a STD_NODE.
+        /// parent's filter only when the parent is a FILTER node.
         /// </summary>
         private void UpdateFilterAndLocation(TreeNode node)
         {
@@ -476,8 +476,8 @@ namespace FlexTime
         }
 
         /// <summary>
-        /// RESTRICTED_NODE always gives "!". POLYMORPHIC_NODE keeps the filter it already has. A
-        /// standard node gets its own Name prefixed by the Names of its STD_NODE ancestors only;
+        /// A FOLDER node always gives "!". A CUSTOMFILTER node keeps the filter it already has. A
+        /// standard node gets its own Name prefixed by the Names of its FILTER ancestors only;
         /// other ancestor types are skipped.
         /// </summary>
         private string CreateFilter(TreeNode node)
@@ -503,7 +503,7 @@ namespace FlexTime
                     {
                         if (((FilterTreeNode)prNode.Tag).NodeType == NodeTypes.FILTER)
                         {
-                            // For example, under roots STD "A" → POLYMORPHIC "P" → STD "C", node C
+                            // For example, under roots FILTER "A" → CUSTOMFILTER "P" → FILTER "C", node C
                             // gets "A/C" with Divider "/".
                             filter = prNode.Name + ClientParameters.Parameters.Divider + filter;
                         }
