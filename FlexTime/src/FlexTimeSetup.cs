@@ -539,14 +539,14 @@ namespace FlexTime
                 {
                     // The roots are copied into an array first, so the loop walks a fixed snapshot
                     // of the root collection.
-                    TreeNode[] flattenedNodes = new TreeNode[treeView1.Nodes.Count];
-                    treeView1.Nodes.CopyTo(flattenedNodes, 0);
+                    TreeNode[] rootNodes = new TreeNode[treeView1.Nodes.Count];
+                    treeView1.Nodes.CopyTo(rootNodes, 0);
 
                     // The send order is ALL|UPDATE, then every node in tree order, then
                     // RESET|UPDATE. The whole tree is resent between those two requests.
                     FTClient.Client.SendRequestToServer(new RequestPacket(RequestPacketTypes.FILTERTREENODE | RequestPacketTypes.ALL | RequestPacketTypes.UPDATE));
 
-                    foreach (TreeNode node in flattenedNodes)
+                    foreach (TreeNode node in rootNodes)
                     {
                         SendNodeToServer(node);
                     }
