@@ -269,8 +269,8 @@ namespace FlexTime
 		/// </summary>
 		public string GetLocalTimeFromInt(int time)
 		{
-			int h = Math.Max((int)Math.Floor((double)time / 3600.0), 0);
-			int m = Math.Max((int)Math.Floor((double)(time - 3600 * h) / 60.0), 0);
+			int h = Math.Max((int)Math.Floor(time / 3600.0), 0);
+			int m = Math.Max((int)Math.Floor((time - 3600 * h) / 60.0), 0);
 			return h.ToString().PadLeft(2, '0') + ":" + m.ToString().PadLeft(2, '0');
 		}
 
