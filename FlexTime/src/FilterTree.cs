@@ -585,7 +585,7 @@ namespace FlexTime
         {
         }
 
-        private void tabControl1_TabIndexChanged(object sender, EventArgs e)
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Switching tabs re-raises the change event for that tab's filter mode, so the host
             // applies the mode that is now visible.
