@@ -193,10 +193,8 @@ namespace FlexTime
                 removedTags.Clear();
                 treeView1.Nodes.Clear();
 
-                Stack<TreeNode> lowerLevelNode;
                 Dictionary<string, TreeNode> dictNode;
 
-                lowerLevelNode = new Stack<TreeNode>();
                 dictNode = new Dictionary<string, TreeNode>();
 
                 // Sorting by Filter puts each parent before its children, since a parent's filter
