@@ -193,7 +193,7 @@ namespace FlexTime
                         // Calendar keys are offset by 16 so they never collide with week keys in
                         // the same tree, and this offset number is what CalendarSchedule later
                         // reports. For example, index 0 gets key "16".
-                        calRoot.Nodes.Add((i + 16).ToString(), FTClient.Client.Schedules.globalPeriodSchedules[i].Name);
+                        calRoot.Nodes.Add((i + Constants.GLOBALPERIODSCHEDULE_MININDEX).ToString(), FTClient.Client.Schedules.globalPeriodSchedules[i].Name);
                     }
                 }
             }
@@ -241,7 +241,7 @@ namespace FlexTime
                     // The parent filter is the node's filter minus its own name and one divider
                     // character. For example, "A.B.C" with name "C" gives "A.B". This assumes a
                     // one-character divider; level 0 nodes get "" as their parent.
-                    string parentFilter = (n.Level != 0) ? n.Filter.Substring(0, n.Filter.Length - n.Name.Length - 1) : parentFilter = "";
+                    string parentFilter = (n.Level != 0) ? n.Filter.Substring(0, n.Filter.Length - n.Name.Length - 1) : "";
 
                     // A child whose parent was filtered out or skipped is never added to the tree.
                     if (nodeDict.ContainsKey(parentFilter))
@@ -585,7 +585,7 @@ namespace FlexTime
         {
         }
 
-        private void tabControl1_TabIndexChanged(object sender, EventArgs e)
+        private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Switching tabs re-raises the change event for that tab's filter mode, so the host
             // applies the mode that is now visible.

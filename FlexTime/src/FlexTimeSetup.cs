@@ -193,10 +193,8 @@ namespace FlexTime
                 removedTags.Clear();
                 treeView1.Nodes.Clear();
 
-                Stack<TreeNode> lowerLevelNode;
                 Dictionary<string, TreeNode> dictNode;
 
-                lowerLevelNode = new Stack<TreeNode>();
                 dictNode = new Dictionary<string, TreeNode>();
 
                 // Sorting by Filter puts each parent before its children, since a parent's filter
@@ -278,7 +276,7 @@ namespace FlexTime
         {
             tsmiUnplacedTSC.DropDownItems.Clear();
 
-            foreach (TSCTag tag in (List<TSCTag>)FTClient.Client.TagCollection)
+            foreach (TSCTag tag in FTClient.Client.TagCollection)
             {
                 bool used = false;
                 // Tags flagged ALLOW_DUPLICATE_LOCATIONS are never listed as unplaced, even when
@@ -398,10 +396,10 @@ namespace FlexTime
         protected TreeNode TreeNodeSelectHelper(ref TreeNode node, string path, string filter)
         {
             TreeNode rtn = null;
-            string tmpStr = path;
-            if ((tmpStr.Length <= filter.Length) && (tmpStr == filter.Substring(0, tmpStr.Length)))
+            string subPath = path;
+            if ((subPath.Length <= filter.Length) && (subPath == filter.Substring(0, subPath.Length)))
             {
-                if (tmpStr == filter)
+                if (subPath == filter)
                 {
                     rtn = node;
                     if (ClientParameters.Parameters.ExpandSelectedNode) rtn.Expand();
@@ -416,17 +414,17 @@ namespace FlexTime
                         {
                             // A tag child's key is Name + Divider + Text, where Name holds the
                             // parent filter. A filter child's key is path + Divider + Name.
-                            tmpStr = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
+                            subPath = node.Nodes[i].Name + ClientParameters.Parameters.Divider + node.Nodes[i].Text;
                         }
                         else
                         {
                             // For example, path "A", Divider "/" and child Name "B" give "A/B".
-                            tmpStr = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
+                            subPath = path + ClientParameters.Parameters.Divider + node.Nodes[i].Name;
                         }
 
-                        if ((tmpStr.Length <= filter.Length) && (tmpStr == filter.Substring(0, tmpStr.Length)))
+                        if ((subPath.Length <= filter.Length) && (subPath == filter.Substring(0, subPath.Length)))
                         {
-                            if (tmpStr == filter)
+                            if (subPath == filter)
                             {
                                 rtn = node.Nodes[i];
                                 if (ClientParameters.Parameters.ExpandSelectedNode) rtn.Expand();
@@ -436,7 +434,7 @@ namespace FlexTime
                             {
                                 TreeNode pass = node.Nodes[i];
                                 pass.Expand();
-                                rtn = TreeNodeSelectHelper(ref pass, tmpStr, filter);
+                                rtn = TreeNodeSelectHelper(ref pass, subPath, filter);
                                 break;
                             }
                         }
@@ -448,7 +446,7 @@ namespace FlexTime
 
         /// <summary>
         /// This recomputes filters and Locations for a subtree at its new position. A tag takes its
-        /// parent's filter only when the parent is a STD_NODE.
+        /// parent's filter only when the parent is a FILTER node.
         /// </summary>
         private void UpdateFilterAndLocation(TreeNode node)
         {
@@ -476,8 +474,8 @@ namespace FlexTime
         }
 
         /// <summary>
-        /// RESTRICTED_NODE always gives "!". POLYMORPHIC_NODE keeps the filter it already has. A
-        /// standard node gets its own Name prefixed by the Names of its STD_NODE ancestors only;
+        /// A FOLDER node always gives "!". A CUSTOMFILTER node keeps the filter it already has. A
+        /// standard node gets its own Name prefixed by the Names of its FILTER ancestors only;
         /// other ancestor types are skipped.
         /// </summary>
         private string CreateFilter(TreeNode node)
@@ -503,7 +501,7 @@ namespace FlexTime
                     {
                         if (((FilterTreeNode)prNode.Tag).NodeType == NodeTypes.FILTER)
                         {
-                            // For example, under roots STD "A" → POLYMORPHIC "P" → STD "C", node C
+                            // For example, under roots FILTER "A" → CUSTOMFILTER "P" → FILTER "C", node C
                             // gets "A/C" with Divider "/".
                             filter = prNode.Name + ClientParameters.Parameters.Divider + filter;
                         }
@@ -539,19 +537,19 @@ namespace FlexTime
                 {
                     // The roots are copied into an array first, so the loop walks a fixed snapshot
                     // of the root collection.
-                    TreeNode[] flattenedNodes = new TreeNode[treeView1.Nodes.Count];
-                    treeView1.Nodes.CopyTo(flattenedNodes, 0);
+                    TreeNode[] rootNodes = new TreeNode[treeView1.Nodes.Count];
+                    treeView1.Nodes.CopyTo(rootNodes, 0);
 
                     // The send order is ALL|UPDATE, then every node in tree order, then
                     // RESET|UPDATE. The whole tree is resent between those two requests.
-                    FTClient.Client.SendRequestToServer(new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.ALL | (int)RequestPacketTypes.UPDATE)));
+                    FTClient.Client.SendRequestToServer(new RequestPacket(RequestPacketTypes.FILTERTREENODE | RequestPacketTypes.ALL | RequestPacketTypes.UPDATE));
 
-                    foreach (TreeNode node in flattenedNodes)
+                    foreach (TreeNode node in rootNodes)
                     {
                         SendNodeToServer(node);
                     }
 
-                    FTClient.Client.SendRequestToServer(new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.FILTERTREENODE | (int)RequestPacketTypes.RESET | (int)RequestPacketTypes.UPDATE)));
+                    FTClient.Client.SendRequestToServer(new RequestPacket(RequestPacketTypes.FILTERTREENODE | RequestPacketTypes.RESET | RequestPacketTypes.UPDATE));
                 }
                 // Tags are sent after the nodes, so the tag Locations refer to filters the server
                 // has just received.
@@ -564,7 +562,7 @@ namespace FlexTime
 
                     foreach (TSCTag removedTag in removedTags)
                     {
-                        RequestPacket rp = new RequestPacket((RequestPacketTypes)((int)RequestPacketTypes.TSCTAG | (int)RequestPacketTypes.REMOVE | (int)RequestPacketTypes.UPDATE));
+                        RequestPacket rp = new RequestPacket(RequestPacketTypes.TSCTAG | RequestPacketTypes.REMOVE | RequestPacketTypes.UPDATE);
                         rp.AddPiggyData(removedTag.PacketToData());
                         FTClient.Client.SendPacketToServer(rp);
                     }
@@ -870,7 +868,6 @@ namespace FlexTime
 
             if (treeView1.SelectedNode != null)
             {
-                int childCount = treeView1.SelectedNode.Nodes.Count;
                 TreeNode newTn = new TreeNode();
                     newTn.ImageIndex = 0;
                     // A new child takes the image of the first filter sibling, or 0 when there is
@@ -1066,8 +1063,7 @@ namespace FlexTime
             {
                 // The cloned tag replaces the original in the pasted node, so edits to the copy do
                 // not change the source tag.
-                TSCTag newTag = ((TSCTag)node.Tag).Clone();
-                node.Tag = newTag;
+                node.Tag = ((TSCTag)node.Tag).Clone();
                 OnChanged();
                 tscTagEdit.SaveNeeded = true;
             }

@@ -175,7 +175,7 @@ namespace FlexTime
 
 			// Grows the start/stop list so a stored count can be selected. Growth stops once the
 			// list holds 17 items (indices 0..16).
-			while (cmbNbrStartStop.Items.Count <= tscTag.DDCSaveNumberOnOff && cmbNbrStartStop.Items.Count <= 16)
+			while (cmbNbrStartStop.Items.Count <= tscTag.DDCSaveNumberOnOff && cmbNbrStartStop.Items.Count <= Constants.MAX_START_STOP)
 				cmbNbrStartStop.Items.Add(cmbNbrStartStop.Items.Count.ToString());
 			// Setting SelectedIndex to a value outside the list throws. The exception is swallowed
 			// and the previous selection stays.
@@ -269,8 +269,8 @@ namespace FlexTime
 		/// </summary>
 		public string GetLocalTimeFromInt(int time)
 		{
-			int h = Math.Max((int)Math.Floor((double)time / 3600.0), 0);
-			int m = Math.Max((int)Math.Floor((double)(time - 3600 * h) / 60.0), 0);
+			int h = Math.Max((int)Math.Floor(time / 3600.0), 0);
+			int m = Math.Max((int)Math.Floor((time - 3600 * h) / 60.0), 0);
 			return h.ToString().PadLeft(2, '0') + ":" + m.ToString().PadLeft(2, '0');
 		}
 
@@ -641,7 +641,7 @@ namespace FlexTime
 				if (txtLocalTime.Text != "" && txtLocalTime.Text != "  :")
 					try
 					{
-						DateTime tmpDate = DateTime.Parse(txtLocalTime.Text);
+						DateTime.Parse(txtLocalTime.Text);
 					}
 					catch (Exception)
 					{
