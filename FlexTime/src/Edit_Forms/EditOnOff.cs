@@ -44,22 +44,22 @@ namespace FlexTime.Edit_Forms {
         /// </summary>
         public static DialogResult ShowDialogEdit(ref OnOff onoff) {
             DialogResult result = DialogResult.Cancel;
-            EditOnOff onoff2 = new EditOnOff();
-            onoff2.txtOnH.Text = onoff.OnHour.ToString().PadLeft(2, '0');
-            onoff2.txtOnM.Text = onoff.OnMin.ToString().PadLeft(2, '0');
-            onoff2.txtOffH.Text = onoff.OffHour.ToString().PadLeft(2, '0');
-            onoff2.txtOffM.Text = onoff.OffMin.ToString().PadLeft(2, '0');
-            if (onoff2.ShowDialog() == DialogResult.OK) {
-                if (onoff2.CheckValidInput()) {
-                    onoff.On = onoff2.On;
-                    onoff.Off = onoff2.Off;
+            EditOnOff dialog = new EditOnOff();
+            dialog.txtOnH.Text = onoff.OnHour.ToString().PadLeft(2, '0');
+            dialog.txtOnM.Text = onoff.OnMin.ToString().PadLeft(2, '0');
+            dialog.txtOffH.Text = onoff.OffHour.ToString().PadLeft(2, '0');
+            dialog.txtOffM.Text = onoff.OffMin.ToString().PadLeft(2, '0');
+            if (dialog.ShowDialog() == DialogResult.OK) {
+                if (dialog.CheckValidInput()) {
+                    onoff.On = dialog.On;
+                    onoff.Off = dialog.Off;
                     result = DialogResult.OK;
                 } else {
                     MessageBox.Show(LS.Lang["FaultyTimeExpression", "Ogiltigt tidsuttryck."], LS.Lang["FaultTimeExpressionCaption", "Ogiltig tid"], MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     result = DialogResult.None;
                 }
             }
-            onoff2.Dispose();
+            dialog.Dispose();
 
             return result;
         }
@@ -86,8 +86,8 @@ namespace FlexTime.Edit_Forms {
         /// </summary>
         private void txtOnH_Validating(object sender, CancelEventArgs e) {
             try {
-                int num = int.Parse(((TextBox)sender).Text);
-                if ((num < 0) || (num > 0x18)) {
+                int hour = int.Parse(((TextBox)sender).Text);
+                if ((hour < 0) || (hour > 0x18)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -101,8 +101,8 @@ namespace FlexTime.Edit_Forms {
         /// </summary>
         private void txtOnM_Validating(object sender, CancelEventArgs e) {
             try {
-                int num = int.Parse(((TextBox)sender).Text);
-                if ((num < 0) || (num > 0x3b)) {
+                int minute = int.Parse(((TextBox)sender).Text);
+                if ((minute < 0) || (minute > 0x3b)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -112,8 +112,8 @@ namespace FlexTime.Edit_Forms {
 
         private void txtOffH_Validating(object sender, CancelEventArgs e) {
             try {
-                int num = int.Parse(((TextBox)sender).Text);
-                if ((num < 0) || (num > 0x18)) {
+                int hour = int.Parse(((TextBox)sender).Text);
+                if ((hour < 0) || (hour > 0x18)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -123,8 +123,8 @@ namespace FlexTime.Edit_Forms {
 
         private void txtOffM_Validating(object sender, CancelEventArgs e) {
             try {
-                int num = int.Parse(((TextBox)sender).Text);
-                if ((num < 0) || (num > 0x3b)) {
+                int minute = int.Parse(((TextBox)sender).Text);
+                if ((minute < 0) || (minute > 0x3b)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -171,14 +171,14 @@ namespace FlexTime.Edit_Forms {
         private string AddMinutes(int minutes, string value) {
             string str = "00";
             try {
-                int num = int.Parse(value);
-                num += minutes;
-                num %= 60;
-                if (num < 0) {
-                    num = 60 + num;
+                int minute = int.Parse(value);
+                minute += minutes;
+                minute %= 60;
+                if (minute < 0) {
+                    minute = 60 + minute;
                 }
 
-                str = num.ToString().PadLeft(2, '0');
+                str = minute.ToString().PadLeft(2, '0');
             } catch(Exception) {
                 str = value;
             }
@@ -192,14 +192,14 @@ namespace FlexTime.Edit_Forms {
         private string AddHours(int hours, string value) {
             string str = "00";
             try {
-                int num = int.Parse(value);
-                num += hours;
-                num %= 0x19;
-                if (num < 0) {
-                    num = 25 + num;
+                int hour = int.Parse(value);
+                hour += hours;
+                hour %= 0x19;
+                if (hour < 0) {
+                    hour = 25 + hour;
                 }
 
-                str = num.ToString().PadLeft(2, '0');
+                str = hour.ToString().PadLeft(2, '0');
             } catch(Exception) {
                 str = value;
             }
