@@ -87,7 +87,7 @@ namespace FlexTime.Edit_Forms {
         private void txtOnH_Validating(object sender, CancelEventArgs e) {
             try {
                 int hour = int.Parse(((TextBox)sender).Text);
-                if ((hour < 0) || (hour > 0x18)) {
+                if ((hour < 0) || (hour > 24)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -102,7 +102,7 @@ namespace FlexTime.Edit_Forms {
         private void txtOnM_Validating(object sender, CancelEventArgs e) {
             try {
                 int minute = int.Parse(((TextBox)sender).Text);
-                if ((minute < 0) || (minute > 0x3b)) {
+                if ((minute < 0) || (minute > 59)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -113,7 +113,7 @@ namespace FlexTime.Edit_Forms {
         private void txtOffH_Validating(object sender, CancelEventArgs e) {
             try {
                 int hour = int.Parse(((TextBox)sender).Text);
-                if ((hour < 0) || (hour > 0x18)) {
+                if ((hour < 0) || (hour > 24)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -124,7 +124,7 @@ namespace FlexTime.Edit_Forms {
         private void txtOffM_Validating(object sender, CancelEventArgs e) {
             try {
                 int minute = int.Parse(((TextBox)sender).Text);
-                if ((minute < 0) || (minute > 0x3b)) {
+                if ((minute < 0) || (minute > 59)) {
                     e.Cancel = true;
                 }
             } catch(Exception) {
@@ -194,7 +194,7 @@ namespace FlexTime.Edit_Forms {
             try {
                 int hour = int.Parse(value);
                 hour += hours;
-                hour %= 0x19;
+                hour %= 25;
                 if (hour < 0) {
                     hour = 25 + hour;
                 }
@@ -212,7 +212,7 @@ namespace FlexTime.Edit_Forms {
         /// Parses the boxes, so it can throw the same way as On and Off.
         /// </summary>
         public bool CheckValidInput() {
-            return ((this.On < this.Off) && (this.Off <= 0x960));
+            return ((this.On < this.Off) && (this.Off <= 2400));
         }
 
 
