@@ -169,7 +169,7 @@ namespace FlexTime.Edit_Forms {
         /// unchanged.
         /// </summary>
         private string AddMinutes(int minutes, string value) {
-            string str = "00";
+            string result = "00";
             try {
                 int minute = int.Parse(value);
                 minute += minutes;
@@ -178,19 +178,19 @@ namespace FlexTime.Edit_Forms {
                     minute = 60 + minute;
                 }
 
-                str = minute.ToString().PadLeft(2, '0');
+                result = minute.ToString().PadLeft(2, '0');
             } catch(Exception) {
-                str = value;
+                result = value;
             }
 
-            return str;
+            return result;
         }
 
         /// <summary>
         /// Wraps modulo 25 so that 24 can be reached: 24+1 gives 00, 00-1 gives 24.
         /// </summary>
         private string AddHours(int hours, string value) {
-            string str = "00";
+            string result = "00";
             try {
                 int hour = int.Parse(value);
                 hour += hours;
@@ -199,12 +199,12 @@ namespace FlexTime.Edit_Forms {
                     hour = 25 + hour;
                 }
 
-                str = hour.ToString().PadLeft(2, '0');
+                result = hour.ToString().PadLeft(2, '0');
             } catch(Exception) {
-                str = value;
+                result = value;
             }
 
-            return str;
+            return result;
         }
 
         /// <summary>
