@@ -610,7 +610,7 @@ namespace FlexTime
           {
             if (item.Tag != e.ClickedItem.Tag && item.Checked)
             {
-              FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)item.Tag, (byte)0);
+              FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)item.Tag, 0);
             }
           }
         }
@@ -624,7 +624,7 @@ namespace FlexTime
           if (!menuItem.Checked)
             FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)((int)menuItem.Tag + 16));
           else
-            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)0);
+            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, 0);
         }
         OnTSCTagChanged(this.clickedTag);
         FTClient.Client.HasChanges();        
@@ -708,7 +708,7 @@ namespace FlexTime
       {
         pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-        Pen drawPen = new Pen((Brush)new SolidBrush(this.LineColor), 1);
+        Pen drawPen = new Pen(new SolidBrush(this.LineColor), 1);
         StringFormat center = new StringFormat();
         center.Alignment = StringAlignment.Center; center.LineAlignment = StringAlignment.Center;
 

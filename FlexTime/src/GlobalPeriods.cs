@@ -209,7 +209,7 @@ namespace FlexTime{
             // The period code selects the text: 0 means no information, 1 continuous off, 2
             // continuous on, and 16 or more names a time schedule at index tsc - 16 (for example
             // 18 gives timeSchedules[2]). Codes 3 to 15 fall to the else branch.
-            int tsc = (int)FTClient.Client.Schedules.globalPeriodSchedules[tagIndex].PeriodSchedule[dateIndex];
+            int tsc = FTClient.Client.Schedules.globalPeriodSchedules[tagIndex].PeriodSchedule[dateIndex];
             switch (tsc)
             {
                 case 0:

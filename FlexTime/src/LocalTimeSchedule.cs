@@ -465,7 +465,7 @@ namespace FlexTime
                             List<int> ret = tscTagTree1.SelectedTag.GetActiveGlobalPeriodIndex(ix);
                             // Only the first active global period is named. A negative index after
                             // the offset shows no schedule name.
-                            int gpsIndex = (int)tscTagTree1.SelectedTag.GlobalPeriodSchedule[ret[0]] - Constants.TIMESCHEDULE_MININDEX;
+                            int gpsIndex = tscTagTree1.SelectedTag.GlobalPeriodSchedule[ret[0]] - Constants.TIMESCHEDULE_MININDEX;
                             if (gpsIndex >= 0)
                             {
                                 string gpsName = FTClient.Client.Schedules.globalPeriodSchedules[gpsIndex].Name;

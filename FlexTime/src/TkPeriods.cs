@@ -212,7 +212,7 @@ namespace FlexTime
                     miEdit.Enabled = true;
                     miDelete.Enabled = true;
                     // The clicked row's schedule index is kept on the menu for Edit and Delete.
-                    mnuPeriod.Tag = (int)((TkDay)sender).Tag;
+                    mnuPeriod.Tag = ((TkDay)sender).Tag;
                     mnuPeriod.Show(Control.MousePosition);
                 }
                 else if (e.Button == MouseButtons.Left)

@@ -289,7 +289,7 @@ namespace FlexTime
 
                     // Only the value 1 row is editable and writes back into the tag. Shared time
                     // schedules are shown read-only.
-                    if ((int)this.activeTSCTag.SpecialDays[0] == 1)
+                    if (this.activeTSCTag.SpecialDays[0] == 1)
                     {
                         // Evening schedule
                         if (this.activeTSCTag.UsingLocalOverride)
@@ -303,8 +303,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[0] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[0] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - 16].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - 16];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
@@ -337,7 +337,7 @@ namespace FlexTime
 
                     tkSp.Name = LS.Lang["Holiday", "Helgdag"];
 
-                    if ((int)this.activeTSCTag.SpecialDays[1] == 1)
+                    if (this.activeTSCTag.SpecialDays[1] == 1)
                     {
                         // Holiday schedule
                         if (this.activeTSCTag.UsingLocalOverride)
@@ -351,8 +351,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[1] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[1] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - 16].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - 16];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
