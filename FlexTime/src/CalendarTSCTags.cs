@@ -410,7 +410,7 @@ namespace FlexTime
             // Calendar items carry the bare schedule index in Tag, but the tag stores it offset by
             // 16, so index 2 is looked up as 18. The click handler adds the same 16 when it writes
             // the value back.
-            if (FTClient.Client.TagSelection[tagIndex].CheckForActiveGlobalPeriodID(i + 16))
+            if (FTClient.Client.TagSelection[tagIndex].CheckForActiveGlobalPeriodID(i + Constants.GLOBALPERIODSCHEDULE_MININDEX))
             {
               newItem.Checked = true;
               miTagCalendarChecked = false;
@@ -459,9 +459,9 @@ namespace FlexTime
             newItem.CheckOnClick = true;
             // Eve items carry the stored value itself, the schedule index plus 16. Schedule 0
             // gives Tag 16, and 0 and 1 stay free for the "Nothing" and own-schedule items.
-            newItem.Tag = 16 + i;
+            newItem.Tag = Constants.TIMESCHEDULE_MININDEX + i;
             cmsEve.Items.Add(newItem);
-            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == i + 16)
+            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
               miTagEveChecked = false;
@@ -505,9 +505,9 @@ namespace FlexTime
             newItem.CheckOnClick = true;
             // Same numbering as the eve menu: Tag is the schedule index plus 16, so it can be
             // written straight into SpecialDays[1].
-            newItem.Tag = 16 + i;
+            newItem.Tag = Constants.TIMESCHEDULE_MININDEX + i;
             cmsHoliday.Items.Add(newItem);
-            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == i + 16)
+            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
               miTagHolidayChecked = false;
@@ -622,7 +622,7 @@ namespace FlexTime
           // here means the user is turning it on. Storing index + 16 selects it and 0 deselects
           // it.
           if (!menuItem.Checked)
-            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)((int)menuItem.Tag + 16));
+            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)((int)menuItem.Tag + Constants.GLOBALPERIODSCHEDULE_MININDEX));
           else
             FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, 0);
         }

@@ -224,13 +224,13 @@ namespace FlexTime{
                     tscInfo1.Text += LS.Lang["ContinousOn", "Kontinuerligt TILL"];
                     break;
                 default:
-                    if (tsc >= 16)
+                    if (tsc >= Constants.TIMESCHEDULE_MININDEX)
                     {
                         tscInfo1.Text += LS.Lang["Schedule", "Tidkanal"] + ": " +
-                           FTClient.Client.Schedules.timeSchedules[tsc - 16].Name;
+                           FTClient.Client.Schedules.timeSchedules[tsc - Constants.TIMESCHEDULE_MININDEX].Name;
                         // Replaces the list rather than adding to it, so the Clear above has no
                         // effect on this path.
-                        tscInfo1.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tsc - 16].StartStopTime);
+                        tscInfo1.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tsc - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                     }
                     else
                     {

@@ -276,9 +276,9 @@ namespace FlexTime
             else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 2)
               tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] >= 16)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
             {
-              int index = FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] - 16;
+              int index = FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
               tscInfo1.Text += LS.Lang["Schedule", "Tidsschema"] + ": " + FTClient.Client.Schedules.timeSchedules[index].Name;
             }
             break;
@@ -289,7 +289,7 @@ namespace FlexTime
             // no name is added.
             List<int> scheduleIDs = FTClient.Client.TagSelection[tagIndex].GetActiveGlobalPeriodIndex(dateIndex);
 
-            int si = FTClient.Client.TagSelection[tagIndex].GlobalPeriodSchedule[scheduleIDs[0]] - 16;
+            int si = FTClient.Client.TagSelection[tagIndex].GlobalPeriodSchedule[scheduleIDs[0]] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
             if (si >= 0)
             {
               string sName = FTClient.Client.Schedules.globalPeriodSchedules[si].Name;
@@ -323,7 +323,7 @@ namespace FlexTime
                 }
                 // Offsets below 16 give a negative index, which is shown as the tag's own
                 // schedule. For example, 17 gives timeSchedules[1] and 5 gives -11.
-                targetIndex = FTClient.Client.TagSelection[tagIndex].SpecialDays[i] - 16;
+                targetIndex = FTClient.Client.TagSelection[tagIndex].SpecialDays[i] - Constants.TIMESCHEDULE_MININDEX;
                 break;
               }
             }

@@ -252,7 +252,7 @@ namespace FlexTime
 			scheduleIndex = 7;
 			#endregion
 			#region Create Eve Day schedule if it exists
-			if (activeTSCTag.UseEve && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[0] != 1) && (activeTSCTag.SpecialDays[0] < 16))))
+			if (activeTSCTag.UseEve && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[0] != 1) && (activeTSCTag.SpecialDays[0] < Client.Constants.TIMESCHEDULE_MININDEX))))
 			{
 				#region Create eve day schedule from day collection
 				TkDay tkd = new TkDay();
@@ -282,7 +282,7 @@ namespace FlexTime
 				scheduleIndex++;
 				#endregion
 			}
-			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[0] == 1 || activeTSCTag.SpecialDays[0] >= 16))
+			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[0] == 1 || activeTSCTag.SpecialDays[0] >= Client.Constants.TIMESCHEDULE_MININDEX))
 			{
 				#region Create eve day schedule
 				TkDay tkd = new TkDay();
@@ -308,7 +308,7 @@ namespace FlexTime
 				else
 				{
 					tkd.Editable = false;
-					tkd.OnOffList = Common.StartStop2OnOff(Client.FTClient.Client.Schedules.timeSchedules[activeTSCTag.SpecialDays[0] - 16].StartStopTime);
+					tkd.OnOffList = Common.StartStop2OnOff(Client.FTClient.Client.Schedules.timeSchedules[activeTSCTag.SpecialDays[0] - Client.Constants.TIMESCHEDULE_MININDEX].StartStopTime);
 					tkd.Tag = 17;
 				}
 
@@ -326,7 +326,7 @@ namespace FlexTime
 			// The holiday block follows the eve block in the collection, shown or not.
 			if (nbrOfDays > 8)
 				scheduleIndex = 8;
-			if (activeTSCTag.UseHoliday && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[1] != 1) && (activeTSCTag.SpecialDays[1] < 16))))
+			if (activeTSCTag.UseHoliday && nbrOfDays > 7 && (activeTSCTag.Behaviour == Client.TSCTagBehaviourTypes.INACTIVE || ((activeTSCTag.SpecialDays[1] != 1) && (activeTSCTag.SpecialDays[1] < Client.Constants.TIMESCHEDULE_MININDEX))))
 			{
 				#region Create holiday schedule from day collection
 				TkDay tkd = new TkDay();
@@ -356,7 +356,7 @@ namespace FlexTime
 				scheduleIndex++;
 				#endregion
 			}
-			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[1] == 1 || activeTSCTag.SpecialDays[1] >= 16))
+			else if (activeTSCTag.Behaviour != Client.TSCTagBehaviourTypes.INACTIVE && (activeTSCTag.SpecialDays[1] == 1 || activeTSCTag.SpecialDays[1] >= Client.Constants.TIMESCHEDULE_MININDEX))
 			{
 				#region Create holiday
 				TkDay tkd = new TkDay();
@@ -382,7 +382,7 @@ namespace FlexTime
 				else
 				{
 					tkd.Editable = false;
-					tkd.OnOffList = Common.StartStop2OnOff(Client.FTClient.Client.Schedules.timeSchedules[activeTSCTag.SpecialDays[1] - 16].StartStopTime);
+					tkd.OnOffList = Common.StartStop2OnOff(Client.FTClient.Client.Schedules.timeSchedules[activeTSCTag.SpecialDays[1] - Client.Constants.TIMESCHEDULE_MININDEX].StartStopTime);
 					tkd.Tag = 18;
 				}
 

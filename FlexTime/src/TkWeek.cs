@@ -269,7 +269,7 @@ namespace FlexTime
                   // A value of 1 shows the tag's own evening schedule. A value of 16 or more shows
                   // the shared timeSchedules entry at value - 16, so 18 shows timeSchedules[2].
                   // Other values add no evening row.
-                  if (this.activeTSCTag.SpecialDays[0] == 1 || this.activeTSCTag.SpecialDays[0] >= 16)
+                  if (this.activeTSCTag.SpecialDays[0] == 1 || this.activeTSCTag.SpecialDays[0] >= Constants.TIMESCHEDULE_MININDEX)
                   {
                     TkDay tkSp = new TkDay();
                     tkSp.AllowDrop = true;
@@ -303,8 +303,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - Constants.TIMESCHEDULE_MININDEX];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
@@ -319,7 +319,7 @@ namespace FlexTime
 
                   // The holiday row follows the same value rules as the evening row, using
                   // SpecialDays[1].
-                  if (this.activeTSCTag.SpecialDays[1] == 1 || this.activeTSCTag.SpecialDays[1] >= 16)
+                  if (this.activeTSCTag.SpecialDays[1] == 1 || this.activeTSCTag.SpecialDays[1] >= Constants.TIMESCHEDULE_MININDEX)
                   {
                     TkDay tkSp = new TkDay();
                     tkSp.AllowDrop = true;
@@ -351,8 +351,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - Constants.TIMESCHEDULE_MININDEX];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
