@@ -212,13 +212,13 @@ namespace FlexTime{
             int tsc = FTClient.Client.Schedules.globalPeriodSchedules[tagIndex].PeriodSchedule[dateIndex];
             switch (tsc)
             {
-                case 0:
+                case (int)PeriodScheduleTypes.AUTO:
                     tscInfo1.Text += LS.Lang["LocalScheduleNoInformation", "Lokal tidkanal: Information ej tillgänglig."];
                     break;
-                case 1:
+                case (int)PeriodScheduleTypes.OFFALLDAY:
                     tscInfo1.Text += LS.Lang["ContinousOff", "Kontinuerligt FRÅN"];
                     break;
-                case 2:
+                case (int)PeriodScheduleTypes.ONALLDAY:
                     // A single interval from 0 to 2400 spans the whole day.
                     tscInfo1.OnOff.Add(new OnOff(   0  , 2400));
                     tscInfo1.Text += LS.Lang["ContinousOn", "Kontinuerligt TILL"];

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using FlexTime.Client;
+using FlexTime.Holidays;
 
 namespace FlexTime
 {
@@ -267,13 +268,13 @@ namespace FlexTime
             // PeriodSchedule codes: 0 means no information, 1 always off, 2 always on, and 16 or
             // more is a timeSchedules index plus 16 (18 selects timeSchedules[2]). Values 3 to 15
             // add no text.
-            if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 0)
+            if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.AUTO)
               tscInfo1.Text += LS.Lang["LocalScheduleNoInformation", "Lokal tidkanal: Information ej tillgänglig."];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 1)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.OFFALLDAY)
               tscInfo1.Text += LS.Lang["ContinousOff", "Alltid FRÅN"];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 2)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.ONALLDAY)
               tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
 
             else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
@@ -311,10 +312,10 @@ namespace FlexTime
               {
                 switch (i)
                 {
-                  case 0:
+                  case (int)DayType.AFTON:
                     sDayType = LS.Lang["Eve", "Afton"] + ": ";
                     break;
-                  case 1:
+                  case (int)DayType.HELGDAG:
                     sDayType = LS.Lang["Holiday", "Helgdag"] + ": ";
                     break;
                   default:
