@@ -344,7 +344,7 @@ namespace FlexTime
 
         // This stays true unless some item matches the tag's stored value. In that case "Nothing"
         // is checked, which also covers a stored index that no longer names a schedule in use.
-        bool miTagWeekChecked = true;
+        bool noWeekChecked = true;
 
         var cmsWeekdayNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsWeekdayNone.Tag = noTagIndex;
@@ -357,7 +357,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].WeekSchedule == customTagIndex)
         {
           cmsWeekdayCustom.Checked = true;
-          miTagWeekChecked = false;
+          noWeekChecked = false;
         }
         miWeek.DropDown.Dispose();
         miWeek.DropDown = cmsWeekday;
@@ -374,11 +374,11 @@ namespace FlexTime
             if (FTClient.Client.TagSelection[tagIndex].WeekSchedule == i)
             {
               newItem.Checked = true;
-              miTagWeekChecked = false;
+              noWeekChecked = false;
             }
           }
         }
-        if (miTagWeekChecked)
+        if (noWeekChecked)
         {
           cmsWeekdayNone.Checked = true;
         }
@@ -391,7 +391,7 @@ namespace FlexTime
         cmsCalendar.ShowImageMargin = false;
         cmsCalendar.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuCalendar_ItemClicked);
         
-        bool miTagCalendarChecked = true;
+        bool noCalendarChecked = true;
 
         var cmsCalendarNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsCalendarNone.Tag = noTagIndex;
@@ -413,16 +413,16 @@ namespace FlexTime
             if (FTClient.Client.TagSelection[tagIndex].CheckForActiveGlobalPeriodID(i + Constants.GLOBALPERIODSCHEDULE_MININDEX))
             {
               newItem.Checked = true;
-              miTagCalendarChecked = false;
+              noCalendarChecked = false;
             }
             cmsCalendar.Items.Add(newItem);
           }
         }
         else
         {
-          miTagCalendarChecked = true;
+          noCalendarChecked = true;
         }
-        if (miTagCalendarChecked) cmsCalendarNone.Checked = true;
+        if (noCalendarChecked) cmsCalendarNone.Checked = true;
         #endregion
 
         #region EVE
@@ -431,7 +431,7 @@ namespace FlexTime
         cmsEve.ShowCheckMargin = true;
         cmsEve.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuEve_ItemClicked);
         
-        bool miTagEveChecked = true;
+        bool noEveChecked = true;
 
         var cmsEveNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         // Eve and holiday values are stored as bytes in SpecialDays, so their fixed entries use 0
@@ -446,7 +446,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == 1)
         {
           cmsEveCustom.Checked = true;
-          miTagEveChecked = false;
+          noEveChecked = false;
         }
 
         miEve.DropDown.Dispose();
@@ -464,11 +464,11 @@ namespace FlexTime
             if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
-              miTagEveChecked = false;
+              noEveChecked = false;
             }
           }
         }
-        if (miTagEveChecked)
+        if (noEveChecked)
         {
           cmsEveNone.Checked = true;
         }
@@ -481,7 +481,7 @@ namespace FlexTime
         cmsHoliday.ShowCheckMargin = true;
         cmsHoliday.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuHoliday_ItemClicked);
         
-        bool miTagHolidayChecked = true;
+        bool noHolidayChecked = true;
 
         var cmsHolidayNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsHolidayNone.Tag = 0;
@@ -493,7 +493,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == 1)
         {
           cmsHolidayCustom.Checked = true;
-          miTagHolidayChecked = false;
+          noHolidayChecked = false;
         }
         miHoliday.DropDown.Dispose();
         miHoliday.DropDown = cmsHoliday;
@@ -510,11 +510,11 @@ namespace FlexTime
             if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
-              miTagHolidayChecked = false;
+              noHolidayChecked = false;
             }
           }
         }
-        if (miTagHolidayChecked)
+        if (noHolidayChecked)
         {
           cmsHolidayNone.Checked = true;
         }
