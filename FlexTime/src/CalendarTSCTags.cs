@@ -820,7 +820,7 @@ namespace FlexTime
     }
     # endregion
 
-    # region est
+    # region Tag Menu Clicks
 
     /// <summary>
     /// Behaviour items close the menu. Go-to-page and header clicks leave it to close by itself.
