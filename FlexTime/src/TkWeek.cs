@@ -442,11 +442,11 @@ namespace FlexTime
 
         private void tkd_DragDrop(object sender, DragEventArgs e)
         {
-            Object sourceTkDay = ((TkDay)e.Data.GetData(typeof(TkDay))).Tag;
-            Object targetTkDay = ((TkDay)sender).Tag;
+            Object sourceSchedule = ((TkDay)e.Data.GetData(typeof(TkDay))).Tag;
+            Object targetSchedule = ((TkDay)sender).Tag;
 
             // Dropping a row onto itself is ignored because both sides hold the same Tag.
-            if (sourceTkDay != targetTkDay && ((TkDay)sender).Editable)
+            if (sourceSchedule != targetSchedule && ((TkDay)sender).Editable)
             {
                 // Bit 8 of KeyState is the Ctrl key. A drop without Ctrl copies nothing and only
                 // shows a hint.
@@ -455,19 +455,19 @@ namespace FlexTime
 
                     // Times are copied from the source into the existing target object, so the
                     // target keeps its own identity and its place in the schedule.
-                    if (sourceTkDay is TimeSchedule)
+                    if (sourceSchedule is TimeSchedule)
                     {
-                        if (targetTkDay is TimeSchedule)
-                            ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
-                        else if (targetTkDay is Day)
-                            ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
+                        if (targetSchedule is TimeSchedule)
+                            ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
+                        else if (targetSchedule is Day)
+                            ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
                     }
-                    else if (sourceTkDay is Day)
+                    else if (sourceSchedule is Day)
                     {
-                        if (targetTkDay is TimeSchedule)
-                            ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
-                        else if (targetTkDay is Day)
-                            ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
+                        if (targetSchedule is TimeSchedule)
+                            ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
+                        else if (targetSchedule is Day)
+                            ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
                     }
 
                   // Both update flags are set because either a week day or a special-day schedule
@@ -543,24 +543,24 @@ namespace FlexTime
         /// </summary>
         protected void CopyTkDay(TkDay fromTkDay, TkDay toTkDay)
         {
-          Object sourceTkDay = fromTkDay.Tag;
-          Object targetTkDay = toTkDay.Tag;
+          Object sourceSchedule = fromTkDay.Tag;
+          Object targetSchedule = toTkDay.Tag;
 
           if (fromTkDay != toTkDay && toTkDay.Editable)
           {
-            if (sourceTkDay is TimeSchedule)
+            if (sourceSchedule is TimeSchedule)
             {
-              if (targetTkDay is TimeSchedule)
-                ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
-              else if (targetTkDay is Day)
-                ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
+              if (targetSchedule is TimeSchedule)
+                ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
+              else if (targetSchedule is Day)
+                ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
             }
-            else if (sourceTkDay is Day)
+            else if (sourceSchedule is Day)
             {
-              if (targetTkDay is TimeSchedule)
-                ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
-              else if (targetTkDay is Day)
-                ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
+              if (targetSchedule is TimeSchedule)
+                ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
+              else if (targetSchedule is Day)
+                ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
             }
 
             FTClient.Client.HasChanges();
