@@ -149,10 +149,10 @@ namespace FlexTime
                                 ParameterTypes.Evening));
                         else if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] > 0)
                         {
-                            TidDag td2 = new TidDag();
-                            td2.Tidkanal = new Tidkanal();
-                            td2.Dagar = new DagarGrupp();
-                            td2.Dagar.Name = LS.Lang["Eve", "Afton"];
+                            TidDag eve = new TidDag();
+                            eve.Tidkanal = new Tidkanal();
+                            eve.Dagar = new DagarGrupp();
+                            eve.Dagar.Name = LS.Lang["Eve", "Afton"];
                             
                             // SpecialDays value 1 means the schedule is stored on the tag itself.
                             // Higher values are time-schedule numbers offset by
@@ -160,16 +160,16 @@ namespace FlexTime
                             // object itself, so TidkanalToParameter writes edits back into it.
                             if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] == 1)
                             {
-                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON].StartStopTime);
+                                eve.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON];
+                                eve.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.AFTON].StartStopTime);
                             }
                             else
                             {
-                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                                eve.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX];
+                                eve.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.AFTON] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                             }
 
-                            tdCol.Add(td2);
+                            tdCol.Add(eve);
                         }
                         if (ClientParameters.Parameters.Holiday.Length == tklen)
                             tdCol.Add(ParseTkPart(
@@ -178,24 +178,24 @@ namespace FlexTime
                                 ParameterTypes.Holiday));
                         else if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] > 0)
                         {
-                            TidDag td2 = new TidDag();
-                            td2.Tidkanal = new Tidkanal();
-                            td2.Dagar = new DagarGrupp();
-                            td2.Dagar.Name = LS.Lang["Holiday", "Helgdag"];
+                            TidDag holiday = new TidDag();
+                            holiday.Tidkanal = new Tidkanal();
+                            holiday.Dagar = new DagarGrupp();
+                            holiday.Dagar.Name = LS.Lang["Holiday", "Helgdag"];
                             
                             // Same rule as for eve: 1 means the schedule stored on the tag, higher
                             // values are offset time-schedule numbers.
                             if (tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] == 1)
                             {
-                                td2.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG].StartStopTime);
+                                holiday.Tag = tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG];
+                                holiday.Tidkanal.OnOff = Common.StartStop2OnOff(tscTagTree1.SelectedTag.ChannelSpecificSpecialDaySchedule[(int)DayType.HELGDAG].StartStopTime);
                             }
                             else
                             {
-                                td2.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX];
-                                td2.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                                holiday.Tag = FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX];
+                                holiday.Tidkanal.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tscTagTree1.SelectedTag.SpecialDays[(int)DayType.HELGDAG] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                             }
-                            tdCol.Add(td2);
+                            tdCol.Add(holiday);
                         }
                         // set the flag to skip the week group function.
                         foreach (TidDag t in tdCol)
@@ -462,10 +462,10 @@ namespace FlexTime
                             break;
 
                         case TSCTagControlModes.GLOBALPERIOD:
-                            List<int> ret = tscTagTree1.SelectedTag.GetActiveGlobalPeriodIndex(ix);
+                            List<int> activePeriods = tscTagTree1.SelectedTag.GetActiveGlobalPeriodIndex(ix);
                             // Only the first active global period is named. A negative index after
                             // the offset shows no schedule name.
-                            int gpsIndex = tscTagTree1.SelectedTag.GlobalPeriodSchedule[ret[0]] - Constants.TIMESCHEDULE_MININDEX;
+                            int gpsIndex = tscTagTree1.SelectedTag.GlobalPeriodSchedule[activePeriods[0]] - Constants.TIMESCHEDULE_MININDEX;
                             if (gpsIndex >= 0)
                             {
                                 string gpsName = FTClient.Client.Schedules.globalPeriodSchedules[gpsIndex].Name;
