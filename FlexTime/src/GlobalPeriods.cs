@@ -326,9 +326,7 @@ namespace FlexTime{
             // for today.
             if (index != -1)
             {
-                DateTime date = DateTime.Today;
-                int dateIndex = Useful.Date2Index(date);
-                ShowTimeSchedule(index, dateIndex);
+                ShowTimeSchedule(index, Useful.Date2Index(DateTime.Today));
             }
             else
             {

@@ -293,8 +293,7 @@ namespace FlexTime
             int si = FTClient.Client.TagSelection[tagIndex].GlobalPeriodSchedule[scheduleIDs[0]] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
             if (si >= 0)
             {
-              string sName = FTClient.Client.Schedules.globalPeriodSchedules[si].Name;
-              tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + sName;
+              tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + FTClient.Client.Schedules.globalPeriodSchedules[si].Name;
             }
             break;
 
@@ -417,8 +416,7 @@ namespace FlexTime
       // selected day is shown again if there is one, and the panel is cleared if there is not.
       if (index != -1)
       {  
-          int iDate = Useful.Date2Index(DateTime.Today);
-          ShowTimeSchedule(index, iDate);
+          ShowTimeSchedule(index, Useful.Date2Index(DateTime.Today));
       }
       else 
       {

@@ -468,8 +468,7 @@ namespace FlexTime
                             int gpsIndex = tscTagTree1.SelectedTag.GlobalPeriodSchedule[activePeriods[0]] - Constants.TIMESCHEDULE_MININDEX;
                             if (gpsIndex >= 0)
                             {
-                                string gpsName = FTClient.Client.Schedules.globalPeriodSchedules[gpsIndex].Name;
-                                tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + gpsName;
+                                tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + FTClient.Client.Schedules.globalPeriodSchedules[gpsIndex].Name;
                             }
                             break;
                             
@@ -623,8 +622,7 @@ namespace FlexTime
                 // dropped. The list can therefore hold fewer than OnOffCount entries.
                 if (startInt < stopInt && stopInt > 0)
                 {
-                    OnOff oo = new OnOff(startInt, stopInt);
-                    tdl.Tidkanal.OnOff.Add(oo);
+                    tdl.Tidkanal.OnOff.Add(new OnOff(startInt, stopInt));
                 }
             }
             
@@ -654,8 +652,7 @@ namespace FlexTime
                 }
                 if (thistd.Tag is ParameterTypes)
                 {
-                    ParameterTypes pt = (ParameterTypes)thistd.Tag;
-                    ClientParameters.Parameters.SetParameter(pt, inp);
+                    ClientParameters.Parameters.SetParameter((ParameterTypes)thistd.Tag, inp);
                 }
                 else if (thistd.Tag is TimeSchedule)
                 {
