@@ -588,21 +588,21 @@ namespace FlexTime
 		private void muiCopyToMF_Click(object sender, EventArgs e)
 		{
 			int i;
-			int j;
+			int iterations;
 
 			if (activeTkRightClick != null)
 			{
 				copyTkDay = activeTkRightClick;
 				muiPaste.Enabled = true;
 
-				j = 1;
+				iterations = 1;
 				for (i = 0; i < Controls.Count; i++)
 				{
 					if (Controls[i] is TkDay)
 					{
 						CopyTkDay(copyTkDay, (TkDay)Controls[i]);
-						j++;
-						if (j >= 6)
+						iterations++;
+						if (iterations >= 6)
 							break;
 					}
 				}
