@@ -11,8 +11,6 @@ namespace FlexTime {
     /// </summary>
     public class EditPeriodSchedule : Form, ILanguageSupport {
 
-        private const int MAX_PAIRS = 16;
-
         private DialogTypes dialogType;
         private int index;
 
@@ -127,8 +125,8 @@ namespace FlexTime {
         /// row is no valid pair or there are too many.
         /// </summary>
         private bool ReadTimes(out StartStopTime[] times) {
-            times = new StartStopTime[MAX_PAIRS];
-            for (int i = 0; i < MAX_PAIRS; i++) {
+            times = new StartStopTime[Constants.MAX_START_STOP];
+            for (int i = 0; i < Constants.MAX_START_STOP; i++) {
                 times[i] = new StartStopTime();
             }
             int pair = 0;
@@ -136,7 +134,7 @@ namespace FlexTime {
                 if (row.IsNewRow || (IsEmpty(row.Cells[0].Value) && IsEmpty(row.Cells[1].Value))) continue;
                 int on = ParseTime(row.Cells[0].Value);
                 int off = ParseTime(row.Cells[1].Value);
-                if (on < 0 || off < 0 || on >= off || pair >= MAX_PAIRS) return false;
+                if (on < 0 || off < 0 || on >= off || pair >= Constants.MAX_START_STOP) return false;
                 times[pair].SetStartTime(on);
                 times[pair].SetStopTime(off);
                 pair++;
