@@ -304,7 +304,7 @@ namespace FlexTime
             // Only the first of the eight special-day types that both has an entry for this tag
             // and falls on this date is used. Type 0 is labelled eve, type 1 holiday, and the rest
             // generic.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants.MAX_SPECIALDAYS; i++)
             {
               if (FTClient.Client.TagSelection[tagIndex].SpecialDays[i] > 0 && 
                 FTClient.Client.SpecialDays.IsSpecialDay(i, dateIndex))

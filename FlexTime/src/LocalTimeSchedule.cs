@@ -478,7 +478,7 @@ namespace FlexTime
                             int timeSchedule = 0;
                             // The first of the 8 special-day types that is both configured (> 0)
                             // and true today wins; the break ends the search.
-                            for (int i = 0; i < 8; i++)
+                            for (int i = 0; i < Constants.MAX_SPECIALDAYS; i++)
                             {
                                 if (tscTagTree1.SelectedTag.SpecialDays[i] > 0 &&
                                     FTClient.Client.SpecialDays.IsSpecialDay(i, ix))
