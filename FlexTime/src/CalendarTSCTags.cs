@@ -344,7 +344,7 @@ namespace FlexTime
 
         // This stays true unless some item matches the tag's stored value. In that case "Nothing"
         // is checked, which also covers a stored index that no longer names a schedule in use.
-        bool miTagWeekChecked = true;
+        bool noWeekChecked = true;
 
         var cmsWeekdayNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsWeekdayNone.Tag = noTagIndex;
@@ -357,7 +357,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].WeekSchedule == customTagIndex)
         {
           cmsWeekdayCustom.Checked = true;
-          miTagWeekChecked = false;
+          noWeekChecked = false;
         }
         miWeek.DropDown.Dispose();
         miWeek.DropDown = cmsWeekday;
@@ -374,11 +374,11 @@ namespace FlexTime
             if (FTClient.Client.TagSelection[tagIndex].WeekSchedule == i)
             {
               newItem.Checked = true;
-              miTagWeekChecked = false;
+              noWeekChecked = false;
             }
           }
         }
-        if (miTagWeekChecked)
+        if (noWeekChecked)
         {
           cmsWeekdayNone.Checked = true;
         }
@@ -391,7 +391,7 @@ namespace FlexTime
         cmsCalendar.ShowImageMargin = false;
         cmsCalendar.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuCalendar_ItemClicked);
         
-        bool miTagCalendarChecked = true;
+        bool noCalendarChecked = true;
 
         var cmsCalendarNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsCalendarNone.Tag = noTagIndex;
@@ -410,19 +410,19 @@ namespace FlexTime
             // Calendar items carry the bare schedule index in Tag, but the tag stores it offset by
             // 16, so index 2 is looked up as 18. The click handler adds the same 16 when it writes
             // the value back.
-            if (FTClient.Client.TagSelection[tagIndex].CheckForActiveGlobalPeriodID(i + 16))
+            if (FTClient.Client.TagSelection[tagIndex].CheckForActiveGlobalPeriodID(i + Constants.GLOBALPERIODSCHEDULE_MININDEX))
             {
               newItem.Checked = true;
-              miTagCalendarChecked = false;
+              noCalendarChecked = false;
             }
             cmsCalendar.Items.Add(newItem);
           }
         }
         else
         {
-          miTagCalendarChecked = true;
+          noCalendarChecked = true;
         }
-        if (miTagCalendarChecked) cmsCalendarNone.Checked = true;
+        if (noCalendarChecked) cmsCalendarNone.Checked = true;
         #endregion
 
         #region EVE
@@ -431,7 +431,7 @@ namespace FlexTime
         cmsEve.ShowCheckMargin = true;
         cmsEve.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuEve_ItemClicked);
         
-        bool miTagEveChecked = true;
+        bool noEveChecked = true;
 
         var cmsEveNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         // Eve and holiday values are stored as bytes in SpecialDays, so their fixed entries use 0
@@ -446,7 +446,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == 1)
         {
           cmsEveCustom.Checked = true;
-          miTagEveChecked = false;
+          noEveChecked = false;
         }
 
         miEve.DropDown.Dispose();
@@ -459,16 +459,16 @@ namespace FlexTime
             newItem.CheckOnClick = true;
             // Eve items carry the stored value itself, the schedule index plus 16. Schedule 0
             // gives Tag 16, and 0 and 1 stay free for the "Nothing" and own-schedule items.
-            newItem.Tag = 16 + i;
+            newItem.Tag = Constants.TIMESCHEDULE_MININDEX + i;
             cmsEve.Items.Add(newItem);
-            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == i + 16)
+            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[0] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
-              miTagEveChecked = false;
+              noEveChecked = false;
             }
           }
         }
-        if (miTagEveChecked)
+        if (noEveChecked)
         {
           cmsEveNone.Checked = true;
         }
@@ -481,7 +481,7 @@ namespace FlexTime
         cmsHoliday.ShowCheckMargin = true;
         cmsHoliday.ItemClicked += new ToolStripItemClickedEventHandler(this.mnuHoliday_ItemClicked);
         
-        bool miTagHolidayChecked = true;
+        bool noHolidayChecked = true;
 
         var cmsHolidayNone = new ToolStripMenuItem(LS.Lang["Nothing", "Inget"]);
         cmsHolidayNone.Tag = 0;
@@ -493,7 +493,7 @@ namespace FlexTime
         if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == 1)
         {
           cmsHolidayCustom.Checked = true;
-          miTagHolidayChecked = false;
+          noHolidayChecked = false;
         }
         miHoliday.DropDown.Dispose();
         miHoliday.DropDown = cmsHoliday;
@@ -505,16 +505,16 @@ namespace FlexTime
             newItem.CheckOnClick = true;
             // Same numbering as the eve menu: Tag is the schedule index plus 16, so it can be
             // written straight into SpecialDays[1].
-            newItem.Tag = 16 + i;
+            newItem.Tag = Constants.TIMESCHEDULE_MININDEX + i;
             cmsHoliday.Items.Add(newItem);
-            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == i + 16)
+            if (FTClient.Client.TagSelection[tagIndex].SpecialDays[1] == i + Constants.TIMESCHEDULE_MININDEX)
             {
               newItem.Checked = true;
-              miTagHolidayChecked = false;
+              noHolidayChecked = false;
             }
           }
         }
-        if (miTagHolidayChecked)
+        if (noHolidayChecked)
         {
           cmsHolidayNone.Checked = true;
         }
@@ -610,7 +610,7 @@ namespace FlexTime
           {
             if (item.Tag != e.ClickedItem.Tag && item.Checked)
             {
-              FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)item.Tag, (byte)0);
+              FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)item.Tag, 0);
             }
           }
         }
@@ -622,9 +622,9 @@ namespace FlexTime
           // here means the user is turning it on. Storing index + 16 selects it and 0 deselects
           // it.
           if (!menuItem.Checked)
-            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)((int)menuItem.Tag + 16));
+            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)((int)menuItem.Tag + Constants.GLOBALPERIODSCHEDULE_MININDEX));
           else
-            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, (byte)0);
+            FTClient.Client.TagSelection[tagIndex].SetGlobalSchedule((int)menuItem.Tag, 0);
         }
         OnTSCTagChanged(this.clickedTag);
         FTClient.Client.HasChanges();        
@@ -708,7 +708,7 @@ namespace FlexTime
       {
         pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-        Pen drawPen = new Pen((Brush)new SolidBrush(this.LineColor), 1);
+        Pen drawPen = new Pen(new SolidBrush(this.LineColor), 1);
         StringFormat center = new StringFormat();
         center.Alignment = StringAlignment.Center; center.LineAlignment = StringAlignment.Center;
 
@@ -820,7 +820,7 @@ namespace FlexTime
     }
     # endregion
 
-    # region est
+    # region Tag Menu Clicks
 
     /// <summary>
     /// Behaviour items close the menu. Go-to-page and header clicks leave it to close by itself.

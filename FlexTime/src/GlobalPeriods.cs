@@ -209,28 +209,28 @@ namespace FlexTime{
             // The period code selects the text: 0 means no information, 1 continuous off, 2
             // continuous on, and 16 or more names a time schedule at index tsc - 16 (for example
             // 18 gives timeSchedules[2]). Codes 3 to 15 fall to the else branch.
-            int tsc = (int)FTClient.Client.Schedules.globalPeriodSchedules[tagIndex].PeriodSchedule[dateIndex];
+            int tsc = FTClient.Client.Schedules.globalPeriodSchedules[tagIndex].PeriodSchedule[dateIndex];
             switch (tsc)
             {
-                case 0:
+                case (int)PeriodScheduleTypes.AUTO:
                     tscInfo1.Text += LS.Lang["LocalScheduleNoInformation", "Lokal tidkanal: Information ej tillgänglig."];
                     break;
-                case 1:
+                case (int)PeriodScheduleTypes.OFFALLDAY:
                     tscInfo1.Text += LS.Lang["ContinousOff", "Kontinuerligt FRÅN"];
                     break;
-                case 2:
+                case (int)PeriodScheduleTypes.ONALLDAY:
                     // A single interval from 0 to 2400 spans the whole day.
                     tscInfo1.OnOff.Add(new OnOff(   0  , 2400));
                     tscInfo1.Text += LS.Lang["ContinousOn", "Kontinuerligt TILL"];
                     break;
                 default:
-                    if (tsc >= 16)
+                    if (tsc >= Constants.TIMESCHEDULE_MININDEX)
                     {
                         tscInfo1.Text += LS.Lang["Schedule", "Tidkanal"] + ": " +
-                           FTClient.Client.Schedules.timeSchedules[tsc - 16].Name;
+                           FTClient.Client.Schedules.timeSchedules[tsc - Constants.TIMESCHEDULE_MININDEX].Name;
                         // Replaces the list rather than adding to it, so the Clear above has no
                         // effect on this path.
-                        tscInfo1.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tsc - 16].StartStopTime);
+                        tscInfo1.OnOff = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[tsc - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
                     }
                     else
                     {
@@ -326,9 +326,7 @@ namespace FlexTime{
             // for today.
             if (index != -1)
             {
-                DateTime date = DateTime.Today;
-                int dateIndex = Useful.Date2Index(date);
-                ShowTimeSchedule(index, dateIndex);
+                ShowTimeSchedule(index, Useful.Date2Index(DateTime.Today));
             }
             else
             {

@@ -269,7 +269,7 @@ namespace FlexTime
                   // A value of 1 shows the tag's own evening schedule. A value of 16 or more shows
                   // the shared timeSchedules entry at value - 16, so 18 shows timeSchedules[2].
                   // Other values add no evening row.
-                  if (this.activeTSCTag.SpecialDays[0] == 1 || this.activeTSCTag.SpecialDays[0] >= 16)
+                  if (this.activeTSCTag.SpecialDays[0] == 1 || this.activeTSCTag.SpecialDays[0] >= Constants.TIMESCHEDULE_MININDEX)
                   {
                     TkDay tkSp = new TkDay();
                     tkSp.AllowDrop = true;
@@ -289,7 +289,7 @@ namespace FlexTime
 
                     // Only the value 1 row is editable and writes back into the tag. Shared time
                     // schedules are shown read-only.
-                    if ((int)this.activeTSCTag.SpecialDays[0] == 1)
+                    if (this.activeTSCTag.SpecialDays[0] == 1)
                     {
                         // Evening schedule
                         if (this.activeTSCTag.UsingLocalOverride)
@@ -303,8 +303,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[0] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[0] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[0] - Constants.TIMESCHEDULE_MININDEX];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
@@ -319,7 +319,7 @@ namespace FlexTime
 
                   // The holiday row follows the same value rules as the evening row, using
                   // SpecialDays[1].
-                  if (this.activeTSCTag.SpecialDays[1] == 1 || this.activeTSCTag.SpecialDays[1] >= 16)
+                  if (this.activeTSCTag.SpecialDays[1] == 1 || this.activeTSCTag.SpecialDays[1] >= Constants.TIMESCHEDULE_MININDEX)
                   {
                     TkDay tkSp = new TkDay();
                     tkSp.AllowDrop = true;
@@ -337,7 +337,7 @@ namespace FlexTime
 
                     tkSp.Name = LS.Lang["Holiday", "Helgdag"];
 
-                    if ((int)this.activeTSCTag.SpecialDays[1] == 1)
+                    if (this.activeTSCTag.SpecialDays[1] == 1)
                     {
                         // Holiday schedule
                         if (this.activeTSCTag.UsingLocalOverride)
@@ -351,8 +351,8 @@ namespace FlexTime
                     {
                         // A schedule
                         tkSp.Editable = false;
-                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[1] - 16].StartStopTime);
-                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[(int)this.activeTSCTag.SpecialDays[1] - 16];
+                        tkSp.OnOffList = Common.StartStop2OnOff(FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - Constants.TIMESCHEDULE_MININDEX].StartStopTime);
+                        tkSp.Tag = FTClient.Client.Schedules.timeSchedules[this.activeTSCTag.SpecialDays[1] - Constants.TIMESCHEDULE_MININDEX];
                     }
 
                     tkSp.Location = new Point(this.Padding.Left, tkY);
@@ -442,11 +442,11 @@ namespace FlexTime
 
         private void tkd_DragDrop(object sender, DragEventArgs e)
         {
-            Object sourceTkDay = ((TkDay)e.Data.GetData(typeof(TkDay))).Tag;
-            Object targetTkDay = ((TkDay)sender).Tag;
+            Object sourceSchedule = ((TkDay)e.Data.GetData(typeof(TkDay))).Tag;
+            Object targetSchedule = ((TkDay)sender).Tag;
 
             // Dropping a row onto itself is ignored because both sides hold the same Tag.
-            if (sourceTkDay != targetTkDay && ((TkDay)sender).Editable)
+            if (sourceSchedule != targetSchedule && ((TkDay)sender).Editable)
             {
                 // Bit 8 of KeyState is the Ctrl key. A drop without Ctrl copies nothing and only
                 // shows a hint.
@@ -455,19 +455,19 @@ namespace FlexTime
 
                     // Times are copied from the source into the existing target object, so the
                     // target keeps its own identity and its place in the schedule.
-                    if (sourceTkDay is TimeSchedule)
+                    if (sourceSchedule is TimeSchedule)
                     {
-                        if (targetTkDay is TimeSchedule)
-                            ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
-                        else if (targetTkDay is Day)
-                            ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
+                        if (targetSchedule is TimeSchedule)
+                            ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
+                        else if (targetSchedule is Day)
+                            ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
                     }
-                    else if (sourceTkDay is Day)
+                    else if (sourceSchedule is Day)
                     {
-                        if (targetTkDay is TimeSchedule)
-                            ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
-                        else if (targetTkDay is Day)
-                            ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
+                        if (targetSchedule is TimeSchedule)
+                            ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
+                        else if (targetSchedule is Day)
+                            ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
                     }
 
                   // Both update flags are set because either a week day or a special-day schedule
@@ -543,24 +543,24 @@ namespace FlexTime
         /// </summary>
         protected void CopyTkDay(TkDay fromTkDay, TkDay toTkDay)
         {
-          Object sourceTkDay = fromTkDay.Tag;
-          Object targetTkDay = toTkDay.Tag;
+          Object sourceSchedule = fromTkDay.Tag;
+          Object targetSchedule = toTkDay.Tag;
 
           if (fromTkDay != toTkDay && toTkDay.Editable)
           {
-            if (sourceTkDay is TimeSchedule)
+            if (sourceSchedule is TimeSchedule)
             {
-              if (targetTkDay is TimeSchedule)
-                ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
-              else if (targetTkDay is Day)
-                ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceTkDay).StartStopTime);
+              if (targetSchedule is TimeSchedule)
+                ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
+              else if (targetSchedule is Day)
+                ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((TimeSchedule)sourceSchedule).StartStopTime);
             }
-            else if (sourceTkDay is Day)
+            else if (sourceSchedule is Day)
             {
-              if (targetTkDay is TimeSchedule)
-                ((TimeSchedule)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
-              else if (targetTkDay is Day)
-                ((Day)targetTkDay).StartStopTime = Useful.CopyStartStop(((Day)sourceTkDay).StartStopTime);
+              if (targetSchedule is TimeSchedule)
+                ((TimeSchedule)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
+              else if (targetSchedule is Day)
+                ((Day)targetSchedule).StartStopTime = Useful.CopyStartStop(((Day)sourceSchedule).StartStopTime);
             }
 
             FTClient.Client.HasChanges();

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using FlexTime.Client;
+using FlexTime.Holidays;
 
 namespace FlexTime
 {
@@ -267,18 +268,18 @@ namespace FlexTime
             // PeriodSchedule codes: 0 means no information, 1 always off, 2 always on, and 16 or
             // more is a timeSchedules index plus 16 (18 selects timeSchedules[2]). Values 3 to 15
             // add no text.
-            if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 0)
+            if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.AUTO)
               tscInfo1.Text += LS.Lang["LocalScheduleNoInformation", "Lokal tidkanal: Information ej tillgänglig."];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 1)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.OFFALLDAY)
               tscInfo1.Text += LS.Lang["ContinousOff", "Alltid FRÅN"];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == 2)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] == (byte)PeriodScheduleTypes.ONALLDAY)
               tscInfo1.Text += LS.Lang["ContinousOn", "Alltid TILL"];
 
-            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] >= 16)
+            else if (FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] >= Constants.TIMESCHEDULE_MININDEX)
             {
-              int index = FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] - 16;
+              int index = FTClient.Client.TagSelection[tagIndex].PeriodSchedule[dateIndex] - Constants.TIMESCHEDULE_MININDEX;
               tscInfo1.Text += LS.Lang["Schedule", "Tidsschema"] + ": " + FTClient.Client.Schedules.timeSchedules[index].Name;
             }
             break;
@@ -289,11 +290,10 @@ namespace FlexTime
             // no name is added.
             List<int> scheduleIDs = FTClient.Client.TagSelection[tagIndex].GetActiveGlobalPeriodIndex(dateIndex);
 
-            int si = FTClient.Client.TagSelection[tagIndex].GlobalPeriodSchedule[scheduleIDs[0]] - 16;
+            int si = FTClient.Client.TagSelection[tagIndex].GlobalPeriodSchedule[scheduleIDs[0]] - Constants.GLOBALPERIODSCHEDULE_MININDEX;
             if (si >= 0)
             {
-              string sName = FTClient.Client.Schedules.globalPeriodSchedules[si].Name;
-              tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + sName;
+              tscInfo1.Text += LS.Lang["CalendarSchedule", "Kalenderschema"] + ": " + FTClient.Client.Schedules.globalPeriodSchedules[si].Name;
             }
             break;
 
@@ -304,17 +304,17 @@ namespace FlexTime
             // Only the first of the eight special-day types that both has an entry for this tag
             // and falls on this date is used. Type 0 is labelled eve, type 1 holiday, and the rest
             // generic.
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < Constants.MAX_SPECIALDAYS; i++)
             {
               if (FTClient.Client.TagSelection[tagIndex].SpecialDays[i] > 0 && 
                 FTClient.Client.SpecialDays.IsSpecialDay(i, dateIndex))
               {
                 switch (i)
                 {
-                  case 0:
+                  case (int)DayType.AFTON:
                     sDayType = LS.Lang["Eve", "Afton"] + ": ";
                     break;
-                  case 1:
+                  case (int)DayType.HELGDAG:
                     sDayType = LS.Lang["Holiday", "Helgdag"] + ": ";
                     break;
                   default:
@@ -323,7 +323,7 @@ namespace FlexTime
                 }
                 // Offsets below 16 give a negative index, which is shown as the tag's own
                 // schedule. For example, 17 gives timeSchedules[1] and 5 gives -11.
-                targetIndex = FTClient.Client.TagSelection[tagIndex].SpecialDays[i] - 16;
+                targetIndex = FTClient.Client.TagSelection[tagIndex].SpecialDays[i] - Constants.TIMESCHEDULE_MININDEX;
                 break;
               }
             }
@@ -416,8 +416,7 @@ namespace FlexTime
       // selected day is shown again if there is one, and the panel is cleared if there is not.
       if (index != -1)
       {  
-          int iDate = Useful.Date2Index(DateTime.Today);
-          ShowTimeSchedule(index, iDate);
+          ShowTimeSchedule(index, Useful.Date2Index(DateTime.Today));
       }
       else 
       {
