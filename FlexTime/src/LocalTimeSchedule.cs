@@ -62,8 +62,11 @@ namespace FlexTime
             LS.Lang.Initialize += InitLanguage;
             InitializeComponent();
             // The override list and the tag tree re-enter themselves with Invoke on client events,
-            // which needs their handles, also while this page was never shown.
-            IntPtr p = tkSpcPeriod1.Handle;
+            // which needs their handles, also while this page was never shown. The page's own
+            // handle comes first and makes its shown children, so the hidden list's window is made
+            // inside them; made before them, it stays outside the page and never shows there.
+            IntPtr p = Handle;
+            p = tkSpcPeriod1.Handle;
             p = tscTagTree1.Handle;
             
             // The timeout setting is in seconds and the timer takes milliseconds, so 30 becomes

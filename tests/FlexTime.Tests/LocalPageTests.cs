@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -8,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using FlexTime.Client;
 using FlexTime.Edit_Forms;
+using FlexTimeDebug;
 using FlexTimeServer;
 using Xunit;
 using static FlexTime.Tests.PageHarness;
@@ -15,7 +17,7 @@ using static FlexTime.Tests.PageHarness;
 namespace FlexTime.Tests
 {
     /// <summary>
-    /// The Local page (LocalTimeSchedule) in FlexTimeUI, against the stand-in server, under Xvfb.
+    /// The Local page (LocalTimeSchedule) as FlexTimeDebug shows it, against the stand-in server, under Xvfb.
     /// </summary>
     public class LocalPageTests
     {
@@ -40,16 +42,17 @@ namespace FlexTime.Tests
         }
 
         /// <summary>
-        /// FlexTimeUI in a shown form, connected to a stand-in server with the data above.
+        /// FlexTimeDebug as README starts it, connected to a stand-in server with the data above,
+        /// then on its Local page.
         /// </summary>
         private class Page : IDisposable
         {
             public Server Server;
-            public Form Form;
+            public FlexTimeDebug_Main Host;
+            public StringWriter Output = new StringWriter();
             public FlexTimeUI UI;
             public LocalTimeSchedule Local;
             public TreeView Tree;
-            public List<ClientRequest> Requests = new List<ClientRequest>();
             private string dataFile;
             private int busy = UITests.BusyPoolThreads();
 
@@ -59,22 +62,12 @@ namespace FlexTime.Tests
                 File.WriteAllText(dataFile, Data);
                 Server = new Server(0, 0, dataFile);
                 Server.Start();
-                ClientParameters.Parameters.SetParameter(ParameterTypes.ServerMode, "1");
-                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryIP, "127.0.0.1");
-                ClientParameters.Parameters.SetParameter(ParameterTypes.PrimaryPort, Server.Port.ToString());
 
-                Form = new Form();
-                Form.Size = new System.Drawing.Size(1200, 800);
-                UI = new FlexTimeUI();
-                UI.Dock = DockStyle.Fill;
-                UI.Request += r => Requests.Add(r);
-                Form.Controls.Add(UI);
-                Form.Show();
-                UI.Action(ActionTypes.InitActiveX);
+                Host = StartHost(Output, "ServerMode=1", "PrimaryIP=127.0.0.1", "PrimaryPort=" + Server.Port, "InitActiveX", "Connect");
+                UI = Get<FlexTimeUI>(Get<FlexTimeAx>(Host, "flexTimeAx1"), "flexTimeUI1");
                 Get<ToolStripButton>(UI, "tsbLocal").PerformClick();
                 Local = Get<LocalTimeSchedule>(UI, "localTimeSchedule");
                 Tree = Get<TreeView>(Get<object>(Local, "tscTagTree1"), "treeView1");
-                UI.Action(ActionTypes.Connect);
                 Assert.True(PumpUntil(() => Tree.Nodes.Count == 1 && Tree.Nodes[0].Nodes.Count == 4), "the tag tree did not load");
             }
 
@@ -116,7 +109,7 @@ namespace FlexTime.Tests
             /// </summary>
             public void Dispose()
             {
-                UITests.DisconnectAndClose(Form, busy);
+                UITests.DisconnectAndClose(Host, busy);
                 Server.Stop();
                 File.Delete(dataFile);
             }
@@ -142,6 +135,19 @@ namespace FlexTime.Tests
             Call(bar, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x(toMinute), 5, 0));
             Call(bar, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x(toMinute), 5, 0));
             Call(bar, "OnMouseLeave", EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The colour (RGB) the screen shows at a point of a control's parent.
+        /// </summary>
+        private static int ScreenColor(Control parent, Point point)
+        {
+            using (Bitmap shot = new Bitmap(1, 1))
+            {
+                using (Graphics g = Graphics.FromImage(shot))
+                    g.CopyFromScreen(parent.PointToScreen(point), Point.Empty, new Size(1, 1));
+                return shot.GetPixel(0, 0).ToArgb() & 0xFFFFFF;
+            }
         }
 
         #endregion
@@ -264,8 +270,8 @@ namespace FlexTime.Tests
                     using (Page page = new Page())
                     {
                         page.Select("Värme VS1");
-                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.WeekSchedule)), "no WeekSchedule request to the host");
-                        Assert.Equal("DDC1:VS1", page.Requests.Last().RequestData);
+                        Assert.True(PumpUntil(() => HostLines(page.Output).Length > 0), "no request reached the host");
+                        Assert.Equal(new[] { "Request WeekSchedule DDC1:VS1" }, HostLines(page.Output));
 
                         // The host answers through the parameters, then LoadSchedule.
                         foreach (ParameterTypes day in new[] { ParameterTypes.Monday, ParameterTypes.Tuesday, ParameterTypes.Wednesday, ParameterTypes.Thursday, ParameterTypes.Friday, ParameterTypes.Saturday, ParameterTypes.Sunday, ParameterTypes.Evening, ParameterTypes.Holiday })
@@ -286,7 +292,7 @@ namespace FlexTime.Tests
                         Assert.True(rows.All(r => r.IsDisposed));
                         Assert.True(PumpUntil(() => Get<ToolStripButton>(page.UI, "tsbSave").Enabled), "Save was not enabled");
                         page.Save();
-                        Assert.True(PumpUntil(() => page.Requests.Any(r => r.RequestType == RequestTypes.Save)), "no Save request to the host");
+                        Assert.True(PumpUntil(() => HostLines(page.Output).Any(l => l.StartsWith("Request Save"))), "no Save request to the host");
                         Assert.Equal("06000700", ClientParameters.Parameters.Monday);
                         Assert.Equal("05002300", ClientParameters.Parameters.Saturday);
                         Assert.Equal(Controller, page.StoredController(2));
@@ -342,10 +348,14 @@ namespace FlexTime.Tests
                     TkOverridePeriod periods = Get<TkOverridePeriod>(page.Local, "tkSpcPeriod1");
                     Assert.True(periods.Visible);
                     ListView list = Get<ListView>(periods, "listView_Override");
+                    // The list is drawn inside the page: its place on the screen is not the page's
+                    // background.
+                    Point middle = new Point(periods.Left + list.Left + list.Width / 2, periods.Top + list.Top + list.Height / 2);
+                    Assert.True(PumpUntil(() => ScreenColor(periods.Parent, middle) != (page.Local.BackColor.ToArgb() & 0xFFFFFF), 3000), "the override list is not on the screen");
                     DateTime start = DateTime.Today.AddDays(1).AddHours(8);
                     OverridePeriod stored = page.Stored(tag.Handle).OverridePeriods[0];
 
-                    AnswerSpcPeriod(page.Form, 0, start, start.AddHours(4));
+                    AnswerSpcPeriod(page.Host, 0, start, start.AddHours(4));
                     Get<ToolStripMenuItem>(periods, "addToolStripMenuItem").PerformClick();
                     Assert.Single(list.Items);
                     Assert.Equal("TILL under period", list.Items[0].SubItems[1].Text);
@@ -354,7 +364,7 @@ namespace FlexTime.Tests
                     Assert.Equal(start.AddHours(4), page.Stored(tag.Handle).OverridePeriods[0].Stop);
 
                     list.Items[0].Selected = true;
-                    AnswerSpcPeriod(page.Form, 1, start, start.AddHours(2));
+                    AnswerSpcPeriod(page.Host, 1, start, start.AddHours(2));
                     Get<ToolStripMenuItem>(periods, "editToolStripMenuItem").PerformClick();
                     Assert.Equal("FRÅN under period", list.Items[0].SubItems[1].Text);
                     page.Save();
@@ -362,7 +372,7 @@ namespace FlexTime.Tests
                     Assert.Equal(start.AddHours(2), page.Stored(tag.Handle).OverridePeriods[0].Stop);
 
                     list.Items[0].Selected = true;
-                    AnswerDialog(page.Form, dialog => dialog.DialogResult = DialogResult.OK);
+                    AnswerDialog(page.Host, dialog => dialog.DialogResult = DialogResult.OK);
                     Get<ToolStripMenuItem>(periods, "removeToolStripMenuItem").PerformClick();
                     Assert.Empty(list.Items);
                     page.Save();
